@@ -1,0 +1,6 @@
+namespace Syteria.Biz.Dto.Remote
+{
+    public class FindPasswordDto : BaseDto
+    {
+    }
+}

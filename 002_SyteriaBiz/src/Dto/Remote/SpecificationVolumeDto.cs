@@ -1,0 +1,14 @@
+using Syteria.Biz.Entity;
+using Syteria.Framework.Dtos;
+
+namespace Syteria.Biz.Dto.Remote
+{
+    public class SpecificationVolumeDto:BaseDto
+    {
+        public long SpecificationId { get; set; }
+
+        public string SpecificationName { get; set; }
+
+        public double Volume { get; set; }
+    }
+}

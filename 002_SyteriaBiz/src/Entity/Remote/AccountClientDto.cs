@@ -1,0 +1,15 @@
+using Syteria.Biz.Dto.Remote;
+
+namespace Syteria.Biz.Entity.Remote
+{
+    public class AccountClientDto : BaseDto
+    {
+        public long Id { get; set; }
+
+        public string Name { get; set; }
+
+        public string Phone { get; set; }
+
+        public string AddTime { get; set; }
+    }
+}

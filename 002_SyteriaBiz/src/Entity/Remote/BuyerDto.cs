@@ -1,0 +1,25 @@
+using Syteria.Biz.Dto.Remote;
+
+namespace Syteria.Biz.Entity.Remote
+{
+    public class BuyerDto : BaseDto
+    {
+        public long Id { get; set; }
+
+        public string Name { get; set; }
+
+        public string PhoneNumber { get; set; }
+
+        public string Description { get; set; }
+
+        public long BizCount { get; set; }
+
+        public double BizVolume { get; set; }
+
+        public double BizMoney { get; set; }
+
+        public string BizLastTime { get; set; }
+
+        public bool Enabled { get; set; }
+    }
+}

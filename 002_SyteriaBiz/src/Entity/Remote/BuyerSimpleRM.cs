@@ -1,0 +1,13 @@
+namespace Syteria.Biz.Entity.Remote
+{
+    public class BuyerSimpleRM
+    {
+        public long? Id { get; set; }
+
+        public string Name { get; set; }
+
+        public string PhoneNumber { get; set; }
+
+        public bool? Enabled { get; set; }
+    }
+}

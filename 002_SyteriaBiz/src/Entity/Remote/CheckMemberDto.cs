@@ -1,0 +1,13 @@
+using Syteria.Biz.Dto.Remote;
+using System.Collections.Generic;
+using Grape.Biz.Model.Remote;
+
+namespace Syteria.Biz.Entity.Remote
+{
+    public class CheckMemberDto : BaseDto
+    {
+        public int Opened { get; set; }
+
+        public List<SysMemberProductDto> SysMemberProductList { get; set; }
+    }
+}

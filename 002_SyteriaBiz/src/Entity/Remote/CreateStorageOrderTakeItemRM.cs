@@ -1,0 +1,45 @@
+namespace Syteria.Biz.Entity.Remote
+{
+    public class CreateStorageOrderTakeItemRM
+    {
+        /// <summary>
+        /// 规格ID，必填
+        /// </summary>
+        public long? ProductSpecId { get; set; }
+
+        /// <summary>
+        /// 规格名称
+        /// </summary>
+        public string ProductSpecName { get; set; }
+
+        /// <summary>
+        /// 产品单位，必填为斤/kg
+        /// </summary>
+        public string ProductUnit { get; set; }
+
+        /// <summary>
+        /// 出库体积，必填
+        /// </summary>
+        public double? TakeVolume { get; set; }
+
+        /// <summary>
+        /// 单笔出库体积，必填
+        /// </summary>
+        public double? TakeSingleVolume { get; set; }
+
+        /// <summary>
+        /// 出库件数，必填
+        /// </summary>
+        public long? TakeAmount { get; set; }
+
+        /// <summary>
+        /// 库房ID，必填
+        /// </summary>
+        public long? StorageId { get; set; }
+
+        /// <summary>
+        /// 库房名称
+        /// </summary>
+        public string StorageName { get; set; }
+    }
+}

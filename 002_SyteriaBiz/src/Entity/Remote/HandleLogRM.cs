@@ -1,0 +1,15 @@
+namespace Syteria.Biz.Entity.Remote
+{
+    public class HandleLogRM
+    {
+        public long? Id { get; set; }
+
+        public string TypeName { get; set; }
+
+        public string TypeCode { get; set; }
+
+        public string Description { get; set; }
+
+        public string AddTime { get; set; }
+    }
+}

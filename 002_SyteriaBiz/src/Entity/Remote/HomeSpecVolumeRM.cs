@@ -1,0 +1,11 @@
+namespace Syteria.Biz.Entity.Remote
+{
+    public class HomeSpecVolumeRM
+    {
+        public long? SpecificationId { get; set; }
+
+        public string SpecificationName { get; set; }
+
+        public double? Volume { get; set; }
+    }
+}

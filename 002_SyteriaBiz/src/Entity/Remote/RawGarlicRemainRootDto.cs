@@ -1,0 +1,17 @@
+using Syteria.Biz.Dto.Remote;
+namespace Syteria.Biz.Entity.Remote
+{
+	/// <summary>
+	///	青蒜统计列表响应Dto
+	/// </summary>
+	public class RawGarlicRemainRootDto : BaseDto
+	{
+		public ListPageDto<ShipperProductDto> ListPage { get; set; }
+
+		public double SumRemainVolume { get; set; }
+
+		public double SumRemainTunnage { get; set; }
+
+		public double SumRemainAvgPrice { get; set; }
+	} 
+}

@@ -1,0 +1,20 @@
+using Syteria.Biz.Dto.Remote;
+namespace Syteria.Biz.Entity.Remote
+{
+	/// <summary>
+	///	储存入库列表响应Dto
+	/// </summary>
+	public class StorageObtainRootDto : BaseDto
+	{
+		public ListPageDto<StorageOrderObtainDto> ListPage { get; set; }
+
+		public double SumVolume { get; set; }
+
+		public double SumTunnage { get; set; }
+
+		public long SumAmount { get; set; }
+
+		public long SumOrderCount { get; set; }
+
+	} 
+}

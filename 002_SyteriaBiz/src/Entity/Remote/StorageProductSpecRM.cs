@@ -1,0 +1,33 @@
+namespace Syteria.Biz.Entity.Remote
+{
+    public class StorageProductSpecRM
+    {
+        public long? Id { get; set; }
+
+        /// <summary>
+        ///名称
+        /// <summary>
+        public string Name { get; set; }
+
+        /// <summary>
+        ///描述
+        /// <summary>
+        public string Description { get; set; }
+
+        /// <summary>
+        ///标识 1:大蒜 10:冻干
+        /// <summary>
+        public string Tag { get; set; }
+
+        /// <summary>
+        ///添加时间
+        /// <summary>
+        public string AddTime { get; set; }
+
+        /// <summary>
+        ///最后更新时间
+        /// <summary>
+        public string LastUpdateTime { get; set; }
+        
+    }
+}

@@ -1,0 +1,19 @@
+using Syteria.Biz.Dto.Remote;
+namespace Syteria.Biz.Entity.Remote
+{
+	/// <summary>
+	///	储存出库列表响应Dto
+	/// </summary>
+	public class StorageTakeRootDto : BaseDto
+	{
+		public ListPageDto<StorageOrderTakeDto> ListPage { get; set; }
+
+		public double SumVolume { get; set; }
+
+		public double SumTunnage { get; set; }
+
+		public long SumAmount { get; set; }
+
+		public long SumOrderCount { get; set; }
+	} 
+}
