@@ -584,7 +584,19 @@ namespace Syteria.Framework.Stamp
         /// <param name="align"></param>
         public void PrintText(string content, string width, Boundary boundary, int fontSize, Align align)
         {
-            PrintText(content, width, "auto", boundary, FontSize, align, Vlign.Center);
+            PrintText(content, width, "auto", boundary, fontSize, align, Vlign.Center);
+        }
+
+        /// <summary>
+        /// 行一文本
+        /// </summary>
+        /// <param name="content"></param>
+        /// <param name="width"></param>
+        /// <param name="boundary"></param>
+        /// <param name="fontSize"></param>
+        public void PrintText(string content, string width, Boundary boundary, int fontSize)
+        {
+            PrintText(content, width, "auto", boundary, fontSize, Align.Center, Vlign.Center);
         }
 
         /// <summary>

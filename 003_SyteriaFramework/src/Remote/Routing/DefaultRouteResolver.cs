@@ -199,7 +199,7 @@ namespace Syteria.Framework.Remote.Routing
                     if (paramMappingAttribute != null && !string.IsNullOrWhiteSpace(paramMappingAttribute.ParamName))
                     {
                         parameter.Position = argument.Position;
-                        parameter.FormDataName = argument.Name;
+                        parameter.FormDataName = paramMappingAttribute.ParamName;
                         parameter.FormDefaultValue = paramMappingAttribute.DefaultValue;
                         parameter.ContentType = paramMappingAttribute.ContentType;
                         if (paramMappingAttribute.IsFile)
