@@ -1,4 +1,3 @@
-using Grape.Biz.Model.Remote;
 using Syteria.Biz.Entity.Remote;
 using Syteria.Framework.Remote;
 using Syteria.Framework.Remote.Annotation;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Syteria.Biz.Entity.Remote;
 using Syteria.Framework.Remote;
 using Syteria.Framework.Remote.Annotation;
-using Syteria.ViewModel;
 
 namespace Syteria.Biz.Remote
 {

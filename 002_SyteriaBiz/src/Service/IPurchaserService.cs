@@ -1,4 +1,3 @@
-using Grape.Biz.Model.Remote;
 using Syteria.Biz.Dto.Remote;
 
 namespace Syteria.Biz.Service

@@ -1,4 +1,3 @@
-using Grape.Biz.Model.Remote;
 using Syteria.Biz.Dto.Remote;
 using Syteria.Biz.Entity.Remote;
 

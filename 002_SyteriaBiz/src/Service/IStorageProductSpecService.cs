@@ -9,7 +9,7 @@ namespace Syteria.Biz.Service
         /// </summary>
         /// <param name="productSampleId">产品品种ID</param>
         /// <param name="productSepcName">产品规格名称</param>
-        RemoteCollection<StorageProductSpecDto> getAll(long productSampleId, string productSepcName);
+        RemoteCollection<StorageProductSpecDto> getAll(long productSampleId, string productSepcName = "");
 
         /// <summary>
         /// 新建规格型号

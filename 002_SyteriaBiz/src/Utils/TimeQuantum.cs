@@ -19,5 +19,11 @@ namespace Syteria.Biz.Utils
 
         // 本月
         CurrentMonth = 104,
+
+        // 界面中使用的别名.
+        Today = ToDay,
+        Current = ToDay,
+        ThisWeek = CurrentWeek,
+        ThisMonth = CurrentMonth,
     }
 }

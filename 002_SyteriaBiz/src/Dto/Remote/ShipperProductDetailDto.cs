@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Syteria.Framework.Dtos;
 
 namespace Syteria.Biz.Dto.Remote
 {

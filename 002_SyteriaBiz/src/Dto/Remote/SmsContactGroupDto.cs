@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Syteria.Biz.Entity;
-using Syteria.Framework.Dtos;
 
 namespace Syteria.Biz.Dto.Remote
 {

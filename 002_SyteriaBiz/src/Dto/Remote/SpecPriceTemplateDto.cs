@@ -1,4 +1,3 @@
-using Syteria.Framework.Dtos;
 using System.Collections.Generic;
 
 namespace Syteria.Biz.Dto.Remote

@@ -1,5 +1,4 @@
 using Syteria.Biz.Entity;
-using Syteria.Framework.Dtos;
 
 namespace Syteria.Biz.Dto.Remote
 {

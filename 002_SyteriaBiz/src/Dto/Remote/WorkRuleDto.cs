@@ -1,4 +1,3 @@
-using Syteria.Framework.Dtos;
 
 namespace Syteria.Biz.Dto.Remote
 {

@@ -1,6 +1,5 @@
 using Syteria.Biz.Dto.Remote;
 using System.Collections.Generic;
-using Grape.Biz.Model.Remote;
 
 namespace Syteria.Biz.Entity.Remote
 {

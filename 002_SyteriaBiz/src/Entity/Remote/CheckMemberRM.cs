@@ -1,4 +1,3 @@
-using Grape.Biz.Model.Remote;
 using System.Collections.Generic;
 
 namespace Syteria.Biz.Entity.Remote

@@ -1,4 +1,3 @@
-using Syteria.Biz.Util;
 
 namespace Syteria.Biz.Entity.Remote
 {

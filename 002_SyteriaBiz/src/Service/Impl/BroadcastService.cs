@@ -1,8 +1,6 @@
 using Syteria.Biz.Dto.Remote;
 using Syteria.Biz.Entity.Remote;
 using Syteria.Biz.Remote;
-using Syteria.Biz.Remote.Impl;
-using Syteria.Biz.View;
 using Syteria.Framework.Remote;
 using Syteria.Framework.Service.Annotation;
 using System.Collections.Generic;

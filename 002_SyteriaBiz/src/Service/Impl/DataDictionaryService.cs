@@ -61,7 +61,7 @@ namespace Syteria.Biz.Service.Impl
             using (LiteDatabase lemDb = LemDBUtils.GetLemDatabase())
             {
                 var dataCol = lemDb.GetCollection<DataDictionary>(LEM_DB_COLLECTION_NAME);
-                dataCol.Delete(x => x.DataName == dataName);
+                dataCol.DeleteMany(x => x.DataName == dataName);
             }
         }
     }

@@ -410,7 +410,7 @@ namespace Syteria.Biz.Service.Impl
                         salesOrderDto.OrderTime = item.OrderTime;
                         salesOrderDto.TotalPrice = item.TotalPrice.GetValueOrDefault();
                         salesOrderDto.TotalVolume = item.TotalVolume.GetValueOrDefault();
-                        salesOrderDto.SerialNumber = item.SerialNumber;
+                        salesOrderDto.OrderNumber = salesOrderDto.SerialNumber = item.SerialNumber;
                         salesOrderDto.AddTime = item.AddTime;
                         var itemList = item.NetGarlicPurchaseOrderItemList;
                         foreach (var itemItem in itemList)
@@ -488,6 +488,7 @@ namespace Syteria.Biz.Service.Impl
                         salesOrderDto.OrderTime = item.OrderTime;
                         salesOrderDto.TotalPrice = item.TotalPrice.GetValueOrDefault();
                         salesOrderDto.TotalVolume = item.TotalVolume.GetValueOrDefault();
+                        salesOrderDto.OrderNumber = salesOrderDto.SerialNumber = item.SerialNumber;
                         salesOrderDto.AddTime = item.AddTime;
                         var itemList = item.NetGarlicPurchaseOrderItemList;
                         foreach (var itemItem in itemList)
@@ -804,7 +805,7 @@ namespace Syteria.Biz.Service.Impl
                         salesOrderDto.OrderTime = item.OrderTime;
                         salesOrderDto.TotalPrice = item.TotalPrice.GetValueOrDefault();
                         salesOrderDto.TotalVolume = item.TotalVolume.GetValueOrDefault();
-                        salesOrderDto.SerialNumber = item.SerialNumber;
+                        salesOrderDto.OrderNumber = salesOrderDto.SerialNumber = item.SerialNumber;
                         salesOrderDto.AddTime = item.AddTime;
                         var itemList = item.NetGarlicSaleOrderItemList;
                         foreach (var itemItem in itemList)
@@ -881,7 +882,7 @@ namespace Syteria.Biz.Service.Impl
                         salesOrderDto.OrderTime = item.OrderTime;
                         salesOrderDto.TotalPrice = item.TotalPrice.GetValueOrDefault();
                         salesOrderDto.TotalVolume = item.TotalVolume.GetValueOrDefault();
-                        salesOrderDto.SerialNumber = item.SerialNumber;
+                        salesOrderDto.OrderNumber = salesOrderDto.SerialNumber = item.SerialNumber;
                         salesOrderDto.AddTime = item.AddTime;
                         var itemList = item.NetGarlicSaleOrderItemList;
                         foreach (var itemItem in itemList)

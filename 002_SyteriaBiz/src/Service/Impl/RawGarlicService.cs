@@ -2,7 +2,6 @@ using Syteria.Biz.Dto.Remote;
 using Syteria.Biz.Entity.Remote;
 using Syteria.Biz.Remote;
 using Syteria.Cores;
-using Syteria.Cores.Utility;
 using Syteria.Framework.Remote;
 using Syteria.Framework.Service.Annotation;
 using Newtonsoft.Json;
@@ -355,7 +354,7 @@ namespace Syteria.Biz.Service.Impl
                         rawGarlicPurchaseOrderDto.OrderTime = rawGarlicPurchaseOrderRM.OrderTime;
                         rawGarlicPurchaseOrderDto.TotalPrice = rawGarlicPurchaseOrderRM.TotalPrice.GetValueOrDefault();
                         rawGarlicPurchaseOrderDto.TotalVolume = rawGarlicPurchaseOrderRM.TotalVolume.GetValueOrDefault();
-                        rawGarlicPurchaseOrderDto.SerialNumber = rawGarlicPurchaseOrderRM.SerialNumber;
+                        rawGarlicPurchaseOrderDto.OrderNumber = rawGarlicPurchaseOrderDto.SerialNumber = rawGarlicPurchaseOrderRM.SerialNumber;
                         rawGarlicPurchaseOrderDto.AddTime = rawGarlicPurchaseOrderRM.AddTime;
                         List<RawGarlicPurchaseOrderItemRM> rawGarlicPurchaseOrderItemList = rawGarlicPurchaseOrderRM.RawGarlicPurchaseOrderItemList;
 
@@ -433,7 +432,7 @@ namespace Syteria.Biz.Service.Impl
                         rawGarlicPurchaseOrderDto.OrderTime = rawGarlicPurchaseOrderRM.OrderTime;
                         rawGarlicPurchaseOrderDto.TotalPrice = rawGarlicPurchaseOrderRM.TotalPrice.GetValueOrDefault();
                         rawGarlicPurchaseOrderDto.TotalVolume = rawGarlicPurchaseOrderRM.TotalVolume.GetValueOrDefault();
-                        rawGarlicPurchaseOrderDto.SerialNumber = rawGarlicPurchaseOrderRM.SerialNumber;
+                        rawGarlicPurchaseOrderDto.OrderNumber = rawGarlicPurchaseOrderDto.SerialNumber = rawGarlicPurchaseOrderRM.SerialNumber;
                         rawGarlicPurchaseOrderDto.AddTime = rawGarlicPurchaseOrderRM.AddTime;
                         List<RawGarlicPurchaseOrderItemRM> rawGarlicPurchaseOrderItemList = rawGarlicPurchaseOrderRM.RawGarlicPurchaseOrderItemList;
 
@@ -735,7 +734,7 @@ namespace Syteria.Biz.Service.Impl
                         rawGarlicSaleOrderDto.TotalPrice = rawGarlicSaleOrderRM.TotalPrice.GetValueOrDefault();
                         rawGarlicSaleOrderDto.TotalVolume = rawGarlicSaleOrderRM.TotalVolume.GetValueOrDefault();
                         rawGarlicSaleOrderDto.OrderTime = rawGarlicSaleOrderRM.OrderTime;
-                        rawGarlicSaleOrderDto.SerialNumber = rawGarlicSaleOrderRM.SerialNumber;
+                        rawGarlicSaleOrderDto.OrderNumber = rawGarlicSaleOrderDto.SerialNumber = rawGarlicSaleOrderRM.SerialNumber;
                         rawGarlicSaleOrderDto.AddTime = rawGarlicSaleOrderRM.AddTime;
                         List<RawGarlicSaleOrderItemRM> rawGarlicSaleOrderItemList = rawGarlicSaleOrderRM.RawGarlicSaleOrderItemList;
 
@@ -812,7 +811,7 @@ namespace Syteria.Biz.Service.Impl
                         rawGarlicSaleOrderDto.TotalPrice = rawGarlicSaleOrderRM.TotalPrice.GetValueOrDefault();
                         rawGarlicSaleOrderDto.TotalVolume = rawGarlicSaleOrderRM.TotalVolume.GetValueOrDefault();
                         rawGarlicSaleOrderDto.OrderTime = rawGarlicSaleOrderRM.OrderTime;
-                        rawGarlicSaleOrderDto.SerialNumber = rawGarlicSaleOrderRM.SerialNumber;
+                        rawGarlicSaleOrderDto.OrderNumber = rawGarlicSaleOrderDto.SerialNumber = rawGarlicSaleOrderRM.SerialNumber;
                         rawGarlicSaleOrderDto.AddTime = rawGarlicSaleOrderRM.AddTime;
                         List<RawGarlicSaleOrderItemRM> rawGarlicSaleOrderItemList = rawGarlicSaleOrderRM.RawGarlicSaleOrderItemList;
 

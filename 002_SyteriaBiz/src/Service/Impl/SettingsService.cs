@@ -240,6 +240,7 @@ namespace Syteria.Biz.Service.Impl
                     specPriceTemplateDto.Id = rm.Id.GetValueOrDefault();
                     specPriceTemplateDto.TemplateName = rm.TemplateName;
                     specPriceTemplateDto.TemplateType = rm.TemplateType.GetValueOrDefault();
+                    specPriceTemplateDto.Enabled = rm.Enabled.GetValueOrDefault();
                     specPriceTemplateDto.Choosed = rm.Choosed.GetValueOrDefault();
                     List<SpecPriceTemplateRelationRM> specPriceTemplateRelationList = rm.SpecPriceTemplateRelationList;
                     List<SpecPriceTemplateRelationDto> specPriceTemplateRelationDtoList = new List<SpecPriceTemplateRelationDto>();

@@ -3,7 +3,6 @@ using Syteria.Biz.Entity.Remote;
 using Syteria.Biz.Remote;
 using Syteria.Framework.Remote;
 using Syteria.Framework.Service.Annotation;
-using Syteria.ViewModel;
 using System;
 using System.Collections.Generic;
 using System.Net;
