@@ -5,9 +5,6 @@
 using Syteria.Skin.Presentation;
 using System.Collections.ObjectModel;
 using System.Windows;
-using Syteria.BizInterface;
-using Syteria.ServiceInterface;
-using Syteria.BizImpl;
 
 namespace Syteria.ViewModel
 {

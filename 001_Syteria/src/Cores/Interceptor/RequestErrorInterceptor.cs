@@ -1,5 +1,4 @@
 using Syteria.Framework.Aop.DynamicProxy;
-using Syteria.Framework.Aop.Logging;
 
 namespace Syteria.Cores.Interceptor
 {

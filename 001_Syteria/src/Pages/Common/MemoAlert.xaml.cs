@@ -5,7 +5,6 @@
  */
 using System.ComponentModel;
 using System.Windows.Input;
-using Syteria.Biz.Dto.Remote.Memo;
 
 namespace Syteria.Pages.Common
 {

@@ -1,6 +1,5 @@
 using Syteria.Biz.Dto.Remote;
 using Syteria.Biz.Service;
-using Syteria.ContainerModule;
 using Syteria.Cores;
 using Syteria.Extension;
 using Syteria.Framework.Factory;

@@ -299,12 +299,12 @@ namespace Syteria.Pages.Home
 
         private void BtnAttendance_Click(object sender, RoutedEventArgs e)
         {
-            SyteriaDialogHost.Show(new ToDoBox());
+            PagesHelper.RedirectToPage("PageContentFrame", "/Pages/Tools/Attendance/AttendanceManagerPage.xaml", this);
         }
 
         private void BtnBoardcast_Click(object sender, RoutedEventArgs e)
         {
-            SyteriaDialogHost.Show(new ToDoBox());
+            PagesHelper.RedirectToPage("PageContentFrame", "/Pages/Tools/Boardcast/Hall/BoardcastHallPage.xaml", this);
         }
 
         private void BtnCalc_Click(object sender, RoutedEventArgs e)

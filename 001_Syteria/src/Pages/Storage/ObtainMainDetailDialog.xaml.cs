@@ -16,10 +16,8 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Syteria.Biz.Dto.Remote.PurchaserOrder;
 using Syteria.Biz.Service;
 using Syteria.Biz.Utils;
-using Syteria.Pages.Basic;
 using Newtonsoft.Json;
 using Syteria.Biz.Entity.Remote;
 

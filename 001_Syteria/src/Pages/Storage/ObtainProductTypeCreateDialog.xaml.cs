@@ -1,10 +1,8 @@
-using Syteria.Biz.Dto.Local;
 using Syteria.Biz.Dto.Remote;
 using Syteria.Biz.Service;
 using Syteria.Cores;
 using Syteria.Extension;
 using Syteria.Framework.Factory;
-using Syteria.Resource;
 using Syteria.Skin.Windows.Controls;
 using Syteria.ViewModel;
 using System; 

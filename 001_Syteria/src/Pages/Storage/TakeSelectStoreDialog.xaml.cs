@@ -1,7 +1,6 @@
 using Syteria.Biz.Dto.Remote;
 using Syteria.Biz.Service;
 using Syteria.Cores;
-using Syteria.Framework.Core;
 using Syteria.Framework.Factory;
 using Syteria.Skin.Windows.Controls;
 using Syteria.ViewModel;

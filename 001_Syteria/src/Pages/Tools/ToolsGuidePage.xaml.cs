@@ -35,7 +35,7 @@ namespace Syteria.Pages.Tools
 
         private void BtnAttendance_Click(object sender, RoutedEventArgs e)
         {
-            SyteriaDialogHost.Show(new ToDoBox());
+            PagesHelper.RedirectToPage("PageContentFrame", "/Pages/Tools/Attendance/AttendanceManagerPage.xaml", this);
         }
 
         private void BtnBill_Click(object sender, RoutedEventArgs e)
@@ -54,7 +54,7 @@ namespace Syteria.Pages.Tools
 
         private void BtnBoardcast_Click(object sender, RoutedEventArgs e)
         {
-            SyteriaDialogHost.Show(new ToDoBox());
+            PagesHelper.RedirectToPage("PageContentFrame", "/Pages/Tools/Boardcast/Hall/BoardcastHallPage.xaml", this);
         }
 
         private void BtnMemo_Click(object sender, RoutedEventArgs e)

@@ -11,7 +11,6 @@ using Syteria.Biz.Entity.Remote;
 using Syteria.Biz.Service;
 using Syteria.Cores;
 using Syteria.Framework.Factory;
-using Syteria.Framework.Tools;
 using Syteria.Pages.Common;
 using Syteria.Skin.Windows;
 using Syteria.Skin.Windows.Controls;

@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using System.Windows.Navigation;
 
 namespace Syteria.Pages.Manage.Farmer
 {
@@ -227,7 +226,6 @@ namespace Syteria.Pages.Manage.Farmer
                 }
             }
 
-            managerFarmerVm.FarmerVMList.Clear();
 
             Staffer staffer = new Staffer(this);
 

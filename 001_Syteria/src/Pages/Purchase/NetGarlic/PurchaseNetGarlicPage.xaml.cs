@@ -5,15 +5,11 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
-using System.Windows.Navigation;
-using Grape.Biz.Model.Remote;
-using Syteria.Biz.Dto.Model;
 using Syteria.Biz.Dto.Remote;
 using Syteria.Biz.Entity.Remote;
 using Syteria.Biz.Service;
 using Syteria.Biz.Utils;
 using Syteria.Cores;
-using Syteria.Framework.Common;
 using Syteria.Framework.Factory;
 using Syteria.Pages.Common;
 using Syteria.Pages.Members;
@@ -536,8 +532,8 @@ namespace Syteria.Pages.Purchase.NetGarlic
                     {
                         INetGarlicService netGarlicService =
                             ServiceFactory.GetSerivce<INetGarlicService>();
-                        BaseDto baseDto = netGarlicService.RemovePurchaserOrder(
-                            purchaseNetGarlicInfoVm.OrderId);
+                        BaseDto baseDto = netGarlicService.RemovePurchaseOrderItem(
+                            purchaseNetGarlicInfoVm.OrderItemId);
                         d.FromBaseDto(baseDto);
                     };
                     staffer.Start();
@@ -968,7 +964,7 @@ namespace Syteria.Pages.Purchase.NetGarlic
                 shipperIds = String.Join(",", shipperList);
             }
 
-            new Thread(new ThreadStart(() =>
+            new Thread(new System.Threading.ThreadStart(() =>
             {
                 lock (loadPageDataLock)
                 {

@@ -15,7 +15,6 @@ using Syteria.Biz.Dto.Remote;
 using Syteria.Biz.Service;
 using Syteria.Framework.Factory;
 using Syteria.Framework.Stamp;
-using Syteria.Pages.Settings.Pass.SpecPriceTemplate;
 using Syteria.Skin.Windows.Controls;
 using Newtonsoft.Json;
 using Printer = Syteria.Framework.Stamp.Printer;
@@ -796,10 +795,10 @@ namespace Syteria.Pages.Purchase.NetGarlic
 
             Boundary boundary = new Boundary(0, 3, 0, 3);
 
-            printer.PrintText($"买货方：{CommonUtils.LimitString(saleNetGarlicOrderVM.BuyerName, 6)} {saleNetGarlicOrderVM.BuyerPhone}", "2.3*", boundary, Align.LEFT);
+            printer.PrintText($"买货方：{CommonUtils.LimitString(saleNetGarlicOrderVM.BuyerName, 6)} {saleNetGarlicOrderVM.BuyerPhone}", "2.3*", boundary, Align.Left);
             printer.PrintText($"{CommonUtils.LimitString(saleNetGarlicOrderVM.CompanyName, 15)}{(farmType != null ? (" " + farmType.Name) : " ")}出售单", "auto", boundary);
             printer.PrintText($"{saleNetGarlicOrderVM.OrderTime.ToString("yyyy-MM-dd")}", "1.5*", boundary);
-            printer.PrintText(saleNetGarlicOrderVM.SerialNumber, "0.8*", boundary, Align.RIGHT);
+            printer.PrintText(saleNetGarlicOrderVM.SerialNumber, "0.8*", boundary, Align.Right);
             printer.NewRow();
             printer.PrintHorizontalLineWidthPen();
 

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
-using Grape.Biz.Model.Remote;
 using Syteria.Biz;
 using Syteria.Biz.Dto.Remote;
 using Syteria.Biz.Entity.Remote;

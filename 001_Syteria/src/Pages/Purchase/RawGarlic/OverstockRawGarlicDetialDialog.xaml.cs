@@ -1,4 +1,3 @@
-using Syteria.Biz.Dto.Print;
 using Syteria.Biz.Dto.Remote;
 using Syteria.Biz.Service;
 using Syteria.Cores;

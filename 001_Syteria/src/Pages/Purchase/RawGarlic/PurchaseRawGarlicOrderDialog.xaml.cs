@@ -117,7 +117,7 @@ namespace Syteria.Pages.Purchase.RawGarlic
             }
             PurchaseRawGarlicOrderVM purchaseNetGarlicOrderVm = this.DataContext as PurchaseRawGarlicOrderVM;
             //判断农户手机号是否符合规范
-            if (!string.IsNullOrWhiteSpace(purchaseNetGarlicOrderVm.FarmerPhone) && !purchaseNetGarlicOrderVm.FarmerPhone.CheckPhone())
+            if (!string.IsNullOrWhiteSpace(purchaseNetGarlicOrderVm.FarmerPhone) && !CheckUtils.CheckPhone(purchaseNetGarlicOrderVm.FarmerPhone))
             {
                 SyteriaDialogHost.Show(new AlertBox("您输入的手机号不存在或不合法！"));
                 return;
@@ -214,7 +214,7 @@ namespace Syteria.Pages.Purchase.RawGarlic
             }
             PurchaseRawGarlicOrderVM purchaseRawGarlicOrderVm = this.DataContext as PurchaseRawGarlicOrderVM;
             //判断农户手机号是否符合规范
-            if (!string.IsNullOrWhiteSpace(purchaseRawGarlicOrderVm.FarmerPhone) && !purchaseRawGarlicOrderVm.FarmerPhone.CheckPhone())
+            if (!string.IsNullOrWhiteSpace(purchaseRawGarlicOrderVm.FarmerPhone) && !CheckUtils.CheckPhone(purchaseRawGarlicOrderVm.FarmerPhone))
             {
                 SyteriaDialogHost.Show(new AlertBox("您输入的手机号不存在或不合法！"));
                 return;

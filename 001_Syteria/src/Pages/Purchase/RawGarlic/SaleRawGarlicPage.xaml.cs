@@ -1,14 +1,10 @@
 using Syteria.Biz.Dto.Remote;
 using Syteria.Biz.Entity;
-using Syteria.Biz.Factory;
 using Syteria.Biz.Service;
-using Syteria.Biz.Settings;
 using Syteria.ViewModel;
 using Syteria.Skin.Windows;
 using Syteria.Skin.Windows.Controls;
 using Syteria.Pages.Common;
-using Syteria.Biz.Repository;
-using Syteria.Biz.Priority;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using System;

@@ -2,11 +2,9 @@ using Syteria.Biz.Dto.Remote;
 using Syteria.Biz.Service;
 using Syteria.Cores;
 using Syteria.Framework.Factory;
-using Syteria.Framework.Logisation;
 using Syteria.Pages.Common;
 using Syteria.Skin.Windows;
 using Syteria.Skin.Windows.Controls;
-using Syteria.Skin.Windows.DataCore;
 using Syteria.Skin.Windows.Navigation;
 using Syteria.ViewModel;
 using System;
@@ -15,7 +13,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using System.Windows.Navigation;
 using Syteria.Framework.Stamp;
 
 namespace Syteria.Pages.Settings.Printer

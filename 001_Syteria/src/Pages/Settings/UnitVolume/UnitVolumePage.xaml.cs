@@ -11,8 +11,6 @@ using Syteria.Biz.Service;
 using Syteria.Cores;
 using Syteria.Framework.Factory;
 using Syteria.Pages.Common;
-using Syteria.Pages.Settings.UserDelete;
-using Syteria.Pages.Settings.UserEdit;
 using Syteria.Skin.Windows;
 using Syteria.Skin.Windows.Controls;
 using Syteria.Skin.Windows.Navigation;

@@ -14,7 +14,6 @@ using System.Windows.Controls;
 using Syteria.Biz.Dto.Remote;
 using Syteria.Biz.Entity.Remote;
 using Syteria.Biz.Service;
-using Syteria.Core.Context;
 using Syteria.Cores;
 using Syteria.Framework.Factory;
 using Syteria.Infrastructure;

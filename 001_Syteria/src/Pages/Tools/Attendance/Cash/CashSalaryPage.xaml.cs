@@ -12,7 +12,6 @@ using Syteria.ViewModel;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Navigation;
 
 namespace Syteria.Pages.Tools.Attendance.Cash
 {

@@ -14,7 +14,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using System.Windows.Navigation;
 
 namespace Syteria.Pages.Tools.Attendance.Dept
 {

@@ -11,9 +11,7 @@ using Syteria.Biz.Service;
 using Syteria.Biz.Entity.Remote;
 using Syteria.Biz.Service.Impl;
 using Syteria.Framework.Factory;
-using Syteria.Biz.Dto.Local;
 using Syteria.Biz.Dto.Remote;
-using Syteria.Support;
 using Syteria.Skin.Windows.Controls;
 
 using Syteria.ViewModel;

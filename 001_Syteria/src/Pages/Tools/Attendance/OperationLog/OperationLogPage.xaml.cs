@@ -10,7 +10,6 @@ using Syteria.Biz.Service;
 using Syteria.Biz.Service.Impl;
 using Syteria.Cores;
 using Syteria.Framework.Factory;
-using Syteria.Framework.Http.ResultType;
 using Syteria.Skin.Windows;
 using Syteria.Skin.Windows.Navigation;
 using Syteria.ViewModel;

@@ -10,12 +10,7 @@ using Syteria.Cores;
 using Syteria.Extension;
 using Syteria.Framework.Factory;
 using Syteria.Pages.Common;
-using Syteria.Pages.Finance;
-using Syteria.Pages.Inventory;
-using Syteria.Pages.Store.Member;
-using Syteria.Pages.Tools.Stock;
 using Syteria.Skin.Windows.Controls;
-using Syteria.Utils;
 using Syteria.ViewModel;
 
 namespace Syteria.Pages.Tools.Bill.Payment

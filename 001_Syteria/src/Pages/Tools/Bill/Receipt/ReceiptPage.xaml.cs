@@ -8,7 +8,6 @@
  * item in the matching list box.
  */
 using Syteria.Biz.Dto.Remote;
-using Syteria.Biz.Dto.Remote.Helper;
 using Syteria.Biz.Entity.Remote;
 using Syteria.Biz.Service;
 using Syteria.Cores;

@@ -15,7 +15,6 @@ using Syteria.ViewModel;
 using Syteria.Framework.Factory;
 using Syteria.Biz.Service;
 using Syteria.Biz.Dto.Remote;
-using Syteria.Biz.Constant;
 using Syteria.Cores;
 using Syteria.Extension;
 using Syteria.Skin.Windows.Controls;

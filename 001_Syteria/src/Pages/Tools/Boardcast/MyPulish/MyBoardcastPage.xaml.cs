@@ -8,13 +8,10 @@
  */
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Navigation;
-using Syteria.Biz.Constant;
 using Syteria.Biz.Dto.Remote;
 using Syteria.Biz.Service;
 using Syteria.Framework.Factory;
 using Syteria.ViewModel;
-using Syteria.Skin.Windows.Events;
 using Syteria.Biz.Utils;
 using Syteria.Skin.Windows;
 using Syteria.Cores;

@@ -1,7 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Syteria.Biz.Dto.App.Request;
-using Syteria.Biz.Dto.App.Response;
 using Syteria.Biz.Dto.Remote;
 using Syteria.Biz.Service;
 using Syteria.Cores;
@@ -9,12 +7,10 @@ using Syteria.Extension;
 using Syteria.Framework.Factory;
 using Syteria.Pages.Common;
 using Syteria.Skin.Windows.Controls;
-using Syteria.Utility;
 using Microsoft.Win32;
 using System;
 using System.IO;
 using System.Windows.Media.Imaging;
-using Syteria.Framework.Handler;
 using Syteria.ViewModel;
 
 namespace Syteria.Pages.Tools.Boardcast.MyPulish
