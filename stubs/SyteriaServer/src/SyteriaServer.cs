@@ -316,7 +316,7 @@ namespace Syteria.Stubs.Server
             if (item != null && IsScalar(item))
             {
                 string suffix = Regex.Replace(route.Noun, "Purchase|Sale|Used", "");
-                int? kind = Kind(route.Noun) ?? Kind(context);
+                int? kind = Kind(route.Noun);
                 return new JArray(rows.Where(r => kind == null || kind == 0 || (int?)r["__k"] == kind)
                     .Select(r => Num(r.Properties().FirstOrDefault(p => p.Name.EndsWith(suffix))?.Value)).Where(s => s != null).Distinct().OrderBy(s => s));
             }
@@ -430,7 +430,7 @@ namespace Syteria.Stubs.Server
         }
 
         /// <summary>
-        /// 按请求参数筛选：sTime/eTime为时间范围，其余参数名对应记录字段时筛选(xxxIds为逗号分隔的列表，
+        /// 按请求参数筛选：sTime/eTime为时间范围，其余参数名对应(或结尾于)记录字段时筛选(xxxIds为逗号分隔的列表，
         /// sXxx/eXxx为以Xxx结尾的字段的查找或下限/上限，如sName)
         /// </summary>
         private static IEnumerable<JObject> Filter(IEnumerable<JObject> records, JObject q)
@@ -439,10 +439,10 @@ namespace Syteria.Stubs.Server
             var filters = q.Properties().Where(p => !Regex.IsMatch(p.Name, "^(PageIndex|PageSize|STime|ETime)$") && !Regex.IsMatch((string)p.Value ?? "", "^(|0|-1)$")).ToList();
             return records.Where(r => (start == null || DateOf(r) >= start) && (end == null || DateOf(r) <= end) && filters.All(p =>
             {
-                //sName等查找参数(s加字段名)对应名称以该字段名结尾的字段(farmerName、customName…)
-                var field = Get(r, p.Name) ?? (Regex.IsMatch(p.Name, "^S[A-Z]") ? r.Properties().FirstOrDefault(s => s.Name.EndsWith(p.Name.Substring(1)))?.Value : null);
+                string single = p.Name.EndsWith("s") ? p.Name.Substring(0, p.Name.Length - 1) : null;
+                var field = Get(r, p.Name) ?? r.Properties().FirstOrDefault(f => f.Name.EndsWith(p.Name))?.Value;
                 if (field != null) return field is JContainer || Like(field, (string)p.Value);
-                field = p.Name.EndsWith("s") ? Get(r, p.Name.Substring(0, p.Name.Length - 1)) : null;
+                field = single == null ? null : Get(r, single) ?? r.Properties().FirstOrDefault(f => f.Name.EndsWith(single))?.Value;
                 if (field != null) return field is JContainer || ((string)p.Value).Split(',').Contains(field.ToString());
                 var range = Regex.Match(p.Name, "^([SE])([A-Z].*)$");
                 field = range.Success ? r.Properties().FirstOrDefault(f => f.Name.EndsWith(range.Groups[2].Value))?.Value : null;
@@ -504,14 +504,14 @@ namespace Syteria.Stubs.Server
         }
 
         /// <summary>
-        /// 按类型的xxxId(及Month/Day)字段分组合计
+        /// 按类型的xxxId(及Month/Day)字段中每行都有的字段分组合计
         /// </summary>
         private static IEnumerable<JObject> Groups(Type type, List<JObject> rows, string context)
         {
-            var keys = Members(type).Select(s => s.Key).Where(s => s == "Month" || s == "Day" || s.EndsWith("Id") && s != "Id").ToList();
             int? kind = Kind(context);
-            return During(rows, context).Where(r => kind == null || kind == 0 || (int?)r["__k"] == kind)
-                .GroupBy(r => string.Join("|", keys.Select(k => r[k]))).OrderBy(g => g.Key).Select(g => Aggregate(type, g.ToList(), context));
+            rows = During(rows, context).Where(r => kind == null || kind == 0 || (int?)r["__k"] == kind).ToList();
+            var keys = Members(type).Select(s => s.Key).Where(s => (s == "Month" || s == "Day" || s.EndsWith("Id") && s != "Id") && rows.All(r => r[s] != null && r[s].Type != JTokenType.Null)).ToList();
+            return rows.GroupBy(r => string.Join("|", keys.Select(k => r[k]))).OrderBy(g => g.Key).Select(g => Aggregate(type, g.ToList(), context));
         }
 
         /// <summary>
@@ -715,7 +715,7 @@ namespace Syteria.Stubs.Server
                 var match = Regex.Match(Name, "^([a-z]*)(.*)$");
                 Action = match.Groups[1].Value;
                 Noun = Regex.Replace(match.Groups[2].Value, "^(Current|Choosed)|(ByPage|Page|Detail|All|s)+$", "");
-                Key = Controller + "/" + (Noun.Length == 0 ? Controller : Noun);
+                Key = Controller + "/" + (Controller.EndsWith(Noun) ? Controller : Noun);
                 Data = method.ReturnType.GetGenericArguments()[0].GetGenericArguments()[0];
                 Params = method.GetParameters().Select(s => s.Name).ToArray();
             }

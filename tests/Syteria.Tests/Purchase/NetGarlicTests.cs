@@ -1,0 +1,130 @@
+using System.Linq;
+using Syteria.Biz.Dto.Remote;
+using Syteria.Biz.Service;
+using Syteria.Framework.Factory;
+using Syteria.Stubs.Server;
+using Syteria.Tests.Server;
+using Xunit;
+
+namespace Syteria.Tests.Purchase
+{
+    /// <summary>
+    /// 净蒜购销(N1–N4, N7–N10, N13, N14, N17)：开票前的会员检查只由测试代码设为已开通
+    /// </summary>
+    [Collection(StandIn.Collection)]
+    public class NetGarlicTests
+    {
+        private static CreateNetGarlicPurchaseOrderDto Purchase(string farmer, long shipperId, long amount, double singleVolume, double unitPrice)
+        {
+            var dto = new CreateNetGarlicPurchaseOrderDto { ShipperId = shipperId, ShipperName = "老王", FarmerName = farmer, FarmTypeId = 1, FarmTypeName = "白皮", OrderTime = "2024-05-01 08:00:00", SerialNumber = "S001" };
+            dto.NetGarlicPurchaseOrderItemList.Add(new CreateNetGarlicPurchaseOrderItemDto { SpecificationId = 20, SpecificationName = "5.5公分", Amount = amount, SingleVolume = singleVolume, RemnantVolume = 5, UnitPrice = unitPrice });
+            return dto;
+        }
+
+        private static CreateNetGarlicSaleOrderDto Sale(string buyer, long shipperId, long amount)
+        {
+            var dto = new CreateNetGarlicSaleOrderDto { ShipperId = shipperId, ShipperName = "老王", BuyerName = buyer, FarmTypeId = 1, FarmTypeName = "白皮", OrderTime = "2024-05-02 08:00:00", SerialNumber = "S002" };
+            dto.NetGarlicSaleOrderItemList.Add(new CreateNetGarlicSaleOrderItemDto { SpecificationId = 20, SpecificationName = "5.5公分", Amount = amount, SingleVolume = 20, RemnantVolume = 0, UnitPrice = 4 });
+            return dto;
+        }
+
+        /// <summary>
+        /// 开票与修改都先经会员检查：Opened == 1 时客户端只显示购买会员的对话框
+        /// </summary>
+        private static void Member()
+        {
+            var member = ServiceFactory.GetSerivce<IMemberCenterService>();
+            Assert.Equal(1, member.Check().Opened);
+            SyteriaServer.Paid = true;
+            Assert.Equal(0, member.Check().Opened);
+        }
+
+        [Fact]
+        public void PurchaseOrders()
+        {
+            StandIn.Login();
+            try
+            {
+                Member();
+                var net = ServiceFactory.GetSerivce<INetGarlicService>();
+                Assert.True(net.CreatePurchaseOrder(Purchase("张三", 1, 10, 20, 3)).Flag);
+                Assert.True(net.CreatePurchaseOrder(Purchase("李四", 2, 5, 30, 2)).Flag);
+                var order = net.GetPurchaseOrder("", "", "", "", "", "", "1", "", 1).ListPage.Data.Single();
+                Assert.Equal(205, order.TotalVolume);
+                Assert.Equal(new double[] { 20, 30 }, net.GetPurchaseSingleVolume("", "").OrderBy(v => v));
+                Assert.Single(net.GetPurchaseOrderPage("", "", "", "", "", "", "", "", 2, 1).Data);
+
+                var line = net.GetPurchaseOrderDetail(order.Id).NetGarlicPurchaseOrderItemList.Single();
+                var modify = new ModifyNetGarlicPurchaseOrderDto { Id = order.Id, ShipperId = 1, ShipperName = "老王", FarmerName = "张三丰", FarmTypeId = 1, FarmTypeName = "白皮", OrderTime = "2024-05-01 08:00:00" };
+                modify.NetGarlicPurchaseOrderItemList.Add(new ModifyNetGarlicPurchaseOrderItemDto { Id = line.Id, SpecificationId = 20, SpecificationName = "5.5公分", Amount = 8, SingleVolume = 20, RemnantVolume = 0, UnitPrice = 3 });
+                Assert.True(net.ModifyNetGarlicPurchaseOrder(modify).Flag);
+                Assert.Equal("张三丰", net.GetPurchaseOrderDetail(order.Id).FarmerName);
+
+                Assert.True(net.RemovePurchaseOrderItem(line.Id).Flag);
+                Assert.Empty(net.GetPurchaseOrderDetail(order.Id).NetGarlicPurchaseOrderItemList);
+                Assert.True(net.RemovePurchaserOrder(order.Id).Flag);
+                Assert.Equal("李四", net.GetPurchaseOrder("", "", "", "", "", "", "", "", 1).ListPage.Data.Single().FarmerName);
+            }
+            finally
+            {
+                SyteriaServer.Paid = false;
+            }
+        }
+
+        [Fact]
+        public void SaleOrders()
+        {
+            StandIn.Login();
+            try
+            {
+                Member();
+                var net = ServiceFactory.GetSerivce<INetGarlicService>();
+                Assert.True(net.CreateSaleOrder(Sale("赵六", 1, 10)).Flag);
+                Assert.True(net.CreateSaleOrder(Sale("钱七", 2, 5)).Flag);
+                var order = net.GetSaleOrder("", "", "", "赵六", "", "", "", "", "", 1, 30).ListPage.Data.Single();
+                Assert.Equal(800, order.TotalPrice);
+                Assert.Single(net.GetSaleOrderPage("", "", "", "", "", "", "", "", "", 2, 1).Data);
+
+                var line = net.GetSaleOrderDetail(order.Id).NetGarlicSaleOrderItemList.Single();
+                var modify = new ModifyNetGarlicSaleOrderDto { Id = order.Id, ShipperId = 1, ShipperName = "老王", BuyerName = "赵六", BuyerPhone = "13900001111", FarmTypeId = 1, FarmTypeName = "白皮", OrderTime = "2024-05-02 08:00:00" };
+                modify.NetGarlicSaleOrderItemList.Add(new ModifyNetGarlicSaleOrderItemDto { Id = line.Id, SpecificationId = 20, SpecificationName = "5.5公分", Amount = 12, SingleVolume = 20, RemnantVolume = 0, UnitPrice = 4 });
+                Assert.True(net.ModifySaleOrder(modify).Flag);
+                Assert.Equal("13900001111", net.GetSaleOrderDetail(order.Id).BuyerPhone);
+
+                Assert.True(net.RemoveSaleOrderItem(line.Id).Flag);
+                Assert.Empty(net.GetSaleOrderDetail(order.Id).NetGarlicSaleOrderItemList);
+                Assert.True(net.RemoveSaleOrder(order.Id).Flag);
+                Assert.Equal("钱七", net.GetSaleOrder("", "", "", "", "", "", "", "", "", 1, 30).ListPage.Data.Single().BuyerName);
+            }
+            finally
+            {
+                SyteriaServer.Paid = false;
+            }
+        }
+
+        [Fact]
+        public void RemainAndStatistics()
+        {
+            StandIn.Login();
+            try
+            {
+                Member();
+                var net = ServiceFactory.GetSerivce<INetGarlicService>();
+                Assert.True(net.CreatePurchaseOrder(Purchase("张三", 7, 10, 20, 3)).Flag);
+                Assert.True(net.CreateSaleOrder(Sale("赵六", 7, 5)).Flag);
+
+                Assert.Equal(105, net.GetRemain("", "", "", "", "7", "", 1).SumRemainVolume);
+                var detail = net.GetRemainDetail(7, 1).ShipperProductList.Single();
+                Assert.Equal(new double[] { 205, 615, 100, 400, 105 }, new[] { detail.PurchaseVolume, detail.PurchaseTotalPrice, detail.SaleVolume, detail.SaleTotalPrice, detail.RemainVolume });
+
+                var statistics = ServiceFactory.GetSerivce<INetGarlicStatisticsService>().GetSpecStatisticsInfo("", "", "", "", "7", "");
+                Assert.Equal(10, statistics.PurchaserSpecStatisticsList.Single().Amount);
+                Assert.Equal(400, statistics.SaleSpecStatisticsList.Single().TotalPrice);
+            }
+            finally
+            {
+                SyteriaServer.Paid = false;
+            }
+        }
+    }
+}
