@@ -289,14 +289,17 @@ namespace Syteria.Stubs.Server
         }
 
         /// <summary>
-        /// 读请求的数据来源：同名资源，或保存同一实体类的资源，或其它控制器里同名的资源
+        /// 读请求的数据来源：同名资源，或同一控制器里名称为其结尾的资源，或保存同一实体类的资源，或其它控制器里同名的资源，
+        /// 或控制器里唯一的资源(数值列表除外：它取同一业务的所有订单行，如出库时可选的每件重量)
         /// </summary>
         private string Source(Route route)
         {
             string key;
             if (writable.Contains(route.Key)) return route.Key;
-            if (Elem(route.Data) != null && typeKeys.TryGetValue(Elem(route.Data), out key)) return key;
-            return route.Noun.Length == 0 ? null : writable.FirstOrDefault(s => s.EndsWith("/" + route.Noun));
+            var own = writable.Where(s => s.StartsWith(route.Controller + "/")).ToList();
+            key = own.Where(s => route.Noun.EndsWith(s.Substring(route.Controller.Length + 1))).OrderByDescending(s => s.Length).FirstOrDefault();
+            if (key != null || Elem(route.Data) != null && typeKeys.TryGetValue(Elem(route.Data), out key)) return key;
+            return (route.Noun.Length == 0 ? null : writable.FirstOrDefault(s => s.EndsWith("/" + route.Noun))) ?? (own.Count == 1 && ListOf(route.Data) != typeof(double) ? own[0] : null);
         }
 
         private JToken Build(Type type, Route route, JObject q, List<JObject> records, List<JObject> rows, string context)
@@ -714,7 +717,7 @@ namespace Syteria.Stubs.Server
                 Controller = classPath.Substring(classPath.LastIndexOf('/') + 1);
                 var match = Regex.Match(Name, "^([a-z]*)(.*)$");
                 Action = match.Groups[1].Value;
-                Noun = Regex.Replace(match.Groups[2].Value, "^(Current|Choosed)|(ByPage|Page|Detail|All|s)+$", "");
+                Noun = Regex.Replace(match.Groups[2].Value, "^Current|(ByPage|Page|Detail|All|s)+$", "");
                 Key = Controller + "/" + (Controller.EndsWith(Noun) ? Controller : Noun);
                 Data = method.ReturnType.GetGenericArguments()[0].GetGenericArguments()[0];
                 Params = method.GetParameters().Select(s => s.Name).ToArray();
