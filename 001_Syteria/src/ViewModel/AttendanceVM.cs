@@ -58,8 +58,10 @@ namespace Syteria.ViewModel
     /// <summary>
     /// 员工的新建与修改
     /// </summary>
-    public class EmployeeDetailVM : NotifyPropertyChanged
+    public class EmployeeDetailVM : RequiredFieldsVM
     {
+        public EmployeeDetailVM() : base(new[] { "EmployeeName", "EmployeeCode" }, new[] { "员工姓名", "身份证号" }) { }
+
         private long id;
         public long Id
         {
@@ -214,8 +216,10 @@ namespace Syteria.ViewModel
     /// <summary>
     /// 部门的新建与修改
     /// </summary>
-    public class DeptDetailVM : NotifyPropertyChanged
+    public class DeptDetailVM : RequiredFieldsVM
     {
+        public DeptDetailVM() : base(new[] { "DeptName" }, new[] { "部门名称" }) { }
+
         private long id;
         public long Id
         {

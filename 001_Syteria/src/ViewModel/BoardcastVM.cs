@@ -37,8 +37,10 @@ namespace Syteria.ViewModel
     /// <summary>
     /// 发布广播
     /// </summary>
-    public class BoardcastDetailVM : NotifyPropertyChanged
+    public class BoardcastDetailVM : RequiredFieldsVM
     {
+        public BoardcastDetailVM() : base(new[] { "Title", "Phone", "Content" }, new[] { "标题", "电话", "内容" }) { }
+
         private string title;
         public string Title
         {
@@ -170,8 +172,10 @@ namespace Syteria.ViewModel
     /// <summary>
     /// 修改我的广播
     /// </summary>
-    public class MyBroadcastDetailVM : NotifyPropertyChanged
+    public class MyBroadcastDetailVM : RequiredFieldsVM
     {
+        public MyBroadcastDetailVM() : base(new[] { "Title", "Phone", "Content" }, new[] { "标题", "电话", "内容" }) { }
+
         private long id;
         public long Id
         {

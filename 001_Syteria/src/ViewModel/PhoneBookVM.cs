@@ -54,8 +54,10 @@ namespace Syteria.ViewModel
     /// <summary>
     /// 分组的新建与修改
     /// </summary>
-    public class PhoneBookGroupDetailVM : NotifyPropertyChanged
+    public class PhoneBookGroupDetailVM : RequiredFieldsVM
     {
+        public PhoneBookGroupDetailVM() : base(new[] { "GroupName" }, new[] { "分组名称" }) { }
+
         private long groupId;
         public long GroupId
         {

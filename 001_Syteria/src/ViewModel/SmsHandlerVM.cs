@@ -31,8 +31,10 @@ namespace Syteria.ViewModel
     /// <summary>
     /// 短信群发
     /// </summary>
-    public class GroupSmsVM : NotifyPropertyChanged
+    public class GroupSmsVM : RequiredFieldsVM
     {
+        public GroupSmsVM() : base(new[] { "SendPhones", "SendContent" }, new[] { "手机号", "短信内容" }) { }
+
         public ObservableCollection<SmsContactGroupVM> SmsContactGroupList { get; } = new ObservableCollection<SmsContactGroupVM>();
 
         private string sendPhones;

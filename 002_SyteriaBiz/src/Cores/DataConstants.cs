@@ -37,14 +37,14 @@ namespace Syteria.Cores
         };
 
         /// <summary>
-        /// 净蒜规格 标准版（规格组 10000）
+        /// 净蒜规格 标准版（规格组 10000）；规格Id = 10000 + 公分 × 1000，首页按此Id取饼图颜色
         /// </summary>
         public static readonly Dictionary<string, long> DefaultNetGarlicSpecDictionary = new Dictionary<string, long>
         {
-            { "5.0公分", 1 },
-            { "5.5公分", 2 },
-            { "6.0公分", 3 },
-            { "6.5公分", 4 }
+            { "5.0公分", 15000 },
+            { "5.5公分", 15500 },
+            { "6.0公分", 16000 },
+            { "6.5公分", 16500 }
         };
 
         /// <summary>
@@ -52,11 +52,11 @@ namespace Syteria.Cores
         /// </summary>
         public static readonly Dictionary<string, long> SevenNetGarlicSpecDictionary = new Dictionary<string, long>
         {
-            { "5.0公分", 1 },
-            { "5.5公分", 2 },
-            { "6.0公分", 3 },
-            { "6.5公分", 4 },
-            { "7.0公分", 5 }
+            { "5.0公分", 15000 },
+            { "5.5公分", 15500 },
+            { "6.0公分", 16000 },
+            { "6.5公分", 16500 },
+            { "7.0公分", 17000 }
         };
 
         /// <summary>
