@@ -6,6 +6,9 @@ using Syteria.Skin.Presentation;
 using Syteria.Skin.Windows;
 using Syteria.Skin.Windows.Controls;
 using Syteria.Skin.Windows.Navigation;
+using NavigationEventArgs = Syteria.Skin.Windows.Navigation.NavigationEventArgs;
+using NavigatingCancelEventArgs = Syteria.Skin.Windows.Navigation.NavigatingCancelEventArgs;
+using FragmentNavigationEventArgs = Syteria.Skin.Windows.Navigation.FragmentNavigationEventArgs;
 using Syteria.ViewModel;
 using Syteria.Biz.Service;
 using System;
@@ -13,6 +16,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Navigation;
 
 namespace Syteria.Pages.Purchase
 {

@@ -6,12 +6,16 @@ using Syteria.Pages.Common;
 using Syteria.Skin.Windows;
 using Syteria.Skin.Windows.Controls;
 using Syteria.Skin.Windows.Navigation;
+using NavigationEventArgs = Syteria.Skin.Windows.Navigation.NavigationEventArgs;
+using NavigatingCancelEventArgs = Syteria.Skin.Windows.Navigation.NavigatingCancelEventArgs;
+using FragmentNavigationEventArgs = Syteria.Skin.Windows.Navigation.FragmentNavigationEventArgs;
 using Syteria.ViewModel;
 using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
+using System.Windows.Navigation;
 
 namespace Syteria.Pages.Manage.Farmer
 {

@@ -6,6 +6,9 @@ using Syteria.Pages.Common;
 using Syteria.Skin.Windows;
 using Syteria.Skin.Windows.Controls;
 using Syteria.Skin.Windows.Navigation;
+using NavigationEventArgs = Syteria.Skin.Windows.Navigation.NavigationEventArgs;
+using NavigatingCancelEventArgs = Syteria.Skin.Windows.Navigation.NavigatingCancelEventArgs;
+using FragmentNavigationEventArgs = Syteria.Skin.Windows.Navigation.FragmentNavigationEventArgs;
 using Syteria.ViewModel;
 using System;
 using System.Collections.Generic;
@@ -13,6 +16,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
+using System.Windows.Navigation;
 using Syteria.Framework.Stamp;
 
 namespace Syteria.Pages.Settings.Printer

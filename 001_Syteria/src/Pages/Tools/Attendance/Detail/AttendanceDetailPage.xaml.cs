@@ -10,10 +10,14 @@
 using Syteria.Skin.Windows;
 using Syteria.Skin.Windows.Controls;
 using Syteria.Skin.Windows.Navigation;
+using NavigationEventArgs = Syteria.Skin.Windows.Navigation.NavigationEventArgs;
+using NavigatingCancelEventArgs = Syteria.Skin.Windows.Navigation.NavigatingCancelEventArgs;
+using FragmentNavigationEventArgs = Syteria.Skin.Windows.Navigation.FragmentNavigationEventArgs;
 using Syteria.ViewModel;
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Navigation;
 
 namespace Syteria.Pages.Tools.Attendance.Detail
 {

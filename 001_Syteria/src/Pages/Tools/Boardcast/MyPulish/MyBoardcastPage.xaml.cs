@@ -8,6 +8,7 @@
  */
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Navigation;
 using Syteria.Biz.Dto.Remote;
 using Syteria.Biz.Service;
 using Syteria.Framework.Factory;
@@ -17,6 +18,9 @@ using Syteria.Skin.Windows;
 using Syteria.Cores;
 using Syteria.Pages.Common;
 using Syteria.Skin.Windows.Navigation;
+using NavigationEventArgs = Syteria.Skin.Windows.Navigation.NavigationEventArgs;
+using NavigatingCancelEventArgs = Syteria.Skin.Windows.Navigation.NavigatingCancelEventArgs;
+using FragmentNavigationEventArgs = Syteria.Skin.Windows.Navigation.FragmentNavigationEventArgs;
 using Syteria.Skin.Windows.Controls;
 
 namespace Syteria.Pages.Tools.Boardcast.MyPulish
