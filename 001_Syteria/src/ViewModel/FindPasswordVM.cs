@@ -1,5 +1,5 @@
 /*
- * 找回密码的表单。
+ * 找回密码的表单：验证码登录的字段（手机号、验证码）加上新密码与确认密码。
  */
 
 namespace Syteria.ViewModel
@@ -7,25 +7,10 @@ namespace Syteria.ViewModel
     /// <summary>
     /// 找回密码
     /// </summary>
-    public class FindPasswordVM : LoginFormVM
+    public class FindPasswordVM : ValidationCodeVM
     {
-        private string phoneNumber;
         private string password;
         private string confirmPassword;
-        private string validationCode;
-
-        public string PhoneNumber
-        {
-            get { return phoneNumber; }
-            set
-            {
-                if (phoneNumber != value)
-                {
-                    phoneNumber = value;
-                    OnPropertyChanged("PhoneNumber");
-                }
-            }
-        }
 
         public string Password
         {
@@ -53,25 +38,6 @@ namespace Syteria.ViewModel
             }
         }
 
-        public string ValidationCode
-        {
-            get { return validationCode; }
-            set
-            {
-                if (validationCode != value)
-                {
-                    validationCode = value;
-                    OnPropertyChanged("ValidationCode");
-                }
-            }
-        }
-
-        public string PhoneNumberMistake
-        {
-            get { return GetMistake("PhoneNumber"); }
-            set { SetMistake("PhoneNumber", value); }
-        }
-
         public string PasswordMistake
         {
             get { return GetMistake("Password"); }
@@ -82,12 +48,6 @@ namespace Syteria.ViewModel
         {
             get { return GetMistake("ConfirmPassword"); }
             set { SetMistake("ConfirmPassword", value); }
-        }
-
-        public string ValidationCodeMistake
-        {
-            get { return GetMistake("ValidationCode"); }
-            set { SetMistake("ValidationCode", value); }
         }
     }
 }

@@ -208,22 +208,8 @@ namespace Syteria.ViewModel
     /// <summary>
     /// 一条短信草稿
     /// </summary>
-    public class SmsDraftInfoVM : NotifyPropertyChanged
+    public class SmsDraftInfoVM : SmsSendInfoVM
     {
-        public long Id { get; set; }
-
-        public int SendCount { get; set; }
-
-        public string SendTime { get; set; }
-
-        public string SendTypeText { get; set; }
-
-        public string Accepter { get; set; }
-
-        public string AccepterPhone { get; set; }
-
-        public string Content { get; set; }
-
         public string LastUpdateTime { get; set; }
     }
 
