@@ -23,8 +23,10 @@ namespace Syteria.ViewModel
     /// <summary>
     /// 编辑买货方
     /// </summary>
-    public class ManagerBuyerDetailVM : NotifyPropertyChanged
+    public class ManagerBuyerDetailVM : RequiredFieldsVM
     {
+        public ManagerBuyerDetailVM() : base(new[] { "BuyerName" }, new[] { "名称" }) { }
+
         private string buyerName;
         private string phone;
         private string description;

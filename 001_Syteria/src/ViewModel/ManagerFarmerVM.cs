@@ -52,8 +52,10 @@ namespace Syteria.ViewModel
     /// <summary>
     /// 编辑农户
     /// </summary>
-    public class ManagerFarmerDetailVM : NotifyPropertyChanged
+    public class ManagerFarmerDetailVM : RequiredFieldsVM
     {
+        public ManagerFarmerDetailVM() : base(new[] { "FarmerName" }, new[] { "姓名" }) { }
+
         private string farmerName;
         private string phone;
         private string description;

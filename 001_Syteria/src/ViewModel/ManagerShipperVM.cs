@@ -29,8 +29,10 @@ namespace Syteria.ViewModel
     /// <summary>
     /// 编辑收购商
     /// </summary>
-    public class ManagerShipperDetailVM : NotifyPropertyChanged
+    public class ManagerShipperDetailVM : RequiredFieldsVM
     {
+        public ManagerShipperDetailVM() : base(new[] { "ShipperName" }, new[] { "配送员名称" }) { }
+
         private string shipperName;
         private string phone;
         private string address;

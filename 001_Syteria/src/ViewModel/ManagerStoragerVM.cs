@@ -45,8 +45,10 @@ namespace Syteria.ViewModel
     /// <summary>
     /// 编辑客户
     /// </summary>
-    public class ManagerStoragerDetailVM : NotifyPropertyChanged
+    public class ManagerStoragerDetailVM : RequiredFieldsVM
     {
+        public ManagerStoragerDetailVM() : base(new[] { "CustomName" }, new[] { "姓名" }) { }
+
         private string customName;
         private string customPhone;
         private string description;

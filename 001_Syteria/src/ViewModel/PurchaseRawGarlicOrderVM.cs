@@ -12,7 +12,7 @@ namespace Syteria.ViewModel
     /// <summary>
     /// 原皮收购开票
     /// </summary>
-    internal class PurchaseRawGarlicOrderVM : NotifyPropertyChanged
+    internal class PurchaseRawGarlicOrderVM : RequiredFieldsVM
     {
         private long? shipperId;
         private string shipperName;
@@ -23,7 +23,7 @@ namespace Syteria.ViewModel
         private string serialNumber;
         private DateTime orderTime = DateTime.Now;
 
-        public PurchaseRawGarlicOrderVM()
+        public PurchaseRawGarlicOrderVM() : base(new[] { "FarmTypeId" }, new[] { "类型" })
         {
             SumOrderItemVMList.Add(new PurchaseRawGarlicOrderItemVM() { SpecificationName = "总计" });
         }

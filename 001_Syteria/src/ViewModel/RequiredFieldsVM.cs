@@ -26,7 +26,7 @@ namespace Syteria.ViewModel
             get
             {
                 int i = System.Array.IndexOf(properties, columnName);
-                return i >= 0 && string.IsNullOrWhiteSpace((string)GetType().GetProperty(columnName).GetValue(this)) ? names[i] + "不能为空" : null;
+                return i >= 0 && string.IsNullOrWhiteSpace(System.Convert.ToString(GetType().GetProperty(columnName).GetValue(this))) ? names[i] + "不能为空" : null;
             }
         }
     }

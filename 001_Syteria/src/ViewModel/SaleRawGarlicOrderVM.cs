@@ -10,7 +10,7 @@ namespace Syteria.ViewModel
     /// <summary>
     /// 原皮出售开票
     /// </summary>
-    internal class SaleRawGarlicOrderVM : NotifyPropertyChanged
+    internal class SaleRawGarlicOrderVM : RequiredFieldsVM
     {
         private long? shipperId;
         private string buyerPhone;
@@ -20,7 +20,7 @@ namespace Syteria.ViewModel
         private string serialNumber;
         private DateTime orderTime = DateTime.Now;
 
-        public SaleRawGarlicOrderVM()
+        public SaleRawGarlicOrderVM() : base(new[] { "BuyerName", "FarmTypeId" }, new[] { "买货方", "类型" })
         {
             SumOrderItemVmList.Add(new SaleRawGarlicOrderItemVM() { SpecificationName = "总计" });
         }
