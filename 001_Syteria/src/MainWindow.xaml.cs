@@ -76,6 +76,16 @@ namespace Syteria
             }
         }
 
+        // 点击已选中的菜单（不触发切换）：重新打开它的页面
+        private void MainMenus_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            ListBoxItem item = MainMenus.ContainerFromElement((DependencyObject)e.OriginalSource) as ListBoxItem;
+            if (item != null && item.IsSelected)
+            {
+                PagesHelper.RedirectToPage(PageContentFrame, (MainMenus.SelectedItem as Link).UrlSource);
+            }
+        }
+
         private void BtnMember_Click(object sender, RoutedEventArgs e)
         {
             CheckOpenedMember();

@@ -324,6 +324,13 @@ namespace Syteria.Pages.Purchase.NetGarlic
                 specificationIds = string.Join(",", specList);
             }
 
+            // 单件重量
+            List<string> singleVolumeList = saleNetGarlicVm.SearchTagList.Where(st => st.TagType == SearchTagType.SignleVolume).Select(st => st.Code).ToList();
+            if (singleVolumeList != null && singleVolumeList.Count > 0)
+            {
+                singleVolumes = string.Join(",", singleVolumeList);
+            }
+
             // 物流方
             List<string> shipperList = saleNetGarlicVm.SearchTagList.Where(st => st.TagType == SearchTagType.Shipper)
                 .Select(st => st.Code).ToList();
@@ -985,6 +992,13 @@ namespace Syteria.Pages.Purchase.NetGarlic
                     specificationIds = string.Join(",", specList);
                 }
 
+                // 单件重量
+                List<string> singleVolumeList = saleNetGarlicVm.SearchTagList.Where(st => st.TagType == SearchTagType.SignleVolume).Select(st => st.Code).ToList();
+                if (singleVolumeList != null && singleVolumeList.Count > 0)
+                {
+                    singleVolumes = string.Join(",", singleVolumeList);
+                }
+
                 // 物流方
                 List<string> shipperList = saleNetGarlicVm.SearchTagList.Where(st => st.TagType == SearchTagType.Shipper)
                     .Select(st => st.Code).ToList();
@@ -1283,6 +1297,13 @@ namespace Syteria.Pages.Purchase.NetGarlic
             if (specList != null && specList.Count > 0)
             {
                 specificationIds = string.Join(",", specList);
+            }
+
+            // 单件重量
+            List<string> singleVolumeList = saleNetGarlicVm.SearchTagList.Where(st => st.TagType == SearchTagType.SignleVolume).Select(st => st.Code).ToList();
+            if (singleVolumeList != null && singleVolumeList.Count > 0)
+            {
+                singleVolumes = string.Join(",", singleVolumeList);
             }
 
             // 物流方

@@ -56,6 +56,13 @@ namespace Syteria.Pages.Purchase.RawGarlic
             Staffer staffer = new Staffer(this);
             staffer.DoExecute += (o, d) =>
             {
+                IPurchaserService purchaserService = ServiceFactory.GetSerivce<IPurchaserService>();
+                var purchaserDto = purchaserService.GetPurchaserCompanyInfo();
+                if (!purchaserDto.Flag)
+                {
+                    d.FromBaseDto(purchaserDto);
+                    return;
+                }
                 IRawGarlicService service = ServiceFactory.GetSerivce<IRawGarlicService>();
 
                 ShipperProductDetailDto shipperProductDetail = service.GetRemainDetail(shipperId, farmTypeId);
@@ -67,6 +74,7 @@ namespace Syteria.Pages.Purchase.RawGarlic
                         #region 详情
                         /*基本信息*/
                         OverstockRawGarlicDetailVM overstockRawGarlicdetailVM = this.DataContext as OverstockRawGarlicDetailVM;
+                        overstockRawGarlicdetailVM.CompanyName = purchaserDto.CompanyName;
                         overstockRawGarlicdetailVM.FarmTypeId = shipperProductDetail.FarmTypeId;
                         overstockRawGarlicdetailVM.FarmTypeName = shipperProductDetail.FarmTypeName;
                         overstockRawGarlicdetailVM.ShipperId = shipperProductDetail.ShipperId;

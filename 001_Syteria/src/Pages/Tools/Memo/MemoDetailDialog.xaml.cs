@@ -110,6 +110,7 @@ namespace Syteria.Pages.Tools.Memo
                         model.ContentText = memoDto.Content;
                         model.Frequency = memoDto.Frequency;
                         model.AheadTime = memoDto.AheadTime;
+                        model.IsAlert = memoDto.IsAlert;
                         model.AlertDate = DateTime.Parse(memoDto.AlertDate);
                         string hour = "00", minute="00";
                         if (!string.IsNullOrWhiteSpace(memoDto.AlertTime))
