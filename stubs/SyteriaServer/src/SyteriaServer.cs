@@ -1,5 +1,5 @@
 // 业务服务器的替身(stand-in)：不是真正的业务服务器，只让客户端的远程接口在本机有处可连。
-// 它是127.0.0.1上的内存HTTP服务(启动：mono SyteriaServer.exe <端口>)，路由取自Syteria.Biz的I*Remote接口：
+// 它是127.0.0.1上的内存HTTP服务(启动：mono SyteriaServer.exe <端口> [最新版本])，路由取自Syteria.Biz的I*Remote接口：
 // create/save/modify/remove类请求按资源保存在内存里(每个账户一份)，get/list/page类请求从保存的数据回答，
 // 数据按接口声明的实体类的形状输出；报表、统计、余货为已保存订单的合计。账户(注册、密码或短信验证码登录、找回密码)
 // 是真实的用户表，“发送”的验证码打印在控制台上；没有有效token的请求得到Code 400。
@@ -49,6 +49,11 @@ namespace Syteria.Stubs.Server
 
         public int Port { get; private set; }
 
+        /// <summary>
+        /// GET /api/Software/getLatest 回答的最新版本(启动时端口后的第二个参数)，为null时不回答版本
+        /// </summary>
+        public string LatestVersion { get; set; }
+
         public SyteriaServer(int port)
         {
             Port = port;
@@ -70,7 +75,7 @@ namespace Syteria.Stubs.Server
         public static void Main(string[] args)
         {
             int port = args.Length > 0 ? int.Parse(args[0]) : 8080;
-            new SyteriaServer(port).Start();
+            new SyteriaServer(port) { LatestVersion = args.Length > 1 ? args[1] : null }.Start();
             Console.WriteLine("业务服务器替身已启动：http://127.0.0.1:" + port + "/");
             Thread.Sleep(Timeout.Infinite);
         }
@@ -159,7 +164,7 @@ namespace Syteria.Stubs.Server
                 if (user == null && !(route.Controller == "Auth" || route.Controller == "Software" || route.Name == "register" || route.Name.EndsWith("ValidCode")))
                     return Reply(400, "登录已失效，请重新登录");
                 current = Store(user);
-                return Account(route, q, user) ?? Member(route, q) ?? Generic(route, q, list, current);
+                return Account(route, q, user) ?? Member(route, q) ?? Software(route) ?? Generic(route, q, list, current);
             }
         }
 
@@ -247,6 +252,14 @@ namespace Syteria.Stubs.Server
                     return Reply(1000, null, Paid ? 3 : 1);
             }
             return null;
+        }
+        #endregion
+
+        #region 软件版本：启动时给出的最新版本
+        private string Software(Route route)
+        {
+            if (route.Path != "/api/Software/getLatest" || LatestVersion == null) return null;
+            return Reply(1000, null, Conform(new JObject { ["Id"] = 1, ["Title"] = "Syteria " + LatestVersion, ["Version"] = LatestVersion, ["FileUrl"] = "http://127.0.0.1:" + Port + "/software/app." + LatestVersion + ".zip", ["Addtime"] = Now() }, route.Data));
         }
         #endregion
 

@@ -21,6 +21,11 @@ namespace Syteria.Tests.Server
         private static string config;
 
         /// <summary>
+        /// 指向替身的客户端配置文件(另一个进程里的客户端也可用它)
+        /// </summary>
+        public static string ConfigFile => config;
+
+        /// <summary>
         /// 已启动的替身(第一次用到StandIn时启动)
         /// </summary>
         public static readonly SyteriaServer Server = Start();
