@@ -23,7 +23,7 @@ using System.Threading;
 
 namespace Syteria.Stubs.Server
 {
-    public class SyteriaServer
+    public partial class SyteriaServer
     {
         /// <summary>
         /// 会员/短信服务的支付状态。只有测试代码可以设为true，本服务自己从不设置
@@ -159,7 +159,7 @@ namespace Syteria.Stubs.Server
                 if (user == null && !(route.Controller == "Auth" || route.Controller == "Software" || route.Name == "register" || route.Name.EndsWith("ValidCode")))
                     return Reply(400, "登录已失效，请重新登录");
                 current = Store(user);
-                return Account(route, q, user) ?? Member(route, q) ?? Generic(route, q, list, current);
+                return Account(route, q, user) ?? Member(route, q) ?? Tools(route, q, list) ?? Generic(route, q, list, current);
             }
         }
 
