@@ -205,7 +205,7 @@ namespace Syteria.Tests.Tools
             Assert.Empty(sign.GetSignDetail(month + "-01 00:00:00", DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd") + " 23:59:59", "", -1, -1));
             //工资：按部门里同性别的工资标准，半班一天
             var salary = ServiceFactory.GetSerivce<IWorkEmployeeSalaryService>().GetEmployeeSalary(month + "-01", today).Single();
-            Assert.Equal(new object[] { 1L, 100d, 0L }, new object[] { salary.HalfShiftDay, salary.HalfShiftSalary, salary.AllShiftDay });
+            Assert.Equal(new object[] { 1L, 100d, 0L, 100d }, new object[] { salary.HalfShiftDay, salary.HalfShiftSalary, salary.AllShiftDay, salary.EmployeeSalary });
             Assert.Empty(ServiceFactory.GetSerivce<IWorkOperationLogService>().GetAll(null));
         }
 

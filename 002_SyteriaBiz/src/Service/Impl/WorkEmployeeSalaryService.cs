@@ -65,7 +65,7 @@ namespace Syteria.Biz.Service.Impl
                     dto.HalfShiftSalary = remote.HalfShiftSalary.GetValueOrDefault();
                     dto.AllShiftDay = remote.AllShiftDay.GetValueOrDefault();
                     dto.AllShiftSalary = remote.AllShiftSalary.GetValueOrDefault();
-                    dto.EmployeeSalary = dto.EmployeeSalary;
+                    dto.EmployeeSalary = remote.EmployeeSalary.GetValueOrDefault();
 
                     result.Add(dto);
                 }
