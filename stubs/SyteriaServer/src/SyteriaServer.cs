@@ -281,10 +281,12 @@ namespace Syteria.Stubs.Server
                     break;
                 default:
                     string key = Source(route);
-                    var records = key == null ? null : Filter(List(store, key), q).ToList();
+                    var records = key == null ? null : Narrow(Filter(List(store, key), q).ToList(), q);
+                    if (id != null && records != null && Elem(route.Data) == route.Data && !records.Any(r => (string)r["Id"] == id)) return Reply(1001, "数据不存在或已删除");
                     var rows = Filter(records != null ? Lines(records, Kind(key)) : OrderLines(store, route.Controller), q).ToList();
                     return Reply(1000, null, Build(route.Data, route, q, records, rows, route.Path));
             }
+            if (record != null && Kind(route.Key) != null) Weighed(record);
             return Reply(1000, null, record == null || route.Data == typeof(object) ? null : Shape(record, route.Data));
         }
 
@@ -404,8 +406,16 @@ namespace Syteria.Stubs.Server
 
         private void AssignIds(JObject record)
         {
-            if (record["Id"] == null || record["Id"].Type == JTokenType.Null) record["Id"] = ++nextId;
+            if (record["Id"] == null || record["Id"].Type == JTokenType.Null || Num(record["Id"]) == 0) record["Id"] = ++nextId;
             foreach (var item in record.Properties().Select(s => s.Value).OfType<JArray>().SelectMany(s => s).OfType<JObject>()) AssignIds(item);
+        }
+
+        /// <summary>
+        /// 订单行(票据行)中既没有重量也没有件数的行不保存：开票对话框为每个规格都发一行，没填的行重量为0
+        /// </summary>
+        private static void Weighed(JObject record)
+        {
+            foreach (var line in ItemsOf(record).Where(s => s.Properties().Any(p => Regex.IsMatch(p.Name, "Volume|Amount")) && Volume(s) == 0 && Amount(s) == 0)) line.Remove();
         }
 
         private static JObject Find(Dictionary<string, List<JObject>> store, string id)
@@ -458,6 +468,43 @@ namespace Syteria.Stubs.Server
         {
             double? a = Num(field), b = Num(value);
             return a != null && b != null ? a == b : field != null && field.ToString().IndexOf(value ?? "", StringComparison.OrdinalIgnoreCase) >= 0;
+        }
+
+        /// <summary>
+        /// 按订单行(票据行)的字段筛选：参数对应的字段记录本身没有而行里有时(如规格、每件重量、库号)，
+        /// 只留下有相符的行的记录，记录里也只留下相符的行(列表页按行显示)
+        /// </summary>
+        private static List<JObject> Narrow(List<JObject> records, JObject q)
+        {
+            var lines = records.SelectMany(ItemsOf).ToList();
+            var filters = new JObject(q.Properties().Where(p => !Regex.IsMatch(p.Name, "^(Id|PageIndex|PageSize|STime|ETime)$") && !Regex.IsMatch((string)p.Value ?? "", "^(|0|-1)$")
+                && lines.Any(l => Names(l, p.Name)) && !records.Any(r => Names(r, p.Name))));
+            if (!filters.HasValues) return records;
+            var result = new List<JObject>();
+            foreach (var record in records.Select(r => (JObject)r.DeepClone()))
+            {
+                var items = ItemsOf(record);
+                foreach (var item in items.Except(Filter(items, filters)).ToList()) item.Remove();
+                if (ItemsOf(record).Any()) result.Add(record);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// 记录本身(不算明细行)有参数对应的字段：同名或以其结尾，xxxIds/xxxs对应xxxId/xxx
+        /// </summary>
+        private static bool Names(JObject record, string name)
+        {
+            string single = Regex.Replace(name, "s$", "");
+            return record.Properties().Any(f => !(f.Value is JArray) && (f.Name.EndsWith(single) || f.Name.Equals(single, StringComparison.OrdinalIgnoreCase)));
+        }
+
+        /// <summary>
+        /// 记录的明细行(订单行、票据行)
+        /// </summary>
+        private static List<JObject> ItemsOf(JObject record)
+        {
+            return record.Properties().Select(s => s.Value).OfType<JArray>().SelectMany(s => s).OfType<JObject>().ToList();
         }
         #endregion
 
