@@ -3,6 +3,7 @@
 // create/save/modify/remove类请求按资源保存在内存里(每个账户一份)，get/list/page类请求从保存的数据回答，
 // 数据按接口声明的实体类的形状输出；报表、统计、余货为已保存订单的合计。账户(注册、密码或短信验证码登录、找回密码)
 // 是真实的用户表，“发送”的验证码打印在控制台上；没有有效token的请求得到Code 400。
+// 购销、首页、管理、设置页读回的专门回答在SyteriaServer.Purchase.cs。
 // 会员始终是未开通：只有测试代码可以把Paid设为true，本服务自己从不设置。
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -23,7 +24,7 @@ using System.Threading;
 
 namespace Syteria.Stubs.Server
 {
-    public class SyteriaServer
+    public partial class SyteriaServer
     {
         /// <summary>
         /// 会员/短信服务的支付状态。只有测试代码可以设为true，本服务自己从不设置
@@ -159,7 +160,7 @@ namespace Syteria.Stubs.Server
                 if (user == null && !(route.Controller == "Auth" || route.Controller == "Software" || route.Name == "register" || route.Name.EndsWith("ValidCode")))
                     return Reply(400, "登录已失效，请重新登录");
                 current = Store(user);
-                return Account(route, q, user) ?? Member(route, q) ?? Generic(route, q, list, current);
+                return Account(route, q, user) ?? Member(route, q) ?? Purchase(route, q) ?? Generic(route, q, list, current);
             }
         }
 
@@ -566,7 +567,7 @@ namespace Syteria.Stubs.Server
 
         /// <summary>
         /// 按字段名合计：xxxCount为订单数，AvgPrice/UnitPrice为均价，Tunnage为吨数，Volume为重量，Price/Money为金额，Amount为件数；
-        /// 名称中的Purchase/Obtain/Receipt只计收入，Sale/Take/Payment只计出去，Remain/Diff为两者之差，Today/Yesterday/Week/Year为时间段
+        /// 名称中的Purchase/Obtain/Receipt只计收入，Sale/Take/Payment只计出去，Remain/Diff为两者之差(统计的RemainVolume为各行零头之和)，Today/Yesterday/Week/Year为时间段
         /// </summary>
         private static JToken Measure(string name, List<JObject> rows, string context, bool kinds)
         {
@@ -575,6 +576,7 @@ namespace Syteria.Stubs.Server
             Func<JObject, double> sign = r => kind == 0 ? ((int?)r["__k"] ?? 1) : 1;
             double volume = lines.Sum(r => sign(r) * Volume(r)), money = lines.Sum(r => sign(r) * Money(r)), amount = lines.Sum(r => sign(r) * Amount(r));
             if (name.Contains("Count")) return lines.Select(r => (string)r["__o"] ?? r.ToString()).Distinct().LongCount();
+            if (name == "RemainVolume" && context.Contains("Statistics")) return lines.Sum(r => Num(r["RemnantVolume"]) ?? 0);
             if (Regex.IsMatch(name, "AvgPrice|UnitPrice")) return volume == 0 ? 0 : Math.Round(money / volume, 2);
             if (Regex.IsMatch(name, "Tunnage|TonNumber")) return volume / 2000;
             if (name.EndsWith("SingleVolume")) return null;

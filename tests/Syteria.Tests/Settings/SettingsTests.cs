@@ -1,7 +1,11 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text;
+using Newtonsoft.Json;
 using Syteria.Biz.Dto.Remote;
 using Syteria.Biz.Service;
+using Syteria.Cores;
 using Syteria.Framework.Factory;
 using Syteria.Tests.Server;
 using Xunit;
@@ -9,7 +13,7 @@ using Xunit;
 namespace Syteria.Tests.Settings
 {
     /// <summary>
-    /// 设置的工作(C1–C6、C8)：保存后读回，经ServiceFactory连到业务服务器替身
+    /// 设置的工作(C1–C8)：保存后读回，经ServiceFactory连到业务服务器替身；地区、单价模板和每件重量的行由服务器提供
     /// </summary>
     [Collection(StandIn.Collection)]
     public class SettingsTests
@@ -21,6 +25,9 @@ namespace Syteria.Tests.Settings
         public void CompanyInfo()
         {
             StandIn.Login();
+            Assert.Contains("山东省", common.GetProvince().Select(s => s.Name));
+            Assert.Contains("济宁市", common.GetCity("370000").Select(s => s.Name));
+            Assert.Equal("金乡县", common.GetDistrict("370800").Single(s => s.Code == "370828").Name);
             Assert.True(settings.SavePurchaserCompanyInfo("金乡蒜业", "13900001111", "370000", "370800", "370828", "城关镇", "王经理").Flag);
             var info = settings.GetPurchaserCompanyInfo();
             Assert.Equal(new[] { "金乡蒜业", "13900001111", "370000", "370800", "370828", "城关镇", "王经理" },
@@ -77,9 +84,23 @@ namespace Syteria.Tests.Settings
         }
 
         [Fact]
+        public void UnitPrices()
+        {
+            StandIn.Login();
+            var template = settings.GetSpecPriceTemplate().Single();
+            Assert.Equal(DataConstants.DefaultNetGarlicSpecDictionary.Values, template.SpecPriceTemplateRelationList.Select(s => s.SpecificationId));
+            var rows = template.SpecPriceTemplateRelationList.Select(s => new SpecPriceTemplateRelationDto { Id = s.Id, SpecificationId = s.SpecificationId, SpecificationName = s.SpecificationName, Price = 3.5 }).ToList();
+            string saved = Convert.ToBase64String(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(rows)));
+            Assert.False(settings.SaveSpecPriceTemplateRelation(template.Id + 1, saved).Flag);
+            Assert.True(settings.SaveSpecPriceTemplateRelation(template.Id, saved).Flag);
+            Assert.All(settings.GetSpecPriceTemplate().Single().SpecPriceTemplateRelationList, s => Assert.Equal(3.5, s.Price));
+        }
+
+        [Fact]
         public void UnitVolumes()
         {
             StandIn.Login();
+            Assert.Equal(DataConstants.DefaultNetGarlicSpecDictionary.Keys, settings.GetUnitSpecificationVolume().Select(s => s.SpecificationName));
             var rows = new List<SpecificationVolumeDto> { new SpecificationVolumeDto { SpecificationId = 1, SpecificationName = "5.0公分", Volume = 20 }, new SpecificationVolumeDto { SpecificationId = 2, SpecificationName = "5.5公分", Volume = 25 } };
             Assert.True(settings.SaveUnitSpecificationVolume(rows).Flag);
             Assert.Equal(new[] { 20.0, 25.0 }, settings.GetUnitSpecificationVolume().Select(s => s.Volume));
