@@ -3,6 +3,7 @@
 // create/save/modify/remove类请求按资源保存在内存里(每个账户一份)，get/list/page类请求从保存的数据回答，
 // 数据按接口声明的实体类的形状输出；报表、统计、余货为已保存订单的合计。账户(注册、密码或短信验证码登录、找回密码)
 // 是真实的用户表，“发送”的验证码打印在控制台上；没有有效token的请求得到Code 400。
+// 购销、首页、管理、设置页读回的专门回答在SyteriaServer.Purchase.cs。
 // 会员始终是未开通：只有测试代码可以把Paid设为true，本服务自己从不设置。
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -164,7 +165,7 @@ namespace Syteria.Stubs.Server
                 if (user == null && !(route.Controller == "Auth" || route.Controller == "Software" || route.Name == "register" || route.Name.EndsWith("ValidCode")))
                     return Reply(400, "登录已失效，请重新登录");
                 current = Store(user);
-                return Account(route, q, user) ?? Member(route, q) ?? Software(route) ?? Tools(route, q, list) ?? Generic(route, q, list, current);
+                return Account(route, q, user) ?? Member(route, q) ?? Software(route) ?? Purchase(route, q) ?? Tools(route, q, list) ?? Generic(route, q, list, current);
             }
         }
 
@@ -294,10 +295,12 @@ namespace Syteria.Stubs.Server
                     break;
                 default:
                     string key = Source(route);
-                    var records = key == null ? null : Filter(List(store, key), q).ToList();
+                    var records = key == null ? null : Narrow(Filter(List(store, key), q).ToList(), q);
+                    if (id != null && records != null && Elem(route.Data) == route.Data && !records.Any(r => (string)r["Id"] == id)) return Reply(1001, "数据不存在或已删除");
                     var rows = Filter(records != null ? Lines(records, Kind(key)) : OrderLines(store, route.Controller), q).ToList();
                     return Reply(1000, null, Build(route.Data, route, q, records, rows, route.Path));
             }
+            if (record != null && Kind(route.Key) != null) Weighed(record);
             return Reply(1000, null, record == null || route.Data == typeof(object) ? null : Shape(record, route.Data));
         }
 
@@ -417,8 +420,16 @@ namespace Syteria.Stubs.Server
 
         private void AssignIds(JObject record)
         {
-            if (record["Id"] == null || record["Id"].Type == JTokenType.Null) record["Id"] = ++nextId;
+            if (record["Id"] == null || record["Id"].Type == JTokenType.Null || Num(record["Id"]) == 0) record["Id"] = ++nextId;
             foreach (var item in record.Properties().Select(s => s.Value).OfType<JArray>().SelectMany(s => s).OfType<JObject>()) AssignIds(item);
+        }
+
+        /// <summary>
+        /// 订单行(票据行)中既没有重量也没有件数的行不保存：开票对话框为每个规格都发一行，没填的行重量为0
+        /// </summary>
+        private static void Weighed(JObject record)
+        {
+            foreach (var line in ItemsOf(record).Where(s => s.Properties().Any(p => Regex.IsMatch(p.Name, "Volume|Amount")) && Volume(s) == 0 && Amount(s) == 0)) line.Remove();
         }
 
         private static JObject Find(Dictionary<string, List<JObject>> store, string id)
@@ -471,6 +482,43 @@ namespace Syteria.Stubs.Server
         {
             double? a = Num(field), b = Num(value);
             return a != null && b != null ? a == b : field != null && field.ToString().IndexOf(value ?? "", StringComparison.OrdinalIgnoreCase) >= 0;
+        }
+
+        /// <summary>
+        /// 按订单行(票据行)的字段筛选：参数对应的字段记录本身没有而行里有时(如规格、每件重量、库号)，
+        /// 只留下有相符的行的记录，记录里也只留下相符的行(列表页按行显示)
+        /// </summary>
+        private static List<JObject> Narrow(List<JObject> records, JObject q)
+        {
+            var lines = records.SelectMany(ItemsOf).ToList();
+            var filters = new JObject(q.Properties().Where(p => !Regex.IsMatch(p.Name, "^(Id|PageIndex|PageSize|STime|ETime)$") && !Regex.IsMatch((string)p.Value ?? "", "^(|0|-1)$")
+                && lines.Any(l => Names(l, p.Name)) && !records.Any(r => Names(r, p.Name))));
+            if (!filters.HasValues) return records;
+            var result = new List<JObject>();
+            foreach (var record in records.Select(r => (JObject)r.DeepClone()))
+            {
+                var items = ItemsOf(record);
+                foreach (var item in items.Except(Filter(items, filters)).ToList()) item.Remove();
+                if (ItemsOf(record).Any()) result.Add(record);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// 记录本身(不算明细行)有参数对应的字段：同名或以其结尾，xxxIds/xxxs对应xxxId/xxx
+        /// </summary>
+        private static bool Names(JObject record, string name)
+        {
+            string single = Regex.Replace(name, "s$", "");
+            return record.Properties().Any(f => !(f.Value is JArray) && (f.Name.EndsWith(single) || f.Name.Equals(single, StringComparison.OrdinalIgnoreCase)));
+        }
+
+        /// <summary>
+        /// 记录的明细行(订单行、票据行)
+        /// </summary>
+        private static List<JObject> ItemsOf(JObject record)
+        {
+            return record.Properties().Select(s => s.Value).OfType<JArray>().SelectMany(s => s).OfType<JObject>().ToList();
         }
         #endregion
 
@@ -532,7 +580,7 @@ namespace Syteria.Stubs.Server
 
         /// <summary>
         /// 按字段名合计：xxxCount为订单数，AvgPrice/UnitPrice为均价，Tunnage为吨数，Volume为重量，Price/Money为金额，Amount为件数；
-        /// 名称中的Purchase/Obtain/Receipt只计收入，Sale/Take/Payment只计出去，Remain/Diff为两者之差，Today/Yesterday/Week/Year为时间段
+        /// 名称中的Purchase/Obtain/Receipt只计收入，Sale/Take/Payment只计出去，Remain/Diff为两者之差(统计的RemainVolume为各行零头之和)，Today/Yesterday/Week/Year为时间段
         /// </summary>
         private static JToken Measure(string name, List<JObject> rows, string context, bool kinds)
         {
@@ -541,6 +589,7 @@ namespace Syteria.Stubs.Server
             Func<JObject, double> sign = r => kind == 0 ? ((int?)r["__k"] ?? 1) : 1;
             double volume = lines.Sum(r => sign(r) * Volume(r)), money = lines.Sum(r => sign(r) * Money(r)), amount = lines.Sum(r => sign(r) * Amount(r));
             if (name.Contains("Count")) return lines.Select(r => (string)r["__o"] ?? r.ToString()).Distinct().LongCount();
+            if (name == "RemainVolume" && context.Contains("Statistics")) return lines.Sum(r => Num(r["RemnantVolume"]) ?? 0);
             if (Regex.IsMatch(name, "AvgPrice|UnitPrice")) return volume == 0 ? 0 : Math.Round(money / volume, 2);
             if (Regex.IsMatch(name, "Tunnage|TonNumber")) return volume / 2000;
             if (name.EndsWith("SingleVolume")) return null;
