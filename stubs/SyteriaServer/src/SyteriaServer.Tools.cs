@@ -162,7 +162,15 @@ namespace Syteria.Stubs.Server
                 case "/api/WorkEmployeeSalary/getEmployeeSalary":
                     return Reply(1000, null, Conform(new JArray(Records("/api/WorkEmployee/createEmployee").Select(s => Salary(s, (string)Get(q, "sTime"), (string)Get(q, "eTime")))), route.Data));
             }
-            if (join == null && records == null) return null;
+            return join == null && records == null ? null : Joined(route, q, list, records, join);
+        }
+
+        /// <summary>
+        /// 把读请求的记录(没有挑出时为资源的全部记录)复制一份、用join补上字段后交给通用规则
+        /// </summary>
+        private string Joined(Route route, JObject q, JArray list, IEnumerable<JObject> records, Action<JObject> join)
+        {
+            string key = Source(route);
             var view = new Dictionary<string, List<JObject>>(current);
             view[key] = (records ?? List(current, key)).Select(r =>
             {

@@ -164,7 +164,7 @@ namespace Syteria.Stubs.Server
                 if (user == null && !(route.Controller == "Auth" || route.Controller == "Software" || route.Name == "register" || route.Name.EndsWith("ValidCode")))
                     return Reply(400, "登录已失效，请重新登录");
                 current = Store(user);
-                return Account(route, q, user) ?? Member(route, q) ?? Software(route) ?? Tools(route, q, list) ?? Generic(route, q, list, current);
+                return Account(route, q, user) ?? Member(route, q) ?? Software(route) ?? Tools(route, q, list) ?? Storage(route, q, list) ?? Generic(route, q, list, current);
             }
         }
 

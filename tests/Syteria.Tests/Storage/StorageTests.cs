@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Syteria.Biz.Dto.Remote;
@@ -63,14 +64,17 @@ namespace Syteria.Tests.Storage
             StorageDto store;
             var p = Catalogue(out store);
             Assert.Equal(new[] { "大蒜", "红皮", "5cm", "北区" }, new[] { p.Name, p.StorageProductTypeList.Single().Name, p.StorageProductSpecList.Single().Name, store.Location });
+            var storage = ServiceFactory.GetSerivce<IStorageService>();
+            Assert.True(storage.createStorage("A2", "南区", "").Flag);
+            Assert.Equal("A2", storage.GetAll("A2").Single().Name);
             Assert.True(ServiceFactory.GetSerivce<IStorageProductSpecService>().Remove(p.StorageProductSpecList[0].Id).Flag);
             Assert.True(ServiceFactory.GetSerivce<IStorageProductTypeService>().Remove(p.StorageProductTypeList[0].Id).Flag);
             Assert.Empty(ServiceFactory.GetSerivce<IStorageProductSpecService>().getAll(p.Id));
             Assert.Empty(ServiceFactory.GetSerivce<IStorageProductTypeService>().getAll(p.Id, ""));
             Assert.True(ServiceFactory.GetSerivce<IStorageProductSampleService>().Remove(p.Id).Flag);
             Assert.Empty(ServiceFactory.GetSerivce<IStorageProductSampleService>().GetDetailAll(""));
-            Assert.True(ServiceFactory.GetSerivce<IStorageService>().removeStorage(store.Id).Flag);
-            Assert.Empty(ServiceFactory.GetSerivce<IStorageService>().GetAll(""));
+            Assert.True(storage.removeStorage(store.Id).Flag);
+            Assert.Equal("A2", storage.GetAll("").Single().Name);
         }
 
         [Fact]
@@ -83,15 +87,23 @@ namespace Syteria.Tests.Storage
             var root = obtain.GetAll("2024-03-01 00:00:00", "2024-03-01 23:59:59", "张三", "", store.Id.ToString(), "", "", p.StorageProductSpecList[0].Id.ToString(), "50", 1);
             Assert.Equal(new long[] { 1, 10, 500 }, new[] { root.SumOrderCount, root.SumAmount, (long)root.SumVolume });
             Assert.Equal(2, obtain.GetAllByPage("", "", "", "", "", "", "", "", "", 1).Count);
+            //库号、规格、每件重量只留下有相符的行的入库单
+            foreach (var other in new[] { new[] { "999999", "", "" }, new[] { "", "999999", "" }, new[] { "", "", "60" } })
+                Assert.Empty(obtain.GetAll("", "", "", "", other[0], "", "", other[1], other[2], 1).ListPage.Data);
 
             var order = obtain.GetStorageObtain(id);
             var line = order.StorageOrderObtainItemDtoList.Single();
-            Assert.True(obtain.ModifyStorageObtain(new ModifyStorageOrderObtainDto { Id = id, StorageCustomName = "张三", ObtainTime = order.ObtainTime, ProductSampleId = p.Id, ProductTypeId = order.ProductTypeId, StorageOrderObtainItemDtoList = new List<ModifyStorageOrderObtainItemDto> { new ModifyStorageOrderObtainItemDto { Id = line.Id, StorageId = store.Id, ProductSpecId = line.ProductSpecId, ProductUnit = "件", ObtainAmount = 12, ObtainSingleVolume = 50 } } }).Flag);
-            Assert.Equal(12, obtain.GetStorageObtain(id).StorageOrderObtainItemDtoList.Single().ObtainAmount);
+            Func<long, long, ModifyStorageOrderObtainItemDto> row = (lineId, amount) => new ModifyStorageOrderObtainItemDto { Id = lineId, StorageId = store.Id, ProductSpecId = line.ProductSpecId, ProductUnit = "件", ObtainAmount = amount, ObtainSingleVolume = 50 };
+            Assert.True(obtain.ModifyStorageObtain(new ModifyStorageOrderObtainDto { Id = id, StorageCustomName = "张三", ObtainTime = order.ObtainTime, ProductSampleId = p.Id, ProductTypeId = order.ProductTypeId, StorageOrderObtainItemDtoList = new List<ModifyStorageOrderObtainItemDto> { row(line.Id, 12), row(0, 1), row(0, 2) } }).Flag);
+            var lines = obtain.GetStorageObtain(id).StorageOrderObtainItemDtoList;
+            Assert.Equal(new long[] { 12, 1, 2 }, lines.Select(s => s.ObtainAmount));
+            Assert.Equal(3, lines.Select(s => s.Id).Distinct().Count());
 
-            Assert.True(obtain.RemoveStorageOrderObtainItem(line.Id).Flag);
-            Assert.Empty(obtain.GetStorageObtain(id).StorageOrderObtainItemDtoList);
+            //删除当前项只删这一行
+            Assert.True(obtain.RemoveStorageOrderObtainItem(lines[1].Id).Flag);
+            Assert.Equal(new long[] { 12, 2 }, obtain.GetStorageObtain(id).StorageOrderObtainItemDtoList.Select(s => s.ObtainAmount));
             Assert.True(obtain.RemoveStorageOrderObtain(id).Flag);
+            Assert.Equal(1001, obtain.GetStorageObtain(id).Code);
             Assert.Equal(0, obtain.GetAll("", "", "张三", "", "", "", "", "", "", 1).SumOrderCount);
             var gone = obtain.ModifyStorageObtain(new ModifyStorageOrderObtainDto { Id = id, StorageOrderObtainItemDtoList = new List<ModifyStorageOrderObtainItemDto>() });
             Assert.False(gone.Flag);
@@ -104,6 +116,10 @@ namespace Syteria.Tests.Storage
             StorageDto store;
             var p = Catalogue(out store);
             var custom = Customer();
+            //出库时只列出这个客户有余货的
+            In(p, store, "李四", 3);
+            Assert.Empty(take.GetStorageProductSampleBy(custom.Id, custom.CustomName, custom.CustomPhone, ""));
+            Assert.Empty(take.GetStorageCodeBy(custom.Id, custom.CustomName, custom.CustomPhone, p.Id, 0, 0, "", 0, ""));
             In(p, store, "张三", 10);
             Assert.Equal(p.Id, take.GetStorageProductSampleBy(custom.Id, custom.CustomName, custom.CustomPhone, "").Single().Id);
             Assert.Equal(store.Id, take.GetStorageCodeBy(custom.Id, custom.CustomName, custom.CustomPhone, p.Id, 0, 0, "", 0, "").Single().Id);
@@ -112,6 +128,8 @@ namespace Syteria.Tests.Storage
 
             long id = Out(p, store, custom, 4);
             Assert.Equal(4, take.GetAll("", "", "", "", store.Id.ToString(), "", "", "", "", 1).SumAmount);
+            Assert.Empty(take.GetAll("", "", "", "", "", "", "", "", "60", 1).ListPage.Data);
+            Assert.Equal("13900000000", take.GetAll("", "", "", "", "", "", "", "", "", 1).ListPage.Data.Single().StorageCustomPhone);
             var line = take.GetStorageTake(id).StorageOrderTakeItemDtoList.Single();
             Assert.True(take.ModifyStorageTake(new ModifyStorageOrderTakeDto { Id = id, StorageCustomId = custom.Id, StorageCustomName = "张三", TakeTime = "2024-03-02", ProductSampleId = p.Id, StorageOrderTakeItemDtoList = new List<ModifyStorageOrderTakeItemDto> { new ModifyStorageOrderTakeItemDto { Id = line.Id, StorageId = store.Id, ProductSpecId = line.ProductSpecId, ProductUnit = "件", TakeAmount = 5, TakeSingleVolume = 50 } } }).Flag);
             Assert.Equal(5, take.GetStorageTake(id).StorageOrderTakeItemDtoList.Single().TakeAmount);
@@ -120,6 +138,7 @@ namespace Syteria.Tests.Storage
             Assert.Empty(take.GetStorageTake(id).StorageOrderTakeItemDtoList);
             Assert.True(take.RemoveStorageOrderTake(id).Flag);
             Assert.Empty(take.GetAllByPage("", "", "", "", "", "", "", "", "", 1));
+            Assert.Equal(1001, take.GetStorageTake(id).Code);
         }
 
         [Fact]
@@ -129,16 +148,18 @@ namespace Syteria.Tests.Storage
             var p = Catalogue(out store);
             var custom = Customer();
             In(p, store, "张三", 10);
+            In(p, store, "李四", 3);
             Out(p, store, custom, 4);
 
-            var remain = ServiceFactory.GetSerivce<IStorageRemainService>().GetAll("张三", "", "", "", "", "", 1);
-            var row = remain.ListPage.Data.Single();
-            Assert.Equal(new long[] { 6, 300 }, new[] { row.Amount, (long)row.Volume });
-            Assert.Equal(0.15, row.Tunnage, 6);
+            //余货按客户分行，每件重量为行里的每件重量
+            var remain = ServiceFactory.GetSerivce<IStorageRemainService>().GetAll("", "", "", "", "", "", 1);
+            Assert.Equal(new[] { "张三 6", "李四 3" }, remain.ListPage.Data.Select(s => s.StorageCustomName + " " + s.Amount));
+            var row = remain.ListPage.Data[0];
+            Assert.Equal(new[] { 300, 50, 0.15 }, new[] { row.Volume, row.SingleVolume, row.Tunnage });
 
             var statistics = ServiceFactory.GetSerivce<IStorageStatisticsService>().GetAll("2024-03-01 00:00:00", "2024-03-31 23:59:59", store.Id.ToString(), "", "", "", 1);
-            Assert.Equal(new long[] { 10, 4 }, new[] { statistics.TotalSumObtainAmount, statistics.TotalSumTakeAmount });
-            Assert.Equal(new[] { 500d, 200d }, new[] { statistics.TotalSumObtainVolume, statistics.TotalSumTakeVolume });
+            Assert.Equal(new long[] { 13, 4, 9 }, new[] { statistics.TotalSumObtainAmount, statistics.TotalSumTakeAmount, statistics.ListPage.Data.Single().RemainTotalAmount });
+            Assert.Equal(new[] { 650d, 200d }, new[] { statistics.TotalSumObtainVolume, statistics.TotalSumTakeVolume });
         }
     }
 }
