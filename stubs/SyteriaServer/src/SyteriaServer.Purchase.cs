@@ -59,7 +59,7 @@ namespace Syteria.Stubs.Server
                         foreach (var spec in NetSpecs()) Insert(List(current, route.Key), new JObject { ["SpecificationId"] = spec.Value, ["SpecificationName"] = spec.Key, ["Volume"] = 0 });
                     return null;
             }
-            return Regex.IsMatch(route.Controller, "^(Farmer|Buyer|StorageCustomer)$") && route.Action == "get" ? Generic(route, q, null, Trades(route, q)) : null;
+            return Regex.IsMatch(route.Controller, "^(Farmer|Buyer|StorageCustomer)$") && route.Action == "get" ? Joined(route, q, null, null, Trades(route, q)) : null;
         }
 
         /// <summary>
@@ -103,9 +103,9 @@ namespace Syteria.Stubs.Server
 
         /// <summary>
         /// 管理页的往来合计：农户的交易为写着他姓名的收购单，买货方的为出售单，冷库客户的入库为他的入库单；
-        /// 合计写进记录的副本后交给通用规则，交易次数的范围(1-10…)也按它筛选
+        /// 合计写进记录的副本(Joined)后交给通用规则，交易次数的范围(1-10…)也按它筛选
         /// </summary>
-        private Dictionary<string, List<JObject>> Trades(Route route, JObject q)
+        private Action<JObject> Trades(Route route, JObject q)
         {
             string own = route.Controller + "Name", named = own, orders = "Garlic/PurchaseOrder$", prefix = "Biz";
             if (route.Controller == "Buyer") orders = "Garlic/SaleOrder$";
@@ -116,17 +116,12 @@ namespace Syteria.Stubs.Server
                 q["EObtainCount"] = Get(q, "eBizCount");
             }
             var lines = writable.Where(s => Regex.IsMatch(s, orders)).SelectMany(s => Lines(List(current, s), null)).ToList();
-            string key = Source(route);
-            var store = new Dictionary<string, List<JObject>>(current);
-            store[key] = List(current, key).Select(r =>
+            return r =>
             {
                 var rows = lines.Where(s => (string)s[named] == (string)r[own]).ToList();
-                var result = (JObject)r.DeepClone();
-                foreach (var figure in new[] { "Count", "Volume", "Money", "Tunnage" }) result[prefix + figure] = Measure(prefix + figure, rows, "", false);
-                result[prefix + "LastTime"] = rows.Select(DateOf).Max()?.ToString("yyyy-MM-dd HH:mm:ss");
-                return result;
-            }).ToList();
-            return store;
+                foreach (var figure in new[] { "Count", "Volume", "Money", "Tunnage" }) r[prefix + figure] = Measure(prefix + figure, rows, "", false);
+                r[prefix + "LastTime"] = rows.Select(DateOf).Max()?.ToString("yyyy-MM-dd HH:mm:ss");
+            };
         }
         #endregion
 

@@ -421,7 +421,7 @@ namespace Syteria.Stubs.Server
         private void AssignIds(JObject record)
         {
             if (record["Id"] == null || record["Id"].Type == JTokenType.Null || Num(record["Id"]) == 0) record["Id"] = ++nextId;
-            foreach (var item in record.Properties().Select(s => s.Value).OfType<JArray>().SelectMany(s => s).OfType<JObject>()) AssignIds(item);
+            foreach (var item in ItemsOf(record)) AssignIds(item);
         }
 
         /// <summary>
@@ -442,7 +442,7 @@ namespace Syteria.Stubs.Server
             foreach (var list in store.Values)
             {
                 list.RemoveAll(r => (string)r["Id"] == id);
-                foreach (var item in list.SelectMany(r => r.Properties()).Select(s => s.Value).OfType<JArray>().SelectMany(s => s).OfType<JObject>().Where(s => (string)s["Id"] == id).ToList()) item.Remove();
+                foreach (var item in list.SelectMany(ItemsOf).Where(s => (string)s["Id"] == id).ToList()) item.Remove();
             }
         }
 
