@@ -19,6 +19,11 @@ namespace Syteria.ViewModel
 
         public string EndDateTime { get; set; }
 
+        /// <summary>
+        /// 入库次数区间，形如 "1-10"
+        /// </summary>
+        public string BizCountValue { get; set; }
+
         public ObservableCollection<StorageCustomerVM> StorageCustomerVMList { get; } = new ObservableCollection<StorageCustomerVM>();
     }
 

@@ -71,7 +71,7 @@ namespace Syteria.Framework.Remote
                 else if (value != null)
                     content[parameter.FormDataName] = Convert.ToString(value, CultureInfo.InvariantCulture);
             }
-            string query = string.Join("&", content.Select(s => Uri.EscapeDataString(s.Key) + "=" + Uri.EscapeDataString((string)s.Value)));
+            string query = string.Join("&", content.Select(s => WebUtility.UrlEncode(s.Key) + "=" + WebUtility.UrlEncode((string)s.Value)));
 
             string url = routeDefinition.HostName.TrimEnd('/') + "/" + routeDefinition.Path.TrimStart('/');
             if (routeDefinition.Method == HttpMethod.GET && query.Length > 0)

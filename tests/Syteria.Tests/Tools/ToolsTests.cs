@@ -217,8 +217,11 @@ namespace Syteria.Tests.Tools
             Assert.True(card.SaveEnterpriseCard("", "金乡蒜业", "金乡县", "0537-1234567", "NET_RAW_PUARCHASE,STORAGE_TAKE").Flag);
             var one = card.GetEnterpriseCard();
             Assert.Equal(new[] { "0537-1234567", "NET_RAW_PUARCHASE", "STORAGE_TAKE" }, new[] { one.PhoneNumber }.Concat(one.Targets));
-            Assert.True(card.SaveEnterpriseCard("", "金乡蒜业", "金乡县", "0537-1234567", "").Flag);
+            //约60 KB的二维码图片(Base64超过65,520个字符)
+            string qrCode = Convert.ToBase64String(Enumerable.Range(0, 60000).Select(i => (byte)(i * 7)).ToArray());
+            Assert.True(card.SaveEnterpriseCard(qrCode, "金乡蒜业", "金乡县", "0537-1234567", "").Flag);
             Assert.Empty(card.GetEnterpriseCard().Targets);
+            Assert.Equal(qrCode, card.GetEnterpriseCard().QrCode);
         }
     }
 }

@@ -712,6 +712,7 @@ namespace Syteria.Pages.Storage
 								obtainMainInfoVm.ProductUnit = storageOrderTakeItem.ProductUnit;
 								obtainMainInfoVm.TotalVolume = storageOrderTakeItem.TakeVolume;
 								obtainMainInfoVm.TotalTunnage = storageOrderTakeItem.TakeVolume / 2000;
+								obtainMainInfoVm.AddTime = storageOrderTakeItem.AddTime;
 								
 								takeMainVm.StorageTakeInfoVmList.Add(obtainMainInfoVm);
 							}

@@ -92,6 +92,16 @@ namespace Syteria.Pages.Manage.Storager
             long sBizCount = -1;
             long eBizCount = -1;
 
+            if (!string.IsNullOrEmpty(vm.BizCountValue))
+            {
+                string[] splits = vm.BizCountValue.Split(new char[] { '-' });
+                if (splits != null && splits.Length == 2)
+                {
+                    sBizCount = Convert.ToInt64(splits[0]);
+                    eBizCount = Convert.ToInt64(splits[1]);
+                }
+            }
+
             vm.StorageCustomerVMList.Clear();
             Staffer staffer = new Staffer(this);
             staffer.DoExecute += delegate (object o, Staffer.StafferReport d)
@@ -238,6 +248,16 @@ namespace Syteria.Pages.Manage.Storager
 
             long sBizCount = -1;
             long eBizCount = -1;
+
+            if (!string.IsNullOrEmpty(vm.BizCountValue))
+            {
+                string[] splits = vm.BizCountValue.Split(new char[] { '-' });
+                if (splits != null && splits.Length == 2)
+                {
+                    sBizCount = Convert.ToInt64(splits[0]);
+                    eBizCount = Convert.ToInt64(splits[1]);
+                }
+            }
 
             Thread thread = new Thread(() =>
             {
