@@ -50,16 +50,26 @@ namespace Syteria.Stubs.Server
                     string parent = (string)Get(q, "provinceCode") ?? (string)Get(q, "cityCode") ?? "";
                     return Reply(1000, null, Conform(new JArray(RegionRows.Where(s => Parent(s[0]) == parent).Select(s => new JObject { ["Code"] = s[0], ["Name"] = s[1] })), route.Data));
                 case "/api/Settings/getSpecPriceTemplate":
-                    return Reply(1000, null, Conform(new JArray(Template()), route.Data));
+                    //模板的行按当前净蒜规格表回答，别的规格表的行留着(切换回去时单价还在)
+                    var template = (JObject)Template().DeepClone();
+                    var prices = (JArray)template["SpecPriceTemplateRelationList"];
+                    template["SpecPriceTemplateRelationList"] = new JArray(NetSpecs().Select(s => prices.First(r => (long)r["SpecificationId"] == s.Value)));
+                    return Reply(1000, null, Conform(new JArray(template), route.Data));
                 case "/api/Settings/saveSpecPriceTemplateRelation":
                     return SavePrices(q);
                 case "/api/Settings/getUnitSpecificationVolume":
-                    //账户开始时有当前净蒜规格表的每个规格一行(每件重量为0)，保存时整表替换
-                    if (List(current, route.Key).Count == 0)
-                        foreach (var spec in NetSpecs()) Insert(List(current, route.Key), new JObject { ["SpecificationId"] = spec.Value, ["SpecificationName"] = spec.Key, ["Volume"] = 0 });
-                    return null;
+                    //当前净蒜规格表的每个规格一行(没有的规格添加一行，每件重量为0)，保存时整表替换
+                    var volumes = List(current, route.Key);
+                    return Joined(route, q, null, NetSpecs().Select(s => volumes.FirstOrDefault(r => (long?)r["SpecificationId"] == s.Value)
+                        ?? Insert(volumes, new JObject { ["SpecificationId"] = s.Value, ["SpecificationName"] = s.Key, ["Volume"] = 0 })).ToList(), null);
+                case "/api/Common/getCurrentPrintPageCount":
+                    //从未保存过打印份数时为1份(客户端自己的默认值)
+                    return Records("/api/Settings/savePrintPageCount").Count == 0 ? Reply(1000, null, 1) : null;
+                case "/api/HandleLog/getAll":
+                case "/api/HandleLog/getAllByPage":
+                    return Logs(route, q);
             }
-            return Regex.IsMatch(route.Controller, "^(Farmer|Buyer|StorageCustomer)$") && route.Action == "get" ? Joined(route, q, null, null, Trades(route, q)) : null;
+            return Regex.IsMatch(route.Controller, "^(Farmer|Buyer|StorageCustomer)$") && route.Action == "get" ? Trades(route, q) : null;
         }
 
         /// <summary>
@@ -73,7 +83,7 @@ namespace Syteria.Stubs.Server
         }
 
         /// <summary>
-        /// 列表页可选的收购商：同一业务的订单里出现过的(开票时手填的收购商Id为-1)，可按名称查找
+        /// 列表页可选的收购商：同一业务的订单里出现过的，可按名称查找
         /// </summary>
         private string OrderShippers(Route route, JObject q)
         {
@@ -103,9 +113,10 @@ namespace Syteria.Stubs.Server
 
         /// <summary>
         /// 管理页的往来合计：农户的交易为写着他姓名的收购单，买货方的为出售单，冷库客户的入库为他的入库单；
-        /// 合计写进记录的副本(Joined)后交给通用规则，交易次数的范围(1-10…)也按它筛选
+        /// 合计写进记录的副本(Joined)后交给通用规则，交易次数的范围(1-10…)也按它筛选。
+        /// 时间范围(交易时间/入库时间)是单据的时间：有范围时只列出范围里有单据的人，合计也只算这些单据
         /// </summary>
-        private Action<JObject> Trades(Route route, JObject q)
+        private string Trades(Route route, JObject q)
         {
             string own = route.Controller + "Name", named = own, orders = "Garlic/PurchaseOrder$", prefix = "Biz";
             if (route.Controller == "Buyer") orders = "Garlic/SaleOrder$";
@@ -115,13 +126,17 @@ namespace Syteria.Stubs.Server
                 q["SObtainCount"] = Get(q, "sBizCount");
                 q["EObtainCount"] = Get(q, "eBizCount");
             }
-            var lines = writable.Where(s => Regex.IsMatch(s, orders)).SelectMany(s => Lines(List(current, s), null)).ToList();
-            return r =>
+            var lines = writable.Where(s => Regex.IsMatch(s, orders)).SelectMany(s => Lines(List(current, s), null)).Where(Within(q)).ToList();
+            bool ranged = Date(Get(q, "sTime")) != null || Date(Get(q, "eTime")) != null;
+            var people = List(current, Source(route)).Where(r => !ranged || lines.Any(s => (string)s[named] == (string)r[own])).ToList();
+            q.Remove("STime");
+            q.Remove("ETime");
+            return Joined(route, q, null, people, r =>
             {
                 var rows = lines.Where(s => (string)s[named] == (string)r[own]).ToList();
                 foreach (var figure in new[] { "Count", "Volume", "Money", "Tunnage" }) r[prefix + figure] = Measure(prefix + figure, rows, "", false);
                 r[prefix + "LastTime"] = rows.Select(DateOf).Max()?.ToString("yyyy-MM-dd HH:mm:ss");
-            };
+            });
         }
         #endregion
 

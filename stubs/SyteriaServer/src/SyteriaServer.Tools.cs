@@ -69,6 +69,9 @@ namespace Syteria.Stubs.Server
                         ["SmsContactList"] = new JArray(book.Where(c => GroupName(c) == n).Select(c => new JObject { ["ContactName"] = c["ContactName"], ["Phone"] = c["Phone"] }))
                     })));
                 case "/api/Sms/getSentSms":
+                    //已发送的包括定时发送的，发送时间为定的时间
+                    records = List(current, key).Concat(Records("/api/Sms/sendTimingSms"));
+                    goto case "/api/Sms/getDraftSms";
                 case "/api/Sms/getDraftSms":
                     join = r =>
                     {
@@ -76,7 +79,7 @@ namespace Syteria.Stubs.Server
                         r["AccepterPhone"] = r["Phones"];
                         r["Accepter"] = !string.IsNullOrEmpty((string)r["Contacts"]) ? r["Contacts"]
                             : string.Join(",", Records("/api/PhoneBook/createPhoneBook").Where(c => phones.Contains((string)c["Phone"])).Select(c => (string)c["ContactName"]));
-                        if (route.Name == "getSentSms") r["SendTime"] = r["AddTime"];
+                        if (route.Name == "getSentSms") r["SendTime"] = r["Time"] ?? r["AddTime"];
                     };
                     break;
                 case "/api/Sms/getTradeSmsConfig":

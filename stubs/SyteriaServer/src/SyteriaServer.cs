@@ -44,6 +44,7 @@ namespace Syteria.Stubs.Server
         private readonly Dictionary<string, JObject> users = new Dictionary<string, JObject>();
         private readonly Dictionary<string, string> tokens = new Dictionary<string, string>(), codes = new Dictionary<string, string>();
         private readonly Dictionary<string, Dictionary<string, List<JObject>>> stores = new Dictionary<string, Dictionary<string, List<JObject>>>();
+        private readonly Dictionary<string, byte[]> pictures = new Dictionary<string, byte[]>();
         private readonly Random random = new Random();
         private Dictionary<string, List<JObject>> current;
         private long nextId;
@@ -116,6 +117,7 @@ namespace Syteria.Stubs.Server
         private void Handle(HttpListenerContext context)
         {
             string json;
+            byte[] picture;
             try
             {
                 json = Answer(context.Request);
@@ -124,12 +126,13 @@ namespace Syteria.Stubs.Server
             {
                 json = Reply(500, e.Message);
             }
+            lock (pictures) pictures.TryGetValue(context.Request.Url.AbsolutePath, out picture);
             try
             {
                 var response = context.Response;
-                if (json == null) response.StatusCode = 404;
-                var bytes = Encoding.UTF8.GetBytes(json ?? "");
-                response.ContentType = "application/json; charset=utf-8";
+                if (json == null && picture == null) response.StatusCode = 404;
+                var bytes = picture ?? Encoding.UTF8.GetBytes(json ?? "");
+                response.ContentType = picture != null ? "application/octet-stream" : "application/json; charset=utf-8";
                 response.ContentLength64 = bytes.Length;
                 response.OutputStream.Write(bytes, 0, bytes.Length);
                 response.Close();
@@ -142,7 +145,9 @@ namespace Syteria.Stubs.Server
             var q = new JObject();
             JArray list = null;
             AddPairs(q, request.Url.Query.TrimStart('?'));
-            string body = new StreamReader(request.InputStream, Encoding.UTF8).ReadToEnd(), contentType = request.ContentType ?? "";
+            var stream = new MemoryStream();
+            request.InputStream.CopyTo(stream);
+            string body = Encoding.UTF8.GetString(stream.ToArray()), contentType = request.ContentType ?? "";
             if (contentType.StartsWith("application/json") && body.Length > 0)
             {
                 var token = JToken.Parse(body);
@@ -151,7 +156,15 @@ namespace Syteria.Stubs.Server
             }
             else if (contentType.StartsWith("multipart/form-data"))
             {
-                foreach (Match match in Regex.Matches(body, "name=\"([^\"]*)\"\r\n\r\n(.*?)\r\n--", RegexOptions.Singleline)) q[Pascal(match.Groups[1].Value)] = match.Groups[2].Value;
+                //按字节拆分各部分(Latin1一个字符即一个字节)：文本按UTF-8解码，文件原样保存，记下本服务上取回它的地址(ImageUrl)
+                var latin = Encoding.GetEncoding("ISO-8859-1");
+                string boundary = Regex.Escape(Regex.Match(contentType, "boundary=(.*)$").Groups[1].Value);
+                foreach (Match match in Regex.Matches(latin.GetString(stream.ToArray()), "name=\"([^\"]*)\"(; filename=[^\r]*\r\n[^\r]*)?\r\n\r\n(.*?)\r\n--" + boundary, RegexOptions.Singleline))
+                {
+                    var bytes = latin.GetBytes(match.Groups[3].Value);
+                    if (match.Groups[2].Success) q["ImageUrl"] = Picture(bytes);
+                    else q[Pascal(match.Groups[1].Value)] = Encoding.UTF8.GetString(bytes);
+                }
             }
             else AddPairs(q, body);
 
@@ -165,7 +178,23 @@ namespace Syteria.Stubs.Server
                 if (user == null && !(route.Controller == "Auth" || route.Controller == "Software" || route.Name == "register" || route.Name.EndsWith("ValidCode")))
                     return Reply(400, "登录已失效，请重新登录");
                 current = Store(user);
-                return Account(route, q, user) ?? Member(route, q) ?? Software(route) ?? Purchase(route, q) ?? Tools(route, q, list) ?? Storage(route, q, list) ?? Generic(route, q, list, current);
+                Counterpart(route, q);
+                string reply = Account(route, q, user) ?? Member(route, q) ?? Software(route) ?? Purchase(route, q) ?? Tools(route, q, list) ?? Storage(route, q, list) ?? Generic(route, q, list, current);
+                Log(route, q, user, reply);
+                return reply;
+            }
+        }
+
+        /// <summary>
+        /// 保存上传的图片，返回本服务上取回它的地址(GET这个地址得到同样的字节)
+        /// </summary>
+        private string Picture(byte[] bytes)
+        {
+            lock (pictures)
+            {
+                string path = "/picture/" + pictures.Count;
+                pictures[path] = bytes;
+                return "http://127.0.0.1:" + Port + path;
             }
         }
 
@@ -264,6 +293,72 @@ namespace Syteria.Stubs.Server
         }
         #endregion
 
+        #region 开票时手填的往来方
+        /// <summary>
+        /// 收购单上没有选收购商(Id为-1)时按手填的名称归到账户里同名的收购商，入库单没有客户Id时按手填的姓名归到同名的冷库客户；
+        /// 没有同名的就登记一个(收购商只有名称，客户带上手填的电话)，单据记下它的Id
+        /// </summary>
+        private void Counterpart(Route route, JObject q)
+        {
+            if (!Regex.IsMatch(route.Action, "^(create|modify)$")) return;
+            string shipper = (string)Get(q, "shipperName"), customer = (string)Get(q, "storageCustomName");
+            if (Num(Get(q, "shipperId")) == -1 && !string.IsNullOrEmpty(shipper))
+                q["ShipperId"] = Registered("/api/Shipper/createShipper", "ShipperName", shipper, new JObject { ["Enabled"] = true })["Id"];
+            if (route.Controller == "StorageObtain" && (Num(Get(q, "storageCustomId")) ?? 0) == 0 && !string.IsNullOrEmpty(customer))
+                q["StorageCustomId"] = Registered("/api/StorageCustomer/createStorageCustomer", "CustomName", customer, new JObject { ["Phone"] = Get(q, "storageCustomPhone") })["Id"];
+        }
+
+        /// <summary>
+        /// 账户在某个写接口下保存的、某字段为这个名称的记录，没有时以这个名称和其余字段登记一个
+        /// </summary>
+        private JObject Registered(string path, string field, string name, JObject fields)
+        {
+            fields[field] = name;
+            return Records(path).FirstOrDefault(s => (string)s[field] == name) ?? Insert(Records(path), fields);
+        }
+        #endregion
+
+        #region 操作日志：登录和成功的新增、修改、删除
+        /// <summary>
+        /// 操作日志的类型：路由(路径的正则)、类型代码、类型名称(与操作日志页的选项相同)；没有对上的操作不记录
+        /// </summary>
+        private static readonly string[][] LogTypes =
+        {
+            new[] { "^/api/Auth/login", "Login", "登录" },
+            new[] { "^/api/Auth/findPassword$", "SafeSettings", "安全设置" },
+            new[] { "^/api/(Farmer|Buyer|Shipper|StorageCustomer)/", "Manager", "管理" },
+            new[] { "^/api/(RawGarlic|NetGarlic)/", "PurchaserAndSeller", "购销" },
+            new[] { "^/api/Storage", "Storage", "冷库" },
+            new[] { "^/api/Account", "Account", "记账本" },
+            new[] { "^/api/Settings/", "Settings", "设置" }
+        };
+
+        /// <summary>
+        /// 操作成功(Code 1000)时给账户记一行日志：登录，以及新增、修改、删除
+        /// </summary>
+        private void Log(Route route, JObject q, string user, string reply)
+        {
+            var type = LogTypes.FirstOrDefault(s => Regex.IsMatch(route.Path, s[0]));
+            string verb = route.Controller == "Auth" ? route.Name == "findPassword" ? "修改密码" : "登录"
+                : Regex.IsMatch(route.Action, "^(create|add)$") ? "新增" : Regex.IsMatch(route.Action, "^(save|change)$") ? "保存"
+                : Regex.IsMatch(route.Action, "^(modify|increase)$") ? "修改" : Regex.IsMatch(route.Action, "^(remove|delete|deleted)$") ? "删除" : null;
+            if (type == null || verb == null || reply == null || (int?)JObject.Parse(reply)["Code"] != 1000) return;
+            user = user ?? (string)Get(q, "phone") ?? (string)Get(q, "username");
+            Insert(List(Store(user), "HandleLog"), new JObject { ["TypeCode"] = type[1], ["TypeName"] = type[2], ["Description"] = type[2] + "：" + verb + "(" + route.Controller + "/" + route.Name + ")" });
+        }
+
+        /// <summary>
+        /// 操作日志页：按日期(dayTime)和类型(typeCode)筛选，新的在前
+        /// </summary>
+        private string Logs(Route route, JObject q)
+        {
+            DateTime? day = Date(Get(q, "dayTime"));
+            string type = (string)Get(q, "typeCode");
+            var logs = List(current, "HandleLog").Where(r => (day == null || Date(r["AddTime"])?.Date == day) && (string.IsNullOrEmpty(type) || (string)r["TypeCode"] == type));
+            return Reply(1000, null, Build(route.Data, route, q, logs.Reverse().ToList(), null, route.Path));
+        }
+        #endregion
+
         #region 通用：按路由动词处理资源
         private string Generic(Route route, JObject q, JArray list, Dictionary<string, List<JObject>> store)
         {
@@ -335,7 +430,7 @@ namespace Syteria.Stubs.Server
             if (item != null && IsScalar(item))
             {
                 string suffix = Regex.Replace(route.Noun, "Purchase|Sale|Used", "");
-                int? kind = Kind(route.Noun);
+                int? kind = Kind(route.Noun) ?? Kind(route.Controller);
                 return new JArray(rows.Where(r => kind == null || kind == 0 || (int?)r["__k"] == kind)
                     .Select(r => Num(r.Properties().FirstOrDefault(p => p.Name.EndsWith(suffix))?.Value)).Where(s => s != null).Distinct().OrderBy(s => s));
             }
@@ -412,16 +507,26 @@ namespace Syteria.Stubs.Server
 
         private JObject Modify(JObject record, JObject fields)
         {
+            var lines = ItemsOf(record);
             foreach (var property in fields.Properties().Where(s => s.Name != "Id")) record[property.Name] = property.Value.DeepClone();
             record["LastUpdateTime"] = Now();
+            //编辑时留下的行保留它的创建时间
+            foreach (var item in ItemsOf(record)) item["AddTime"] = lines.FirstOrDefault(s => (string)s["Id"] == (string)item["Id"])?["AddTime"] ?? item["AddTime"];
             AssignIds(record);
             return record;
         }
 
+        /// <summary>
+        /// 记录和它的明细行没有Id时编上Id，新的明细行记下创建时间
+        /// </summary>
         private void AssignIds(JObject record)
         {
             if (record["Id"] == null || record["Id"].Type == JTokenType.Null || Num(record["Id"]) == 0) record["Id"] = ++nextId;
-            foreach (var item in ItemsOf(record)) AssignIds(item);
+            foreach (var item in ItemsOf(record))
+            {
+                if (string.IsNullOrEmpty((string)item["AddTime"])) item["AddTime"] = Now();
+                AssignIds(item);
+            }
         }
 
         /// <summary>
@@ -462,9 +567,9 @@ namespace Syteria.Stubs.Server
         /// </summary>
         private static IEnumerable<JObject> Filter(IEnumerable<JObject> records, JObject q)
         {
-            DateTime? start = Date(Get(q, "sTime")), end = Date(Get(q, "eTime"));
+            var within = Within(q);
             var filters = q.Properties().Where(p => !Regex.IsMatch(p.Name, "^(PageIndex|PageSize|STime|ETime)$") && !Regex.IsMatch((string)p.Value ?? "", "^(|0|-1)$")).ToList();
-            return records.Where(r => (start == null || DateOf(r) >= start) && (end == null || DateOf(r) <= end) && filters.All(p =>
+            return records.Where(r => within(r) && filters.All(p =>
             {
                 string single = p.Name.EndsWith("s") ? p.Name.Substring(0, p.Name.Length - 1) : null;
                 var field = Get(r, p.Name) ?? r.Properties().FirstOrDefault(f => f.Name.EndsWith(p.Name))?.Value;
@@ -476,6 +581,16 @@ namespace Syteria.Stubs.Server
                 double? a = Num(field), b = Num(p.Value);
                 return field == null || field is JContainer || (a != null && b != null ? range.Groups[1].Value == "S" ? a >= b : a <= b : Like(field, (string)p.Value));
             }));
+        }
+
+        /// <summary>
+        /// 记录的业务时间是否在请求的时间范围(sTime/eTime)里：结束日期没有时刻时包括那一整天
+        /// </summary>
+        private static Func<JObject, bool> Within(JObject q)
+        {
+            DateTime? start = Date(Get(q, "sTime")), end = Date(Get(q, "eTime"));
+            if (end != null && !((string)Get(q, "eTime")).Contains(":")) end = end.Value.AddDays(1).AddTicks(-1);
+            return r => (start == null || DateOf(r) >= start) && (end == null || DateOf(r) <= end);
         }
 
         private static bool Like(JToken field, string value)

@@ -129,7 +129,7 @@ namespace Syteria.Tests.Framework
 
             var get = remote.Get("张 三", 3, 1.5);
             Assert.Equal(HttpStatusCode.OK, get.HttpStatusCode);
-            Assert.Equal("GET /api/Test/get ?name=%E5%BC%A0%20%E4%B8%89&count=3&rate=1.5 abc UTF-8",
+            Assert.Equal("GET /api/Test/get ?name=%E5%BC%A0+%E4%B8%89&count=3&rate=1.5 abc UTF-8",
                 string.Join(" ", get.Body.Method, get.Body.Path, get.Body.Query, get.Body.Token, get.Body.Encoding));
             // 同一路径的另一方法，结果按它自己的返回类型解析
             Assert.Equal("/api/Test/get", remote.GetAsDictionary().Body["Path"]);

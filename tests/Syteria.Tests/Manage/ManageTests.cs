@@ -47,6 +47,9 @@ namespace Syteria.Tests.Manage
             Assert.True(ServiceFactory.GetSerivce<IRawGarlicService>().CreatePurchaseOrder(order).Flag);
             var traded = farmer.GetAllByPage("", "", "", 1, 10, 1, 30).Data.Single();
             Assert.Equal(new object[] { "张三", 1L, 500d, 1000d }, new object[] { traded.Name, traded.BizCount, traded.BizVolume, traded.BizMoney });
+            //交易时间是单子的时间：范围里有单子的才列出，结束日期包括那一整天
+            Assert.Equal("张三", farmer.GetAllByPage("2024/05/01", "2024/05/01", "", -1, -1, 1, 30).Data.Single().Name);
+            Assert.Empty(farmer.GetAllByPage("2024/05/02", "2024/05/02", "", -1, -1, 1, 30).Data);
             long id = farmer.GetAllByPage("", "", "张三", -1, -1, 1, 30).Data.Single().Id;
             Assert.True(farmer.ModifyFarmer(id, "张三丰", "13900002222", "").Flag);
             Assert.Equal("13900002222", farmer.GetFarmer(id).PhoneNumber);

@@ -44,9 +44,12 @@ namespace Syteria.Tests.Purchase
             var order = root.ListPage.Data.Single();
             Assert.Equal("老王", order.ShipperName);
             Assert.Single(raw.GetPurchaseOrderPage("", "", "", "", "", "", "", 2, 1).Data);
-            //按规格筛选留下有该规格的单子；可选的收购商是订单里手填的(Id为-1)
+            //按规格筛选留下有该规格的单子；手填的收购商(Id为-1)登记为账户的收购商，按它筛选只有它的单子
             Assert.Equal("李四", raw.GetPurchaseOrder("", "", "", "", "102", "", "", 1).ListPage.Data.Single().FarmerName);
-            Assert.Equal(new[] { "-1老王", "-1老李" }, raw.GetOrderShipperAll().Select(s => s.Id + s.Name));
+            var shippers = ServiceFactory.GetSerivce<IShipperService>().GetShippers();
+            Assert.Equal(new[] { "老王", "老李" }, raw.GetOrderShipperAll().Select(s => shippers.Single(r => r.Id == s.Id).Name));
+            string typed = shippers.Single(s => s.Name == "老李").Id.ToString();
+            Assert.Equal("李四", raw.GetPurchaseOrder("", "", "", "", "", typed, "", 1).ListPage.Data.Single().FarmerName);
 
             //没填重量的规格行不保存：详情里它们是Id为0的空行，编辑时填上的得到自己的Id
             var detail = raw.GetPurchaseOrderDetail(order.Id);

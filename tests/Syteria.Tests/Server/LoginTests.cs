@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using Syteria.Biz.Service;
 using Syteria.Framework.Factory;
 using Syteria.Framework.Remote;
@@ -49,6 +51,18 @@ namespace Syteria.Tests.Server
             Assert.True(auth.FindPassword(phone, StandIn.Server.CodeOf(phone), "new", "new").Flag);
             Assert.False(auth.Login(phone, "old").Flag);
             Assert.True(auth.Login(phone, "new").Flag);
+        }
+
+        [Fact]
+        public void OperationLog()
+        {
+            StandIn.Login();
+            Assert.True(ServiceFactory.GetSerivce<IFarmerService>().CreateFarmer("张三", "", "").Flag);
+            Assert.True(ServiceFactory.GetSerivce<IFarmerService>().GetAllByPage("", "", "", -1, -1, 1, 30).Flag);
+            var log = ServiceFactory.GetSerivce<IHandleLogService>();
+            Assert.Equal(new[] { "管理", "登录" }, log.GetAllByPage("", null, 1, 30).Data.Select(s => s.TypeName));
+            Assert.Single(log.GetAll(DateTime.Today.ToString("yyyy-MM-dd"), "Login"));
+            Assert.Empty(log.GetAll(DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd"), null));
         }
 
         [Fact]

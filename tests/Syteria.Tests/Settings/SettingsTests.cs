@@ -26,6 +26,8 @@ namespace Syteria.Tests.Settings
         {
             StandIn.Login();
             Assert.Contains("山东省", common.GetProvince().Select(s => s.Name));
+            Assert.All(common.GetProvince(), s => Assert.NotEmpty(common.GetCity(s.Code)));
+            Assert.Contains("海淀区", common.GetDistrict("110100").Select(s => s.Name));
             Assert.Contains("济宁市", common.GetCity("370000").Select(s => s.Name));
             Assert.Equal("金乡县", common.GetDistrict("370800").Single(s => s.Code == "370828").Name);
             Assert.True(settings.SavePurchaserCompanyInfo("金乡蒜业", "13900001111", "370000", "370800", "370828", "城关镇", "王经理").Flag);
@@ -46,6 +48,8 @@ namespace Syteria.Tests.Settings
         public void Printer()
         {
             StandIn.Login();
+            //从未保存过的份数是客户端自己的默认值1
+            Assert.Equal(1, common.GetCurrentPrintPageCount().DataValue);
             Assert.True(settings.SavePrintPageCount(2).Flag);
             Assert.Equal(2, common.GetCurrentPrintPageCount().DataValue);
             settings.SavePrinterName("小票机");
@@ -94,16 +98,26 @@ namespace Syteria.Tests.Settings
             Assert.False(settings.SaveSpecPriceTemplateRelation(template.Id + 1, saved).Flag);
             Assert.True(settings.SaveSpecPriceTemplateRelation(template.Id, saved).Flag);
             Assert.All(settings.GetSpecPriceTemplate().Single().SpecPriceTemplateRelationList, s => Assert.Equal(3.5, s.Price));
+            //模板的行跟着当前的规格表
+            Assert.True(settings.changeChoosedSpecGroup("20000").Flag);
+            Assert.Equal(DataConstants.SevenNetGarlicSpecDictionary.Values, settings.GetSpecPriceTemplate().Single().SpecPriceTemplateRelationList.Select(s => s.SpecificationId));
+            Assert.True(settings.changeChoosedSpecGroup("10000").Flag);
+            Assert.Equal(DataConstants.DefaultNetGarlicSpecDictionary.Values, settings.GetSpecPriceTemplate().Single().SpecPriceTemplateRelationList.Select(s => s.SpecificationId));
         }
 
         [Fact]
         public void UnitVolumes()
         {
             StandIn.Login();
-            Assert.Equal(DataConstants.DefaultNetGarlicSpecDictionary.Keys, settings.GetUnitSpecificationVolume().Select(s => s.SpecificationName));
-            var rows = new List<SpecificationVolumeDto> { new SpecificationVolumeDto { SpecificationId = 1, SpecificationName = "5.0公分", Volume = 20 }, new SpecificationVolumeDto { SpecificationId = 2, SpecificationName = "5.5公分", Volume = 25 } };
+            var rows = settings.GetUnitSpecificationVolume();
+            Assert.Equal(DataConstants.DefaultNetGarlicSpecDictionary.Keys, rows.Select(s => s.SpecificationName));
+            rows.ForEach(s => s.Volume = 20);
             Assert.True(settings.SaveUnitSpecificationVolume(rows).Flag);
-            Assert.Equal(new[] { 20.0, 25.0 }, settings.GetUnitSpecificationVolume().Select(s => s.Volume));
+            //换成7公分版：每个规格一行，已有规格的重量留着，7.0公分待填
+            Assert.True(settings.changeChoosedSpecGroup("20000").Flag);
+            var seven = settings.GetUnitSpecificationVolume();
+            Assert.Equal(DataConstants.SevenNetGarlicSpecDictionary.Keys, seven.Select(s => s.SpecificationName));
+            Assert.Equal(new[] { 20.0, 0 }, new[] { seven.First().Volume, seven.Last().Volume });
         }
     }
 }

@@ -98,6 +98,9 @@ namespace Syteria.Tests.Storage
             var lines = obtain.GetStorageObtain(id).StorageOrderObtainItemDtoList;
             Assert.Equal(new long[] { 12, 1, 2 }, lines.Select(s => s.ObtainAmount));
             Assert.Equal(3, lines.Select(s => s.Id).Distinct().Count());
+            //每行带着创建时间，留下的行保留原来的
+            Assert.Equal(line.AddTime, lines[0].AddTime);
+            Assert.All(lines, s => Assert.False(string.IsNullOrEmpty(s.AddTime)));
 
             //删除当前项只删这一行
             Assert.True(obtain.RemoveStorageOrderObtainItem(lines[1].Id).Flag);
@@ -116,8 +119,9 @@ namespace Syteria.Tests.Storage
             StorageDto store;
             var p = Catalogue(out store);
             var custom = Customer();
-            //出库时只列出这个客户有余货的
+            //出库时只列出这个客户有余货的；入库单上手填的客户登记为冷库客户
             In(p, store, "李四", 3);
+            Assert.Equal("13900000000", take.GetStorageCustomerBy("李四").Single().CustomPhone);
             Assert.Empty(take.GetStorageProductSampleBy(custom.Id, custom.CustomName, custom.CustomPhone, ""));
             Assert.Empty(take.GetStorageCodeBy(custom.Id, custom.CustomName, custom.CustomPhone, p.Id, 0, 0, "", 0, ""));
             In(p, store, "张三", 10);
@@ -131,8 +135,10 @@ namespace Syteria.Tests.Storage
             Assert.Empty(take.GetAll("", "", "", "", "", "", "", "", "60", 1).ListPage.Data);
             Assert.Equal("13900000000", take.GetAll("", "", "", "", "", "", "", "", "", 1).ListPage.Data.Single().StorageCustomPhone);
             var line = take.GetStorageTake(id).StorageOrderTakeItemDtoList.Single();
-            Assert.True(take.ModifyStorageTake(new ModifyStorageOrderTakeDto { Id = id, StorageCustomId = custom.Id, StorageCustomName = "张三", TakeTime = "2024-03-02", ProductSampleId = p.Id, StorageOrderTakeItemDtoList = new List<ModifyStorageOrderTakeItemDto> { new ModifyStorageOrderTakeItemDto { Id = line.Id, StorageId = store.Id, ProductSpecId = line.ProductSpecId, ProductUnit = "件", TakeAmount = 5, TakeSingleVolume = 50 } } }).Flag);
+            Assert.True(take.ModifyStorageTake(new ModifyStorageOrderTakeDto { Id = id, StorageCustomId = custom.Id, StorageCustomName = "张三", TakeTime = "2024-03-02", ProductSampleId = p.Id, StorageOrderTakeItemDtoList = new List<ModifyStorageOrderTakeItemDto> { new ModifyStorageOrderTakeItemDto { Id = line.Id, StorageId = store.Id, ProductSpecId = line.ProductSpecId, ProductUnit = "件", TakeAmount = 5, TakeSingleVolume = 45 } } }).Flag);
             Assert.Equal(5, take.GetStorageTake(id).StorageOrderTakeItemDtoList.Single().TakeAmount);
+            //入库列表的每件重量只取入库单的
+            Assert.Equal(new[] { 50d }, obtain.getSingleVolumes(0, "", "").ToArray());
 
             Assert.True(take.RemoveStorageOrderTakeItem(line.Id).Flag);
             Assert.Empty(take.GetStorageTake(id).StorageOrderTakeItemDtoList);

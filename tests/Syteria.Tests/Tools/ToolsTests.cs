@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Net;
 using Syteria.Biz.Service;
 using Syteria.Framework.Factory;
 using Syteria.Stubs.Server;
@@ -47,21 +49,22 @@ namespace Syteria.Tests.Tools
             var saas = ServiceFactory.GetSerivce<ISaasService>();
             Assert.False(string.IsNullOrEmpty(saas.OpenSaas(saas.GetSmsAll().First().Id, 1).SaasPayUrl));
             Assert.False(sms.SendSms("", "13900001111", "你好").Flag);
+            string today = DateTime.Now.ToString("yyyy-MM-dd"), time = DateTime.Now.AddDays(1).ToString("yyyy-MM-dd") + " 08:30:00";
             SyteriaServer.Paid = true;
             try
             {
                 Assert.True(sms.SendSms("", "13900001111,13900002222", "你好").Flag);
-                Assert.True(sms.SendTimingSms("", "13900001111", "明天见", DateTime.Now.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss")).Flag);
+                Assert.True(sms.SendTimingSms("", "13900001111", "明天见", time).Flag);
             }
             finally
             {
                 SyteriaServer.Paid = false;
             }
             Assert.True(sms.SaveDraftSms("", "13900003333", "草稿").Flag);
+            //已发送里有定时发送的，发送时间为定的时间
             var sent = sms.GetSentSms("", "");
-            Assert.Equal("你好", sent.Single().Content);
-            string today = DateTime.Now.ToString("yyyy-MM-dd");
-            Assert.True(sms.RemoveSentSms(sent.Single().Id).Flag);
+            Assert.Equal(new[] { "你好", "明天见", time }, sent.Select(s => s.Content).Concat(new[] { sent[1].SendTime }));
+            Assert.True(sms.RemoveSentSms(sent[0].Id).Flag);
             Assert.Empty(sms.GetSentSms(today + " 00:00:00", today + " 23:59:59"));
             var draft = sms.GetDraftSms("", "").Single();
             Assert.Equal(new[] { "草稿", "13900003333" }, new[] { draft.Content, draft.AccepterPhone });
@@ -101,11 +104,18 @@ namespace Syteria.Tests.Tools
         {
             StandIn.Login();
             var broadcast = ServiceFactory.GetSerivce<IBroadcastService>();
-            Assert.True(broadcast.CreateBroadcast(null, "13900001111", "收白皮蒜", "大量收购", 1, 50, "金乡").Flag);
-            var mine = broadcast.GetSelfBroadcast("大量", -1, "", "").Single();
+            string picture = Path.GetTempFileName();
+            var bytes = Enumerable.Range(0, 3000).Select(i => (byte)(i * 13)).ToArray();
+            File.WriteAllBytes(picture, bytes);
+            Assert.True(broadcast.CreateBroadcast(picture, "13900001111", "收白皮蒜", "大量收购", 1, 50, "金乡").Flag);
+            //开始、结束都是今天(日期选择框的文字)的一天
+            string today = DateTime.Now.ToString("yyyy/MM/dd");
+            var mine = broadcast.GetSelfBroadcast("大量", -1, today, today).Single();
             Assert.Equal("收白皮蒜", broadcast.GetBroadcast(mine.Id).Title);
+            Assert.Equal(bytes, new WebClient().DownloadData(mine.ImageUrl));
+            //修改时没有选新图片的留着原来的图片
             Assert.True(broadcast.ModifyBroadcast(mine.Id, null, "13900001111", "收红皮蒜", "大量收购", 1, 80, "金乡").Flag);
-            Assert.Equal(80, broadcast.GetBroadcast(mine.Id).Volume);
+            Assert.Equal(new object[] { 80d, mine.ImageUrl }, new object[] { broadcast.GetBroadcast(mine.Id).Volume, broadcast.GetBroadcast(mine.Id).ImageUrl });
             Assert.Equal("白皮蒜", mine.FarmTypeName);
             StandIn.Login();
             Assert.Empty(broadcast.GetSelfBroadcast("", -1, "", ""));
