@@ -44,6 +44,11 @@ namespace Syteria.Stubs.Server
             new[] { "work_rule_leave_limit_time", "早退时限", "LeaveLimitTime" }
         };
 
+        /// <summary>
+        /// 空白的占位图片(1×1的白色PNG)：没有选图片的广播用它
+        /// </summary>
+        private static readonly byte[] BlankPicture = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGP4//8/AAX+Av4N70a4AAAAAElFTkSuQmCC");
+
         #region 工具：通讯录、短信、账单、广播、备忘录、考勤、名片
         /// <summary>
         /// 工具页面的请求：直接回答算出的数据，或把读请求的记录挑出来、补上名称等字段后交给通用规则；不是工具的请求返回null
@@ -106,6 +111,10 @@ namespace Syteria.Stubs.Server
                     var clients = Records("/api/AccountPayment/createPayment").Select(s => new { Name = (string)s["Payer"], Phone = (string)s["Phone"] })
                         .Concat(Records("/api/AccountReceipt/createReceipt").Select(s => new { Name = (string)s["Payee"], Phone = (string)s["Phone"] }));
                     return Reply(1000, null, new JArray(clients.Distinct().Select(s => new JObject { ["Name"] = s.Name, ["Phone"] = s.Phone })));
+                case "/api/Broadcast/createBroadcast":
+                    //客户端打开广播时总是载入ImageUrl：没有选图片的广播用空白的占位图片
+                    if (q["ImageUrl"] == null) q["ImageUrl"] = Picture(BlankPicture);
+                    break;
                 case "/api/Broadcast/getCommonBroadcast":
                 case "/api/Broadcast/getBroadcast":
                     //广播大厅是所有账户共有的
