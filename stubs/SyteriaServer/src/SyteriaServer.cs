@@ -313,8 +313,9 @@ namespace Syteria.Stubs.Server
         /// </summary>
         private JObject Registered(string path, string field, string name, JObject fields)
         {
+            var records = Records(path);
             fields[field] = name;
-            return Records(path).FirstOrDefault(s => (string)s[field] == name) ?? Insert(Records(path), fields);
+            return records.FirstOrDefault(s => (string)s[field] == name) ?? Insert(records, fields);
         }
         #endregion
 
@@ -334,14 +335,21 @@ namespace Syteria.Stubs.Server
         };
 
         /// <summary>
+        /// 记录的操作：路由动词(的正则)、日志里的说法；别的动词(读取等)不记录
+        /// </summary>
+        private static readonly string[][] LogVerbs =
+        {
+            new[] { "^login$", "登录" }, new[] { "^find$", "修改密码" }, new[] { "^(create|add)$", "新增" },
+            new[] { "^(save|change)$", "保存" }, new[] { "^(modify|increase)$", "修改" }, new[] { "^(remove|delete|deleted)$", "删除" }
+        };
+
+        /// <summary>
         /// 操作成功(Code 1000)时给账户记一行日志：登录，以及新增、修改、删除
         /// </summary>
         private void Log(Route route, JObject q, string user, string reply)
         {
             var type = LogTypes.FirstOrDefault(s => Regex.IsMatch(route.Path, s[0]));
-            string verb = route.Controller == "Auth" ? route.Name == "findPassword" ? "修改密码" : "登录"
-                : Regex.IsMatch(route.Action, "^(create|add)$") ? "新增" : Regex.IsMatch(route.Action, "^(save|change)$") ? "保存"
-                : Regex.IsMatch(route.Action, "^(modify|increase)$") ? "修改" : Regex.IsMatch(route.Action, "^(remove|delete|deleted)$") ? "删除" : null;
+            string verb = LogVerbs.FirstOrDefault(s => Regex.IsMatch(route.Action, s[0]))?[1];
             if (type == null || verb == null || reply == null || (int?)JObject.Parse(reply)["Code"] != 1000) return;
             user = user ?? (string)Get(q, "phone") ?? (string)Get(q, "username");
             Insert(List(Store(user), "HandleLog"), new JObject { ["TypeCode"] = type[1], ["TypeName"] = type[2], ["Description"] = type[2] + "：" + verb + "(" + route.Controller + "/" + route.Name + ")" });
