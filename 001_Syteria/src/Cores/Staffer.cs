@@ -50,7 +50,16 @@ namespace Syteria.Cores
                 if (DoExecute != null)
                 {
                     StafferReport report = new StafferReport();
-                    DoExecute(ContentControl, report);
+                    try
+                    {
+                        DoExecute(ContentControl, report);
+                    }
+                    catch (Exception ex)
+                    {
+                        report.Flag = false;
+                        report.MistakeTitle = "出错提示";
+                        report.Mistake = ex.Message;
+                    }
                     StafferEventArgs e = new StafferEventArgs();
                     e.Flag = report.Flag;
                     e.Mistake = report.Mistake;
