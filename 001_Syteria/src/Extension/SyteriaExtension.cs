@@ -78,7 +78,7 @@ namespace Syteria.Extension
                         {
                             //触发绑定源上的INotifyPropertyChanged.PropertyChanged  
                             bindingExpr.UpdateSource();
-                            if (bindingExpr.HasError)
+                            if (bindingExpr.HasError && !recursiveDependencyObject.ContainsKey(child))
                             {
                                 recursiveDependencyObject.Add(child, bindingExpr.ValidationError);
                             }
