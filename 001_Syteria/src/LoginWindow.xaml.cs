@@ -126,6 +126,8 @@ namespace Syteria
                             }));
                         }
 
+                        try
+                        {
                         if(sl < pl)
                         {
                             if (File.Exists(launcherP))
@@ -143,6 +145,14 @@ namespace Syteria
                             }
                         }
                         
+                        }
+                        catch (IOException)
+                        {
+                        }
+                        catch (UnauthorizedAccessException)
+                        {
+                        }
+
                         this.Dispatcher.Invoke(new Action(() =>
                         {
                             Indicator.IsBusy = false;
