@@ -20,6 +20,8 @@ namespace Syteria.Pages.Common
     {
         private bool canRefreshPage = true;
 
+        private int searchVersion = 0;
+
         private Dictionary<string, string> logTypeDictionary = new Dictionary<string, string>();
 
 
@@ -52,7 +54,9 @@ namespace Syteria.Pages.Common
         {
             HandleLogVM handleLogVm = this.DataContext as HandleLogVM;
             handleLogVm.PageIndex = 1;
-            this.canRefreshPage = true;
+            this.canRefreshPage = false;
+            int version = ++this.searchVersion;
+            int pageIndex = handleLogVm.PageIndex;
             string dayTime = "";
             if (handleLogVm.AddTime.HasValue)
             {
@@ -64,12 +68,16 @@ namespace Syteria.Pages.Common
             staffer.DoExecute += (o, d) =>
             {
                 IHandleLogService service = ServiceFactory.GetSerivce<IHandleLogService>();
-                var page = service.GetAllByPage(dayTime, typeCode, handleLogVm.PageIndex, 30);
+                var page = service.GetAllByPage(dayTime, typeCode, pageIndex, 30);
                 if(page!=null)
                 {
                     List<Biz.Entity.Remote.HandleLogDto> handleLogDtoList = page.Data;
                     this.Dispatcher.Invoke(new Action(() =>
                     {
+                        if (version != this.searchVersion)
+                        {
+                            return;
+                        }
                         handleLogVm.HandleLogInfoVmList.Clear();
                         if (handleLogDtoList != null && handleLogDtoList.Count > 0)
                         {
@@ -129,15 +137,22 @@ namespace Syteria.Pages.Common
             }
             string typeCode = handleLogVm.TypeCode;
 
+            int version = this.searchVersion;
+            int pageIndex = ++handleLogVm.PageIndex;
+
                 Thread thread = new Thread(new ThreadStart(() =>
                 {
                     IHandleLogService service = ServiceFactory.GetSerivce<IHandleLogService>();
-                    var page = service.GetAllByPage(dayTime, typeCode, ++handleLogVm.PageIndex, 30);
+                    var page = service.GetAllByPage(dayTime, typeCode, pageIndex, 30);
                     if (page != null)
                     {
                         List<Biz.Entity.Remote.HandleLogDto> handleLogDtoList = page.Data;
                         this.Dispatcher.Invoke(new Action(() =>
                         {
+                            if (version != this.searchVersion)
+                            {
+                                return;
+                            }
                             if (handleLogDtoList != null && handleLogDtoList.Count > 0)
                             {
                                 foreach (var item in handleLogDtoList)
@@ -150,12 +165,12 @@ namespace Syteria.Pages.Common
                                     handleLogVm.HandleLogInfoVmList.Add(handleLogInfoVM);
                                 }
                             }
-                        }));
 
-                        if (page.Flag && handleLogDtoList != null && handleLogDtoList.Count >= 30)
-                        {
-                            this.canRefreshPage = true;
-                        }
+                            if (page.Flag && handleLogDtoList != null && handleLogDtoList.Count >= 30)
+                            {
+                                this.canRefreshPage = true;
+                            }
+                        }));
                     }
 
                 }));
