@@ -42,6 +42,10 @@ namespace Syteria.Pages.Common
                 logolmg.EndInit();
                 logolmg.Freeze();
             }
+            mergerQrImg.Dispose();
+            bit.Dispose();
+            logoBit.Dispose();
+            logostream.Dispose();
             this.ImageQrCode.Source = logolmg;
         }
 
