@@ -18,10 +18,30 @@ namespace Syteria.Pages.Common
     public partial class SafeSetupDialog : UserControl
     {
         private Timer validTimer;
+        private readonly object timerLock = new object();
 
         public SafeSetupDialog()
         {
             InitializeComponent();
+            this.Unloaded += SafeSetupDialog_Unloaded;
+        }
+
+        private void SafeSetupDialog_Unloaded(object sender, RoutedEventArgs e)
+        {
+            lock (timerLock)
+            {
+                if (validTimer != null)
+                {
+                    validTimer.Dispose();
+                    validTimer = null;
+                }
+                validCodeTimeValue = 60;
+            }
+            SafeSetupVM safeSetupVm = this.DataContext as SafeSetupVM;
+            if (safeSetupVm != null)
+            {
+                safeSetupVm.TimeNumber = string.Empty;
+            }
         }
 
         private void BtnOk_Click(object sender, RoutedEventArgs e)
@@ -124,14 +144,17 @@ namespace Syteria.Pages.Common
                 BaseDto baseDto = purchaserService.GetForgetPasswordValidCode(phoneNumber);
                 if (baseDto.Flag)
                 {
-                    if (validTimer == null)
+                    lock (timerLock)
                     {
-                        validTimer = new Timer(CalcValidCodeTime, null, 1000, 1000);
-                    }
-                    else
-                    {
-                        validCodeTimeValue = 60;
-                        validTimer.Change(1000, 1000);
+                        if (validTimer == null)
+                        {
+                            validTimer = new Timer(CalcValidCodeTime, null, 1000, 1000);
+                        }
+                        else
+                        {
+                            validCodeTimeValue = 60;
+                            validTimer.Change(1000, 1000);
+                        }
                     }
                 }
                 d.FromBaseDto(baseDto);
@@ -143,7 +166,14 @@ namespace Syteria.Pages.Common
 
         private void CalcValidCodeTime(object state)
         {
-            validTimer.Change(-1, -1);
+            lock (timerLock)
+            {
+                if (validTimer == null)
+                {
+                    return;
+                }
+                validTimer.Change(-1, -1);
+            }
             validCodeTimeValue--;
             this.Dispatcher.Invoke(new Action(() =>
             {
@@ -157,13 +187,20 @@ namespace Syteria.Pages.Common
                     safeSetupVm.TimeNumber = string.Empty;
                 }
             }));
-            if (validCodeTimeValue < 0)
+            lock (timerLock)
             {
-                validTimer.Change(-1, -1);
-            }
-            else
-            {
-                validTimer.Change(1000, 1000);
+                if (validTimer == null)
+                {
+                    return;
+                }
+                if (validCodeTimeValue < 0)
+                {
+                    validTimer.Change(-1, -1);
+                }
+                else
+                {
+                    validTimer.Change(1000, 1000);
+                }
             }
         }
     }
