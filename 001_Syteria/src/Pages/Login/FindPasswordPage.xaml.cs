@@ -27,6 +27,7 @@ namespace Syteria.Pages.Login
 
         private Timer validTimer;
         private int validCodeTimeValue = 60;
+        private readonly object validTimerLock = new object();
         #endregion Constants and Fields
 
         #region Methods
@@ -100,9 +101,12 @@ namespace Syteria.Pages.Login
                         vm.IsLogining = false;
                         if (validTimer != null)
                         {
-                            validCodeTimeValue = 0;
+                            lock (validTimerLock)
+                            {
+                                validCodeTimeValue = 0;
+                                validTimer.Change(-1, -1);
+                            }
                             vm.TimeNumber = string.Empty;
-                            validTimer.Change(-1, -1);
                         }
 
                         //提示框
@@ -180,6 +184,7 @@ namespace Syteria.Pages.Login
             if (string.IsNullOrWhiteSpace(phoneNumber))
             {
                 vm.PhoneNumberMistake = "手机号不能为空";
+                return;
             }
             Staffer humanResource = new Staffer(this);
             humanResource.DoExecute += (o, d) =>
@@ -207,8 +212,11 @@ namespace Syteria.Pages.Login
         }
         private void CalcValidCodeTime(object state)
         {
-            validTimer.Change(-1, -1);
-            validCodeTimeValue--;
+            lock (validTimerLock)
+            {
+                validTimer.Change(-1, -1);
+                validCodeTimeValue--;
+            }
             this.Dispatcher.Invoke(() =>
            {
                FindPasswordVM vm = this.DataContext as FindPasswordVM;
@@ -222,12 +230,15 @@ namespace Syteria.Pages.Login
                }
            });
 
-            if (validCodeTimeValue < 0)
+            lock (validTimerLock)
             {
-                validTimer.Change(-1, -1);
-                return;
+                if (validCodeTimeValue <= 0)
+                {
+                    validTimer.Change(-1, -1);
+                    return;
+                }
+                validTimer.Change(1000, 1000);
             }
-            validTimer.Change(1000, 1000);
         }
         #endregion Methods
     }
