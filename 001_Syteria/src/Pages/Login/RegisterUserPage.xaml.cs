@@ -26,6 +26,7 @@ namespace Syteria.Pages.Login
 
         private Timer validTimer;
         private int validCodeTimeValue = 60;
+        private readonly object validTimerLock = new object();
 
         private void BtnFindPassword_Click(object sender, RoutedEventArgs e)
         {
@@ -90,9 +91,12 @@ namespace Syteria.Pages.Login
                         viewModel.IsLogining = false;
                         if (validTimer != null)
                         {
-                            validCodeTimeValue = 0;
+                            lock (validTimerLock)
+                            {
+                                validCodeTimeValue = 0;
+                                validTimer.Change(-1, -1);
+                            }
                             viewModel.TimeNumber = string.Empty;
-                            validTimer.Change(-1, -1);
                         }
                         var window = new AlertWindow();
                         window.HintText = "注册成功";
@@ -196,8 +200,11 @@ namespace Syteria.Pages.Login
 
         private void CalcValidCodeTime(object state)
         {
-            validTimer.Change(-1, -1);
-            validCodeTimeValue--;
+            lock (validTimerLock)
+            {
+                validTimer.Change(-1, -1);
+                validCodeTimeValue--;
+            }
             this.Dispatcher.Invoke(() =>
             {
                 var viewModel = DataContext as RegisterUserVM;
@@ -210,13 +217,16 @@ namespace Syteria.Pages.Login
                     viewModel.TimeNumber = string.Empty;
                 }
             });
-            if (validCodeTimeValue < 0)
+            lock (validTimerLock)
             {
-                validTimer.Change(-1, -1);
-            }
-            else
-            {
-                validTimer.Change(1000, 1000);
+                if (validCodeTimeValue <= 0)
+                {
+                    validTimer.Change(-1, -1);
+                }
+                else
+                {
+                    validTimer.Change(1000, 1000);
+                }
             }
         }
     }
