@@ -26,6 +26,8 @@ namespace Syteria.Pages.Manage.Buyer
 {
     public partial class ManagerBuyerPage : UserControl, IPage
     {
+        private int refreshGeneration;
+
         public ManagerBuyerPage()
         {
             InitializeComponent();
@@ -90,6 +92,7 @@ namespace Syteria.Pages.Manage.Buyer
             // The old rows are cleared at once, before the service answers, so the list stays
             // empty until new rows arrive; with a null or empty result it stays empty.
             managerBuyerVm.BuyerVMList.Clear();
+            int generation = ++refreshGeneration;
 
             Staffer staffer = new Staffer(this);
             staffer.DoExecute += delegate(Object o, Staffer.StafferReport d)
@@ -102,7 +105,7 @@ namespace Syteria.Pages.Manage.Buyer
                 // the page's UI thread; each DTO field is copied one-to-one into a fresh BuyerVM.
                 this.Dispatcher.Invoke(new Action(() =>
                 {
-                    if (farmerDtoList != null && farmerDtoList.Count > 0)
+                    if (generation == refreshGeneration && farmerDtoList != null && farmerDtoList.Count > 0)
                     {
                         foreach (BuyerDto buyerDto in farmerDtoList)
                         {
