@@ -219,6 +219,8 @@ namespace Syteria.Pages.Manage.Storager
         {
             //关闭对话框
             SyteriaDialogHost.CloseDialogCommand.Execute(null, sender as Button);
+            //激发取消事件
+            this.CancelClick?.Invoke(this);
         }
 
         /// <summary>
