@@ -171,6 +171,7 @@ namespace Syteria.Pages.Members
             BitmapSource bitmapSource = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(ptr,
                 IntPtr.Zero, Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
             DeleteObject(ptr);
+            result.Dispose();
             return bitmapSource;
         }
     }
