@@ -128,9 +128,9 @@ namespace Syteria.Pages.Purchase.NetGarlic
                 });
                 //获取帳號
                 var infoResult = commonService.GetCurrentAccountType();
-                if (!shipperDtoList.Flag)
+                if (!infoResult.Flag)
                 {
-                    d.FromBaseDto(shipperDtoList);
+                    d.FromBaseDto(infoResult);
                     return;
                 }
                 var accountType = infoResult.DataValue;
@@ -294,8 +294,8 @@ namespace Syteria.Pages.Purchase.NetGarlic
                     }
                     else
                     {
-                        vm.ShipperId = cacheShipperVm.Id;
-                        vm.ShipperName = cacheShipperVm.ShipperName;
+                        vm.ShipperId = CacheShipperVM.Id;
+                        vm.ShipperName = CacheShipperVM.ShipperName;
                     }
                 });
                 if (cacheFarmTypeVm != null)
@@ -320,9 +320,9 @@ namespace Syteria.Pages.Purchase.NetGarlic
 
                 //帳號
                 var infoResult = commonService.GetCurrentAccountType();
-                if (!shipperDtoList.Flag)
+                if (!infoResult.Flag)
                 {
-                    d.FromBaseDto(shipperDtoList);
+                    d.FromBaseDto(infoResult);
                     return;
                 }
                 var accountType = infoResult.DataValue;
@@ -439,7 +439,7 @@ namespace Syteria.Pages.Purchase.NetGarlic
             {
                 dto.ShipperId = vm.ShipperId;
                 dto.ShipperName = vm.ShipperVMList.FirstOrDefault(svm => svm.Id == vm.ShipperId)
-                    .ShipperName;
+                    ?.ShipperName ?? vm.ShipperName;
             }
             else
             {
@@ -595,6 +595,8 @@ namespace Syteria.Pages.Purchase.NetGarlic
             if (e.Key == Key.Return)
             {
                 e.Handled = true;
+                if (dataGrid.CurrentCell.Column == null)
+                    return;
                 var r = dataGrid.Items.IndexOf(dataGrid.CurrentItem);
                 var c = dataGrid.CurrentCell.Column.DisplayIndex;
                 int curindex_r = r;
