@@ -262,6 +262,7 @@ namespace Syteria.Pages.Purchase.NetGarlic
             StatisticsNetGarlicVM svm = null;
             var sTime = string.Empty;
             var eTime = string.Empty;
+            var invalidRange = false;
             // The view model is read and the bounds are built inside Dispatcher.Invoke, and the
             // closure assigns the outer svm, sTime and eTime. The service call then runs outside
             // it.
@@ -277,6 +278,7 @@ namespace Syteria.Pages.Purchase.NetGarlic
                     if (DateTime.Compare(sTimeTemp, eTimeTemp) > 0)
                     {
                         SyteriaDialogHost.Show(new AlertBox("时间范围不正确"));
+                        invalidRange = true;
                         return;
                     }
                     eTime = eTimeTemp.ToString("yyyy-MM-dd");
@@ -286,6 +288,7 @@ namespace Syteria.Pages.Purchase.NetGarlic
                 if (!string.IsNullOrWhiteSpace(eTime)) eTime += " 23:59:59";
             });
 
+            if (invalidRange) return;
             var _sever = ServiceFactory.GetSerivce<INetGarlicStatisticsService>();
             var singleVolumeList = _sever.GetSingleVolume(sTime, eTime);
 
