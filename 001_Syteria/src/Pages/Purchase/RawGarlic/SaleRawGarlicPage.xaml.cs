@@ -922,7 +922,7 @@ namespace Syteria.Pages.Purchase.RawGarlic
                     {
                         //Spec过滤条件是全部选择
                         bool isAllSelectSpec = CLBoxSpecList.SelectedItems.Count == 0 || CLBoxSpecList.SelectedItems.Count == viewModel.SpecificationVMList.Count;
-                        if (saleOrderListInfoDtoList.Count > 0)
+                        if (saleOrderListInfoDtoList != null && saleOrderListInfoDtoList.Count > 0)
                         {
                             //若果规格是全部显示合计项
                             if (isAllSelectSpec)
