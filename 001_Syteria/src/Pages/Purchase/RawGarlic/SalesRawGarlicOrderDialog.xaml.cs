@@ -235,7 +235,7 @@ namespace Syteria.Pages.Purchase.RawGarlic
             ModifyRawGarlicSaleOrderDto dto = new ModifyRawGarlicSaleOrderDto();
             dto.Id = vm.Id;
             dto.ShipperId = vm.ShipperId;
-            dto.ShipperName = vm.ShipperVMList.FirstOrDefault(svm => svm.Id == vm.ShipperId).ShipperName;
+            dto.ShipperName = vm.ShipperVMList.FirstOrDefault(svm => svm.Id == vm.ShipperId)?.ShipperName;
             dto.FarmTypeId = vm.FarmTypeId;
             dto.FarmTypeName = vm.FarmTypeVMList.FirstOrDefault(ftv => ftv.Id == vm.FarmTypeId).Name;
             dto.BuyerPhone = vm.BuyerPhone;
@@ -375,9 +375,9 @@ namespace Syteria.Pages.Purchase.RawGarlic
 
 
                 var accountTypeDto = commonService.GetCurrentAccountType();
-                if (!shipperDtoList.Flag)
+                if (!accountTypeDto.Flag)
                 {
-                    d.FromBaseDto(shipperDtoList);
+                    d.FromBaseDto(accountTypeDto);
                     return;
                 }
                 var accountType = accountTypeDto.DataValue;
@@ -549,15 +549,15 @@ namespace Syteria.Pages.Purchase.RawGarlic
             this.Dispatcher.Invoke(() =>
             {
                 vm = this.DataContext as SaleRawGarlicOrderVM;
-                vm.ShipperVMList.Clear();
             });
             IShipperService service = ServiceFactory.GetSerivce<IShipperService>();
             var shipperDtoList = service.GetShippers();
 
-            if (shipperDtoList.Count > 0)
+            if (shipperDtoList.Flag)
             {
                 this.Dispatcher.Invoke(() =>
                 {
+                    vm.ShipperVMList.Clear();
                     foreach (var dto in shipperDtoList)
                     {
                         var sv = new ShipperVM();
@@ -602,6 +602,8 @@ namespace Syteria.Pages.Purchase.RawGarlic
             {
                 e.Handled = true;
 
+                if (dg.CurrentCell.Column == null)
+                    return;
                 int rowindex = dg.Items.IndexOf(dg.CurrentItem);
                 int colindex = dg.CurrentCell.Column.DisplayIndex;
 
