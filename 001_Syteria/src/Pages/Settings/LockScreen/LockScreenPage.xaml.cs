@@ -150,10 +150,11 @@ namespace Syteria.Pages.Settings.LockScreen
               // Checking custom picks up whatever number is already in the box, and blank or
               // whitespace text counts as 0.
               var text = TxtbLockTime.Text;
+              int parsed;
               if (string.IsNullOrWhiteSpace(text))
                   lockTime = 0;
-              else
-                  lockTime = Convert.ToInt32(text);
+              else if (int.TryParse(text, out parsed))
+                  lockTime = parsed;
         }
 
         private void TxtbPageCount_OnTextChanged(object sender, TextChangedEventArgs e)
@@ -164,10 +165,11 @@ namespace Syteria.Pages.Settings.LockScreen
             if (RBCustomLock.IsChecked.HasValue && RBCustomLock.IsChecked.Value)
             {
                 var text = TxtbLockTime.Text;
+                int parsed;
                 if (string.IsNullOrWhiteSpace(text))
                     lockTime = 0;
-                else
-                    lockTime = Convert.ToInt32(text);
+                else if (int.TryParse(text, out parsed))
+                    lockTime = parsed;
             }
         }
     }
