@@ -182,6 +182,7 @@ namespace Syteria.Pages.Settings.Printer
 		    }
 			 
 			CboPrinter.ItemsSource = localPrinterDictionary;
+			CboPrinter.Items.Refresh();
 		    ICommonService commonService = ServiceFactory.GetSerivce<ICommonService>();
 		    PrinterInfoDto printerInfoDto = commonService.GetLocalPrinter();
 		    PrinterVM printerVM = this.DataContext as PrinterVM;
