@@ -132,6 +132,10 @@ namespace Syteria.Pages.Settings
                                 currentButton = firstChilern;
                             }
                         }
+                        else
+                        {
+                            currentButton.IsSelected = true;
+                        }
                     }
                 }
 
