@@ -204,6 +204,7 @@ namespace Syteria.Pages.Storage
                 if (!storageDtoList.Flag)
                 {
                     d.FromBaseDto(storageDtoList);
+                    return;
                 }
 
 
@@ -442,6 +443,14 @@ namespace Syteria.Pages.Storage
                     itemDto.ObtainAmount = itemVm.Amount ?? 0;
 
                     itemDtoList.Add(itemDto);
+                }
+                else
+                {
+                    if (itemVm.ProductSpecId > 0 || itemVm.Amount > 0 || itemVm.TotalVolume > 0)
+                    {
+                        SyteriaDialogHost.Show(null, new AlertBox("存放的库号不能为空"));
+                        return;
+                    }
                 }
              }
 
