@@ -27,6 +27,8 @@ namespace Syteria.Pages.Storage
     {
         private bool canRefreshPage = true;
 
+        private int searchVersion = 0;
+
         public ObtainMainPage()
         {
             InitializeComponent();
@@ -162,6 +164,14 @@ namespace Syteria.Pages.Storage
             }
             else if (vm.TagType == SearchTagType.SignleVolume)
             {
+                var dialogVolumeVm =
+                    obtainMainVm.SearchStorageSingleVolumeVmList.FirstOrDefault(sv => Convert.ToString(sv.Id) == vm.Code);
+                if (dialogVolumeVm != null)
+                {
+                    obtainMainVm.SearchStorageSingleVolumeVmList.Remove(dialogVolumeVm);
+                    obtainMainVm.SingleVolumeHintText = string.Join(",",
+                        obtainMainVm.SearchStorageSingleVolumeVmList.Select(sv => sv.SingleName).ToList());
+                }
                 var entityVmList = CLBoxSingleVolumeList.SelectedItems.OfType<ObtainSearchSingleVolumeInfoVM>().ToList();
                 if (obtainMainVm.SearchTagList != null && entityVmList != null)
                 {
@@ -307,7 +317,8 @@ namespace Syteria.Pages.Storage
                     }
                 }
 
-                obtainMainVm.ProductHintText = string.Join(",", new string[] {tName, sName}).TrimEnd(new char[] {','});
+                obtainMainVm.ProductHintText = string.Join(",", new string[] {tName, sName}).TrimEnd(new char[] {','})
+                    .TrimStart(new char[] {','});
             };
             SyteriaDialogHost.Show(null, dialog);
         }
@@ -400,6 +411,8 @@ namespace Syteria.Pages.Storage
         {
             var obtainMainVm = this.DataContext as ObtainMainVM;
             obtainMainVm.PageIndex = 1;
+            var pageIndex = obtainMainVm.PageIndex;
+            searchVersion++;
             canRefreshPage = true;
 
             if ((string.IsNullOrWhiteSpace(obtainMainVm.StartDateTime) &&
@@ -449,13 +462,14 @@ namespace Syteria.Pages.Storage
                 singleVolumes = string.Join(",", singleVolumeList);
             }
 
+            canRefreshPage = false;
             var staffer = new Staffer(this);
             staffer.DoExecute += (o, d) =>
             {
                 var storageObtainService = ServiceFactory.GetSerivce<IStorageObtainService>();
                 var storageObtainRootDto =
                     storageObtainService.GetAll(sTime, eTime, customName, customPhone, storageIds,
-                        productSampleIds, productTypeIds, productSpecIds, singleVolumes, obtainMainVm.PageIndex,
+                        productSampleIds, productTypeIds, productSpecIds, singleVolumes, pageIndex,
                         30);
 
                 if (storageObtainRootDto.Flag)
@@ -704,17 +718,22 @@ namespace Syteria.Pages.Storage
                 singleVolumes = string.Join(",", singleVolumeList);
             }
 
+            var pageIndex = ++obtainMainVm.PageIndex;
+            var version = searchVersion;
             new System.Threading.Thread(new System.Threading.ThreadStart(() =>
             {
+              try
+              {
                 var storageObtainService = ServiceFactory.GetSerivce<IStorageObtainService>();
                 var storageOrderObtainDtoList =
                     storageObtainService.GetAllByPage(sTime, eTime, customName, customPhone, storageIds,
-                        productSampleIds, productTypeIds, productSpecIds, singleVolumes, ++obtainMainVm.PageIndex,
+                        productSampleIds, productTypeIds, productSpecIds, singleVolumes, pageIndex,
                         30);
                 if (storageOrderObtainDtoList.Flag)
                 {
                     this.Dispatcher.Invoke(new Action(() =>
                     {
+                        if (version != searchVersion) return;
                         foreach (var orderObtainDto in storageOrderObtainDtoList)
                         {
                             var obtainList = orderObtainDto.StorageOrderObtainItemDtoList;
@@ -746,6 +765,10 @@ namespace Syteria.Pages.Storage
                         }
                     }));
                 }
+              }
+              catch (Exception)
+              {
+              }
             })).Start();
         }
 
