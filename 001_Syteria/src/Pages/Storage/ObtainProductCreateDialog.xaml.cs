@@ -63,6 +63,10 @@ namespace Syteria.Pages.Storage
         private void BtnCancel_Click(object sender, RoutedEventArgs e)
         {
             Skin.Windows.Controls.SyteriaDialogHost.CloseDialogCommand.Execute(null, sender as Button);
+            if (CancelClick != null)
+            {
+                CancelClick(this);
+            }
         }
     }
 }
