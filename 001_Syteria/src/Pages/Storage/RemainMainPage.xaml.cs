@@ -29,6 +29,7 @@ namespace Syteria.Pages.Storage
     public partial class RemainMainPage : UserControl, IPage
     {
         private bool canRefreshPage = true;
+        private int searchVersion;
 
         public RemainMainPage()
         {
@@ -129,6 +130,14 @@ namespace Syteria.Pages.Storage
             }
             else if (tagVm.TagType == SearchTagType.SignleVolume)
             {
+                RemainSearchSingleVolumeInfoVM dialogVolumeVm =
+                    vm.SearchStorageSingleVolumeVmList.FirstOrDefault(sv => Convert.ToString(sv.Id) == tagVm.Code);
+                if (dialogVolumeVm != null)
+                {
+                    vm.SearchStorageSingleVolumeVmList.Remove(dialogVolumeVm);
+                    vm.SingleVolumeHintText = string.Join(",",
+                        vm.SearchStorageSingleVolumeVmList.Select(sv => sv.SingleName).ToList());
+                }
                 List<ObtainSearchSingleVolumeInfoVM> searchSingleVolumeInfoVmList =
                     CLBoxSingleVolumeList.SelectedItems.OfType<ObtainSearchSingleVolumeInfoVM>().ToList();
                 if (vm.SearchTagList != null && searchSingleVolumeInfoVmList != null)
@@ -262,7 +271,7 @@ namespace Syteria.Pages.Storage
                     }
                     remainMainVm.ProductHintText = "";
                 }
-                remainMainVm.ProductHintText = string.Join(",", productTypeName, productSpecName).TrimEnd(',');
+                remainMainVm.ProductHintText = string.Join(",", productTypeName, productSpecName).TrimEnd(',').TrimStart(',');
             };
             SyteriaDialogHost.Show((string)null, searchDialog);
         }
@@ -357,7 +366,9 @@ namespace Syteria.Pages.Storage
         {
             RemainMainVM remainMainVm = DataContext as RemainMainVM;
             remainMainVm.PageIndex = 1;
-            canRefreshPage = true;
+            int pageIndex = remainMainVm.PageIndex;
+            searchVersion++;
+            canRefreshPage = false;
             string customName = remainMainVm.CustomName;
             string storageIds =
                 string.Join(",",
@@ -389,7 +400,7 @@ namespace Syteria.Pages.Storage
                     productTypeIds,
                     productSpecIds,
                     singleVolumes,
-                    remainMainVm.PageIndex, 30);
+                    pageIndex, 30);
                 if (rootDto.Flag)
                 {
                     var listPage = rootDto.ListPage;
@@ -605,6 +616,8 @@ namespace Syteria.Pages.Storage
                 singleVolumes = string.Join(",", searchSingleVolumeInfoVmList);
             }
 
+            int pageIndex = ++remainMainVm.PageIndex;
+            int version = searchVersion;
             new Thread(() =>
             {
                 IStorageRemainService storageRemainService = ServiceFactory.GetSerivce<IStorageRemainService>();
@@ -615,13 +628,15 @@ namespace Syteria.Pages.Storage
                         productTypeIds,
                         productSpecIds,
                         singleVolumes,
-                        ++remainMainVm.PageIndex, 30);
+                        pageIndex, 30);
                 if (storageRemainDtoList.Flag)
                 {
                     if (storageRemainDtoList != null)
                     {
                         Dispatcher.Invoke(() =>
                         {
+                            if (version != searchVersion)
+                                return;
                             foreach (StorageRemainDto storageRemainDto in storageRemainDtoList)
                             {
                                 if (storageRemainDto.Amount != 0 && storageRemainDto.Volume != 0)
