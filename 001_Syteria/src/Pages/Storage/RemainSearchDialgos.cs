@@ -297,7 +297,10 @@ namespace Syteria.Pages.Storage
             double searchSingleVolume = -1;
             if (!string.IsNullOrWhiteSpace(obtainSearchSingleVolumeVm.SearchSingleVolume))
             {
-                searchSingleVolume = Convert.ToDouble(obtainSearchSingleVolumeVm.SearchSingleVolume);
+                if (!double.TryParse(obtainSearchSingleVolumeVm.SearchSingleVolume, out searchSingleVolume))
+                {
+                    return;
+                }
             }
             Staffer staffer = new Staffer(this);
             staffer.DoExecute += (o, d) =>
