@@ -21,6 +21,8 @@ namespace Syteria.Pages.Storage {
 
         private bool canRefreshPage = true;
 
+        private int searchVersion;
+
         public StatisticsMainPage() {
             InitializeComponent();
         }
@@ -282,6 +284,7 @@ namespace Syteria.Pages.Storage {
         public void RefreshData() {
             StatisticsMainVM statisticsMainVm = DataContext as StatisticsMainVM;
             statisticsMainVm.PageIndex = 1;
+            searchVersion++;
             canRefreshPage = true;
             if ((string.IsNullOrWhiteSpace(statisticsMainVm.StartDateTime)
                 && !string.IsNullOrWhiteSpace(statisticsMainVm.EndDateTime))
@@ -312,11 +315,12 @@ namespace Syteria.Pages.Storage {
                 statisticsMainVm.SearchProductTypeVmList.Select(vm => Convert.ToString(vm.Id)).ToList());
             string productSpecIds = string.Join(",",
                 statisticsMainVm.SearchProductSpecVmList.Select(vm => Convert.ToString(vm.Id)).ToList());
+            int pageIndex = statisticsMainVm.PageIndex;
             Staffer staffer = new Staffer(this);
             staffer.DoExecute += delegate(object o, Staffer.StafferReport report) {
                 var service = ServiceFactory.GetSerivce<IStorageStatisticsService>();
                 var remoteDto = service.GetAll(sTime, eTime, storageIds, productSampleIds, productTypeIds, productSpecIds,
-                   statisticsMainVm.PageIndex, 30);
+                   pageIndex, 30);
                 if (remoteDto.Flag && remoteDto.ListPage!=null) {
                     var storageOrderStatisticsDtoList = remoteDto.ListPage.Data;
                     if (storageOrderStatisticsDtoList != null) {
@@ -407,13 +411,16 @@ namespace Syteria.Pages.Storage {
                 statisticsMainVm.SearchProductTypeVmList.Select(vm => Convert.ToString(vm.Id)).ToList());
             string productSpecIds = string.Join(",",
                 statisticsMainVm.SearchProductSpecVmList.Select(vm => Convert.ToString(vm.Id)).ToList());
+            int pageIndex = ++statisticsMainVm.PageIndex;
+            int requestVersion = searchVersion;
             new System.Threading.Thread(delegate() {
                 var service = ServiceFactory.GetSerivce<IStorageStatisticsService>();
                 RemoteCollection<Biz.Entity.Remote.StorageStatisticsDto> storageOrderStatisticsDtoList = service.GetAllByPage(
                     sTime, eTime, storageIds, productSampleIds, productTypeIds, productSpecIds,
-                    ++statisticsMainVm.PageIndex, 30);
+                    pageIndex, 30);
                 if (storageOrderStatisticsDtoList != null) {
                     Dispatcher.Invoke(new Action(() => {
+                        if (requestVersion != searchVersion) return;
                         foreach (var dto in storageOrderStatisticsDtoList) {
                             StatisticsMainInfoVM tmpStatisticsMainInfoVm = new StatisticsMainInfoVM();
                             tmpStatisticsMainInfoVm.ObtainTime = Convert.ToDateTime(dto.ObtainTime).ToString("yyyy-MM-dd");
