@@ -576,7 +576,8 @@ namespace Syteria.Pages.Storage
                     TakeSelectProductSampleVM takeSelectProductSampleVm = selectedProductList[0];
                     TakeSelectProductTypeVM takeSelectProductTypeVm = takeSelectProductSampleVm.ProductTypeVMList[0];
                     //判断是否修改了物品的内容
-                    if (takeMainDetailVm.ProductId != takeSelectProductSampleVm.Id)
+                    if (takeMainDetailVm.ProductId != takeSelectProductSampleVm.Id ||
+                        takeMainDetailVm.ProductTypeId != takeSelectProductTypeVm.Id)
                     {
                         takeMainDetailVm.ProductId = takeSelectProductSampleVm.Id;
                         takeMainDetailVm.ProductName = takeSelectProductSampleVm.ProductName;
