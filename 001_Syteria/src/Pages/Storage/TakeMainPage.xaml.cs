@@ -25,6 +25,8 @@ namespace Syteria.Pages.Storage
 	{
 		private Boolean canRefreshPage = true;
 		
+		private int refreshVersion = 0;
+		
 		public TakeMainPage()
 		{
 			InitializeComponent();
@@ -157,6 +159,11 @@ namespace Syteria.Pages.Storage
 				string newSSName = string.Join(",", takeMainVm.SearchProductSpecVmList.Select(vm => vm.ProductSpecName).ToList());
 				takeMainVm.ProductHintText = string.Join(",", newPSName, newSSName).TrimEnd(',').TrimStart(',');
 			} else if (searchTag.TagType == SearchTagType.SignleVolume) {
+				var dialogVolumeVm = takeMainVm.SearchStorageSingleVolumeVmList.FirstOrDefault(sv => Convert.ToString(sv.Id) == searchTag.Code);
+				if (dialogVolumeVm != null) {
+					takeMainVm.SearchStorageSingleVolumeVmList.Remove(dialogVolumeVm);
+					takeMainVm.SingleVolumeHintText = string.Join(",", takeMainVm.SearchStorageSingleVolumeVmList.Select(sv => sv.SingleName).ToList());
+				}
 				List<ObtainSearchSingleVolumeInfoVM> tempVmList = CLBoxSingleVolumeList.SelectedItems.OfType<ObtainSearchSingleVolumeInfoVM>().ToList();
 				if (takeMainVm.SearchTagList != null && tempVmList != null) {
 					double id = Convert.ToDouble(searchTag.Code);
@@ -286,7 +293,7 @@ namespace Syteria.Pages.Storage
 						takeMainVm.ProductHintText = "";
 					}
 					
-					takeMainVm.ProductHintText = string.Join(",", newPSName, newSSName).TrimEnd(',');
+					takeMainVm.ProductHintText = string.Join(",", newPSName, newSSName).TrimEnd(',').TrimStart(',');
 				};
 			
 			SyteriaDialogHost.Show(null, dialog);
@@ -383,6 +390,7 @@ namespace Syteria.Pages.Storage
 			
 			// 刷新数据
 			takeMainVm.PageIndex = 1;
+			refreshVersion++;
 			
 			// 设置加载数据可用
 			canRefreshPage = true;
@@ -684,12 +692,23 @@ namespace Syteria.Pages.Storage
                 singleVolumes = string.Join(",", singleVolumeList);
             }
 			
+			int version = refreshVersion;
+			int pageIndex = takeMainVm.PageIndex + 1;
 			Thread t = new Thread(new ThreadStart(() => {
-			
+			try {
 				IStorageTakeService storageTakeService = ServiceFactory.GetSerivce<IStorageTakeService>();
-				RemoteCollection<StorageOrderTakeDto> storageOrderTakeDtoList = storageTakeService.GetAllByPage(sTime, eTime, customName, customPhone, storageIds, productSampleIds, productTypeIds, productSpecIds, singleVolumes, ++takeMainVm.PageIndex, 30);
+				RemoteCollection<StorageOrderTakeDto> storageOrderTakeDtoList = storageTakeService.GetAllByPage(sTime, eTime, customName, customPhone, storageIds, productSampleIds, productTypeIds, productSpecIds, singleVolumes, pageIndex, 30);
+	            if (!storageOrderTakeDtoList.Flag) {
+					this.Dispatcher.Invoke(new Action(() => {
+						if (version == refreshVersion)
+							canRefreshPage = true;
+					}));
+	            }
 	            if (storageOrderTakeDtoList.Flag) {
 					this.Dispatcher.Invoke(new Action(() => {
+						if (version != refreshVersion)
+							return;
+						takeMainVm.PageIndex = pageIndex;
 		            	// 添加到表
 						foreach (StorageOrderTakeDto storageOrderTakeDto in storageOrderTakeDtoList) {
 							List<StorageOrderTakeItemDto> storageOrderTakeItems = storageOrderTakeDto.StorageOrderTakeItemDtoList;
@@ -699,7 +718,7 @@ namespace Syteria.Pages.Storage
 								obtainMainInfoVm.Id = storageOrderTakeDto.Id;
 								obtainMainInfoVm.ItemId = storageOrderTakeItem.Id;
 								
-								obtainMainInfoVm.TakeTime = storageOrderTakeDto.TakeTime;
+								obtainMainInfoVm.TakeTime = Convert.ToDateTime(storageOrderTakeDto.TakeTime).ToString("yyyy-MM-dd");
 								obtainMainInfoVm.ProductName = storageOrderTakeDto.ProductSampleName;
 								obtainMainInfoVm.ProductTypeName = storageOrderTakeDto.ProductTypeName;
 								obtainMainInfoVm.CustomName = storageOrderTakeDto.StorageCustomName;
@@ -723,6 +742,12 @@ namespace Syteria.Pages.Storage
 						}
 					}));
 	            }
+			} catch (Exception) {
+				this.Dispatcher.BeginInvoke(new Action(() => {
+					if (version == refreshVersion)
+						canRefreshPage = true;
+				}));
+			}
 			}));
 			t.Start();
 		}
