@@ -66,6 +66,11 @@ namespace Syteria.Pages.Storage
         private void BtnCancel_Click(object sender, RoutedEventArgs e)
         {
             SyteriaDialogHost.CloseDialogCommand.Execute(null, sender as Button);
+
+            if (CancelClick != null)
+            {
+                CancelClick(this);
+            }
         }
 
         private void BtnOk_Click(object sender, RoutedEventArgs e)
