@@ -85,7 +85,10 @@ namespace Syteria.Pages.Storage
 
             if (!string.IsNullOrWhiteSpace(obtainSearchSingleVolumeVm.SearchSingleVolume))
             {
-                searchSingleVolume = Convert.ToDouble(obtainSearchSingleVolumeVm.SearchSingleVolume);
+                if (!double.TryParse(obtainSearchSingleVolumeVm.SearchSingleVolume, out searchSingleVolume))
+                {
+                    return;
+                }
             }
 
             var staffer = new Staffer(this);
