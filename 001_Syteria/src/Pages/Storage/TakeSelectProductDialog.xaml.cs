@@ -56,6 +56,11 @@ namespace Syteria.Pages.Storage
         private void BtnCancel_Click(object sender, RoutedEventArgs e)
         {
             SyteriaDialogHost.CloseDialogCommand.Execute(null, sender as Button);
+
+            if (this.CancelClick != null)
+            {
+                CancelClick.Invoke(this);
+            }
         }
 
         private void BtnOk_Click(object sender, RoutedEventArgs e)
