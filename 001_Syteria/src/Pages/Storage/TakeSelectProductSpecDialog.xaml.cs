@@ -134,6 +134,7 @@ namespace Syteria.Pages.Storage
                 {
                     Dispatcher.Invoke((Action)(() =>
                     {
+                        takeSelectProductSpecVm.ProductSpecVmList.Clear();
                         if (storageProductSpecDtoList != null && storageProductSpecDtoList.Count > 0)
                         {
                             foreach (var item in storageProductSpecDtoList)
