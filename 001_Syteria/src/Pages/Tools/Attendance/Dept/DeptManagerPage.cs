@@ -63,9 +63,13 @@ namespace Syteria.Pages.Tools.Attendance.Dept
         public void Refresh()
         {
             DeptManagerVM deptManagerVm = DataContext as DeptManagerVM;
-            // A blank SearchDeptId is sent as -1; any other text goes through Convert.ToInt64, so
-            // "12" becomes 12.
-            long partenId = string.IsNullOrWhiteSpace(deptManagerVm.SearchDeptId) ? -1 : Convert.ToInt64(deptManagerVm.SearchDeptId);
+            // A blank SearchDeptId is sent as -1; any other text goes through long.TryParse, so
+            // "12" becomes 12, and text that is not a valid id leaves the list as it is.
+            long partenId = -1;
+            if (!string.IsNullOrWhiteSpace(deptManagerVm.SearchDeptId) && !long.TryParse(deptManagerVm.SearchDeptId, out partenId))
+            {
+                return;
+            }
             string searchDeptName = deptManagerVm.SearchDeptName;
             // The optional add date is sent as a yyyy-MM-dd day with no time part, or as null when
             // no date is picked.
