@@ -151,13 +151,15 @@ namespace Syteria.Pages.Tools.Attendance.Detail
             // eTime are overwritten here.
             if (!string.IsNullOrWhiteSpace(attendanceDetailVm.StartDateTime) && !string.IsNullOrWhiteSpace(attendanceDetailVm.EndDateTime))
             {
-                DateTime startTime = DateTime.Parse(attendanceDetailVm.StartDateTime);
-                DateTime endTime = DateTime.Parse(attendanceDetailVm.EndDateTime);
+                DateTime startTime;
+                DateTime endTime;
 
 
-                // Equal dates pass, giving a one-day window; only a start after the end is
-                // refused.
-                if (DateTime.Compare(startTime, endTime) > 0)
+                // Equal dates pass, giving a one-day window; only an unreadable date or a start
+                // after the end is refused.
+                if (!DateTime.TryParse(attendanceDetailVm.StartDateTime, out startTime) ||
+                    !DateTime.TryParse(attendanceDetailVm.EndDateTime, out endTime) ||
+                    DateTime.Compare(startTime, endTime) > 0)
                 {
                     SyteriaDialogHost.Show(new Pages.Common.AlertBox("时间范围不正确"));
                     return;
