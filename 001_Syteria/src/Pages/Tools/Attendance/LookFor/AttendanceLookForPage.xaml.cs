@@ -50,11 +50,11 @@ namespace Syteria.Pages.Tools.Attendance.LookFor
             AttendanceLookForVM attendanceLookForVm = this.DataContext as AttendanceLookForVM;
             var searchYear = attendanceLookForVm.SearchYear;
             var searchMonth = attendanceLookForVm.SearchMonth;
-            if(searchYear == 0 && searchMonth == 0)
+            if(searchYear == 0 || searchMonth == 0)
             {
                 var now = DateTime.Now;
-                searchYear = now.Year;
-                searchMonth = now.Month;
+                if(searchYear == 0) searchYear = now.Year;
+                if(searchMonth == 0) searchMonth = now.Month;
             }
             Staffer staffer = new Staffer(this);
             staffer.DoExecute += (o, d) =>
