@@ -199,6 +199,10 @@ namespace Syteria.Pages.Tools.Bill.Payment
         private void BtnPrinter_Click(object sender, RoutedEventArgs e)
         {
             List<ValidationError> errs = GridForm.UpdateBindingSources();
+            if (errs.Count > 0)
+            {
+                return;
+            }
             PaymentDetailVM vm = this.DataContext as PaymentDetailVM;
             ICommonService commonService = ServiceFactory.GetSerivce<ICommonService>();
             PrinterInfoDto printer = commonService.GetLocalPrinter();
