@@ -327,10 +327,9 @@ namespace Syteria.Pages.Tools.Bill.Receipt
                     if (receiptVm.SearchTagList != null && accountClientVmList != null)
                     {
                         var code = searchTagVm.Code;
-                        // For client tags, Code is split on '-' so that its first part is compared
-                        // with the name and its second part with the phone.
-                        var codes = code.Split('-');
-                        var vm = accountClientVmList.FirstOrDefault(sv => sv.Name == codes[0] && sv.Phone == codes[1]);
+                        // For client tags, Code joins the name and the phone with '-', so it is
+                        // compared with the same joining of each checked item's name and phone.
+                        var vm = accountClientVmList.FirstOrDefault(sv => sv.Name + "-" + sv.Phone == code);
                         if (vm != null)
                         {
                             CLBoxReceiptClientList.SelectedItems.Remove(vm);
