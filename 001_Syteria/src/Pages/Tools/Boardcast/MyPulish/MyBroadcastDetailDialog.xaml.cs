@@ -160,8 +160,9 @@ namespace Syteria.Pages.Tools.Boardcast.MyPulish
                     broadcastDetailVm.FarmTypeId = broadcastDto.FarmTypeId;
                     broadcastDetailVm.FarmTypeName = broadcastDto.FarmTypeName;
                     broadcastDetailVm.AddTime = broadcastDto.AddTime;
-                    ImgBroadcast.Source = BitmapFrame.Create(new Uri(broadcastDto.ImageUrl), BitmapCreateOptions.None,
-                        BitmapCacheOption.Default);
+                    if (!string.IsNullOrWhiteSpace(broadcastDto.ImageUrl))
+                        ImgBroadcast.Source = BitmapFrame.Create(new Uri(broadcastDto.ImageUrl), BitmapCreateOptions.None,
+                            BitmapCacheOption.Default);
                 });
                 d.FromBaseDto(broadcastDto);
             };
