@@ -154,8 +154,11 @@ namespace Syteria.Pages.Tools.Sms.GroupSms
 
                 this.Dispatcher.Invoke(() =>
                 {
-                    groupSmsVm.SendPhones = string.Empty;
-                    groupSmsVm.SendContent = string.Empty;
+                    if (expSend.Flag)
+                    {
+                        groupSmsVm.SendPhones = string.Empty;
+                        groupSmsVm.SendContent = string.Empty;
+                    }
                 });
 
                 args.FromBaseDto(expSend);
@@ -199,8 +202,11 @@ namespace Syteria.Pages.Tools.Sms.GroupSms
 
                 this.Dispatcher.Invoke(() =>
                 {
-                    groupSmsVm.SendPhones = string.Empty;
-                    groupSmsVm.SendContent = string.Empty;
+                    if (expSend.Flag)
+                    {
+                        groupSmsVm.SendPhones = string.Empty;
+                        groupSmsVm.SendContent = string.Empty;
+                    }
                 });
 
                 args.FromBaseDto(expSend);
