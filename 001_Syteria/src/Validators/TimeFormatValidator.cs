@@ -43,8 +43,8 @@ namespace Syteria.Validators
             string houValue = spit[0];
             string minValue = spit[1];
             int intValue;
-            if (string.IsNullOrWhiteSpace(houValue) || !Int32.TryParse(houValue, out intValue)
-                || string.IsNullOrWhiteSpace(minValue) || !Int32.TryParse(minValue, out intValue))
+            if (string.IsNullOrWhiteSpace(houValue) || !Int32.TryParse(houValue, out intValue) || intValue < 0 || intValue > 23
+                || string.IsNullOrWhiteSpace(minValue) || !Int32.TryParse(minValue, out intValue) || intValue < 0 || intValue > 59)
             {
                 return new ValidationResult(false, HintText + "的时间值不正确！");
             }
