@@ -213,12 +213,9 @@ namespace Syteria.ViewModel
             foreach (SearchTagVM stv in originalStvList)
             {
                 String code = stv.Code;
-                // Only the first two parts are compared, so a tag matches its customer again only
-                // when neither Name nor Phone contains '-'; a code with no '-' gives one part and
-                // codes[1] throws.
-                String[] codes = code.Split('-');
-
-                if (!accountClientVmList.Any(sv => sv.Name == codes[0] && sv.Phone == codes[1]))
+                // A tag matches its customer when the code built from Name and Phone, as above,
+                // equals the tag's code.
+                if (!accountClientVmList.Any(sv => Convert.ToString(sv.Name + "-" + sv.Phone) == code))
                 {
                     this.SearchTagList.Remove(stv);
                 }
