@@ -160,7 +160,7 @@ namespace Syteria.ViewModel {
 				if(shipperVMList != value)
 				{
 					shipperVMList = value;
-					OnPropertyChanged("shipperVMList");
+					OnPropertyChanged("ShipperVMList");
 				}
 			}
 		}
