@@ -265,7 +265,7 @@ namespace Syteria.ViewModel
                 if (shipperVMList != value)
                 {
                     shipperVMList = value;
-                    OnPropertyChanged("shipperVMList");
+                    OnPropertyChanged("ShipperVMList");
                 }
             }
         }
