@@ -215,11 +215,9 @@ namespace Syteria.ViewModel
             foreach (SearchTagVM stv in originalStvList)
             {
                 String code = stv.Code;
-                // Splitting on '-' recovers Name and Phone only while neither contains '-';
-                // otherwise the parts compared differ from the fields and the tag is removed.
-                String[] codes = code.Split('-');
-
-                if (!accountClientVmList.Any(sv => sv.Name == codes[0] && sv.Phone == codes[1]))
+                // A tag matches its customer when the code built from Name and Phone, as above,
+                // equals the tag's code.
+                if (!accountClientVmList.Any(sv => Convert.ToString(sv.Name + "-" + sv.Phone) == code))
                 {
                     this.SearchTagList.Remove(stv);
                 }
