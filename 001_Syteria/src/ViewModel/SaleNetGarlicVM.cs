@@ -186,7 +186,7 @@ namespace Syteria.ViewModel
                 if (shipperVMList != value)
                 {
                     shipperVMList = value;
-                    OnPropertyChanged("shipperVMList");
+                    OnPropertyChanged("ShipperVMList");
                 }
             }
         }
