@@ -14,6 +14,6 @@ namespace Syteria.Biz.Entity.Remote
 
         public bool? Enabled { get; set; }
 
-        private string AddTime { get; set; }
+        public string AddTime { get; set; }
     }
 }
