@@ -43,7 +43,7 @@ namespace Syteria.Biz.Remote
         ResponseEntity<RemoteModel<object>> CreateEmployee(
             [ParamMapping("employeeName")] string employeeName, 
             [ParamMapping("employeeCode")]string employeeCode,
-            [ParamMapping("Integer")]int sex,                
+            [ParamMapping("sex")]int sex,                
             [ParamMapping("workShiftCode")]string workShiftCode, 
             [ParamMapping("deptId")]long deptId, 
             [ParamMapping("identity")]int identity);
@@ -63,7 +63,7 @@ namespace Syteria.Biz.Remote
         ResponseEntity<RemoteModel<object>> ModifyEmployee(
           [ParamMapping("id")] long id,     
           [ParamMapping("employeeName")] string employeeName,        
-          [ParamMapping("Integer")]int sex,
+          [ParamMapping("sex")]int sex,
           [ParamMapping("workShiftCode")]string workShiftCode,
           [ParamMapping("deptId")]long deptId,         
           [ParamMapping("identity")]int identity);

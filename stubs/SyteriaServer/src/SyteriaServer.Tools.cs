@@ -226,13 +226,13 @@ namespace Syteria.Stubs.Server
         }
 
         /// <summary>
-        /// 员工的性别(客户端以参数名Integer发送)、部门名称和班次名称
+        /// 员工的性别、部门名称和班次名称
         /// </summary>
         private JObject Staff(JObject employee)
         {
             return new JObject
             {
-                ["EmployeeId"] = employee["Id"], ["EmployeeName"] = employee["EmployeeName"], ["EmployeeCode"] = employee["EmployeeCode"], ["Sex"] = employee["Integer"],
+                ["EmployeeId"] = employee["Id"], ["EmployeeName"] = employee["EmployeeName"], ["EmployeeCode"] = employee["EmployeeCode"], ["Sex"] = employee["Sex"],
                 ["DeptId"] = employee["DeptId"], ["DeptName"] = DeptName(employee["DeptId"]), ["WorkShiftCode"] = employee["WorkShiftCode"],
                 ["WorkShiftName"] = ShiftName(employee["WorkShiftCode"])
             };
