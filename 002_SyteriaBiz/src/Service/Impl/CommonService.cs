@@ -75,7 +75,7 @@ namespace Syteria.Biz.Service.Impl
         {
             RemoteCollection < PayTypeDto > result = new RemoteCollection<PayTypeDto>();
             ResponseEntity<RemoteModel<List<PayTypeRM>>> response = commonRemote.GetCurrentPayTypes();
-            if (response == null || response.HttpStatusCode == HttpStatusCode.RequestTimeout || response.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (response == null || response.Body == null || response.HttpStatusCode == HttpStatusCode.RequestTimeout || response.HttpStatusCode == HttpStatusCode.ExpectationFailed)
             {
                 result.Code = 1500;
                 result.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -132,7 +132,7 @@ namespace Syteria.Biz.Service.Impl
         {
             DataDto<string> resultDto = new DataDto<string>();
             ResponseEntity<RemoteModel<string>> response = commonRemote.GetCurrentAccountType();
-            if (response == null || response.HttpStatusCode == HttpStatusCode.RequestTimeout || response.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (response == null || response.Body == null || response.HttpStatusCode == HttpStatusCode.RequestTimeout || response.HttpStatusCode == HttpStatusCode.ExpectationFailed)
             {
                 resultDto.Code = 1500;
                 resultDto.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -155,7 +155,7 @@ namespace Syteria.Biz.Service.Impl
         {
             DataDto<string> resultDto = new DataDto<string>();
             ResponseEntity<RemoteModel<string>> response = commonRemote.GetCurrentSpecGroup();
-            if (response == null || response.HttpStatusCode == HttpStatusCode.RequestTimeout || response.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (response == null || response.Body == null || response.HttpStatusCode == HttpStatusCode.RequestTimeout || response.HttpStatusCode == HttpStatusCode.ExpectationFailed)
             {
                 resultDto.Code = 1500;
                 resultDto.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -231,7 +231,7 @@ namespace Syteria.Biz.Service.Impl
         {
             RemoteCollection<double> result = new RemoteCollection<double>();
             ResponseEntity<RemoteModel<List<double>>> response = commonRemote.GetUsedSingleVolume();
-            if (response == null || response.HttpStatusCode == HttpStatusCode.RequestTimeout || response.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (response == null || response.Body == null || response.HttpStatusCode == HttpStatusCode.RequestTimeout || response.HttpStatusCode == HttpStatusCode.ExpectationFailed)
             {
                 result.Code = 1500;
                 result.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -254,7 +254,7 @@ namespace Syteria.Biz.Service.Impl
         {
             DataDto<long> resultDto = new DataDto<long>();
             ResponseEntity<RemoteModel<long>> response = commonRemote.GetCurrentPrintPageCount();
-            if (response == null || response.HttpStatusCode == HttpStatusCode.RequestTimeout || response.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (response == null || response.Body == null || response.HttpStatusCode == HttpStatusCode.RequestTimeout || response.HttpStatusCode == HttpStatusCode.ExpectationFailed)
             {
                 resultDto.Code = 1500;
                 resultDto.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -281,7 +281,7 @@ namespace Syteria.Biz.Service.Impl
                 return resultDto;
             }
             ResponseEntity<RemoteModel<long>> response = commonRemote.GetCurrentLockScreenTime();
-            if (response == null || response.HttpStatusCode == HttpStatusCode.RequestTimeout || response.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (response == null || response.Body == null || response.HttpStatusCode == HttpStatusCode.RequestTimeout || response.HttpStatusCode == HttpStatusCode.ExpectationFailed)
             {
                 resultDto.Code = 1500;
                 resultDto.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -303,7 +303,7 @@ namespace Syteria.Biz.Service.Impl
         public RemoteCollection<RegionDto> GetProvince() {
             RemoteCollection<RegionDto> result = new RemoteCollection<RegionDto>();
             ResponseEntity<RemoteModel<List<RegionRM>>> response = commonRemote.GetProvince();
-            if (response == null || response.HttpStatusCode == HttpStatusCode.RequestTimeout || response.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (response == null || response.Body == null || response.HttpStatusCode == HttpStatusCode.RequestTimeout || response.HttpStatusCode == HttpStatusCode.ExpectationFailed)
             {
                 result.Code = 1500;
                 result.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -334,7 +334,7 @@ namespace Syteria.Biz.Service.Impl
         {
             RemoteCollection<RegionDto> result = new RemoteCollection<RegionDto>();
             ResponseEntity<RemoteModel<List<RegionRM>>> response = commonRemote.GetCity(cityCode);
-            if (response == null || response.HttpStatusCode == HttpStatusCode.RequestTimeout || response.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (response == null || response.Body == null || response.HttpStatusCode == HttpStatusCode.RequestTimeout || response.HttpStatusCode == HttpStatusCode.ExpectationFailed)
             {
                 result.Code = 1500;
                 result.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -366,7 +366,7 @@ namespace Syteria.Biz.Service.Impl
         {
             RemoteCollection<RegionDto> result = new RemoteCollection<RegionDto>();
             ResponseEntity<RemoteModel<List<RegionRM>>> response = commonRemote.GetDistrict(districtCode);
-            if (response == null || response.HttpStatusCode == HttpStatusCode.RequestTimeout || response.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (response == null || response.Body == null || response.HttpStatusCode == HttpStatusCode.RequestTimeout || response.HttpStatusCode == HttpStatusCode.ExpectationFailed)
             {
                 result.Code = 1500;
                 result.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
