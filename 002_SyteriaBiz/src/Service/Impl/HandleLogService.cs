@@ -37,7 +37,7 @@ namespace Syteria.Biz.Service.Impl
         {
             RemoteCollection<HandleLogDto> remoteCollection = new RemoteCollection<HandleLogDto>();
             ResponseEntity<RemoteModel<List<HandleLogRM>>> responseEntity = handleLogRemote.GetAll(dayTime, typeCode);
-            if (responseEntity == null || responseEntity.HttpStatusCode == System.Net.HttpStatusCode.RequestTimeout || responseEntity.HttpStatusCode == System.Net.HttpStatusCode.ExpectationFailed)
+            if (responseEntity == null || responseEntity.Body == null || responseEntity.HttpStatusCode == System.Net.HttpStatusCode.RequestTimeout || responseEntity.HttpStatusCode == System.Net.HttpStatusCode.ExpectationFailed)
             {
                 remoteCollection.Code = 1500;
                 remoteCollection.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -53,7 +53,7 @@ namespace Syteria.Biz.Service.Impl
                 {
                     HandleLogDto handleLogDto = new HandleLogDto();
                     handleLogDto.Id = item.Id.GetValueOrDefault();
-                    handleLogDto.TypeCode = handleLogDto.TypeCode;
+                    handleLogDto.TypeCode = item.TypeCode;
                     handleLogDto.TypeName = item.TypeName;
                     handleLogDto.Description = item.Description;
                     handleLogDto.AddTime = item.AddTime;
@@ -76,7 +76,7 @@ namespace Syteria.Biz.Service.Impl
             ListPageDto<HandleLogDto> remoteListPage = new ListPageDto<HandleLogDto>();
             RemoteCollection<HandleLogDto> remoteCollection = new RemoteCollection<HandleLogDto>();
             ResponseEntity<RemoteModel<ListPageRM<HandleLogRM>>> responseEntity = handleLogRemote.GetAllByPage(dayTime, typeCode, pageIndex, pageSize);
-            if (responseEntity == null || responseEntity.HttpStatusCode == System.Net.HttpStatusCode.RequestTimeout || responseEntity.HttpStatusCode == System.Net.HttpStatusCode.ExpectationFailed)
+            if (responseEntity == null || responseEntity.Body == null || responseEntity.HttpStatusCode == System.Net.HttpStatusCode.RequestTimeout || responseEntity.HttpStatusCode == System.Net.HttpStatusCode.ExpectationFailed)
             {
                 remoteListPage.Code = 1500;
                 remoteListPage.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -95,7 +95,7 @@ namespace Syteria.Biz.Service.Impl
                     {
                         HandleLogDto handleLogDto = new HandleLogDto();
                         handleLogDto.Id = item.Id.GetValueOrDefault();
-                        handleLogDto.TypeCode = handleLogDto.TypeCode;
+                        handleLogDto.TypeCode = item.TypeCode;
                         handleLogDto.TypeName = item.TypeName;
                         handleLogDto.Description = item.Description;
                         handleLogDto.AddTime = item.AddTime;
