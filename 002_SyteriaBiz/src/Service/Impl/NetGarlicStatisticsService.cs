@@ -46,7 +46,10 @@ namespace Syteria.Biz.Service.Impl
                 return remoteData;
             }
             List<double> datas = remoteMode.Data;
-            remoteData.AddRange(datas);
+            if (datas != null)
+            {
+                remoteData.AddRange(datas);
+            }
             return remoteData;
         }
         #endregion 根据开始时间，结束时间获取统计网大蒜单倍产量数据
