@@ -40,8 +40,11 @@ namespace Syteria.Biz.Service.Impl
                 return remoteCollection;
             }
             RemoteModel<List<SaasRM>> remoteModel = responseEntity.Body;
-            remoteCollection.Code = remoteModel.Code;
-            remoteCollection.Mistake = remoteModel.Mistake;
+            if (remoteModel != null)
+            {
+                remoteCollection.Code = remoteModel.Code;
+                remoteCollection.Mistake = remoteModel.Mistake;
+            }
             if (remoteModel != null && remoteModel.Code == 1000)
             {
                 List<SaasRM> saasRMList = remoteModel.Data;
