@@ -32,7 +32,7 @@ namespace Syteria.Biz.Service.Impl
         {
             SoftwareVersionDto softwareVersionDto = new SoftwareVersionDto();
             ResponseEntity<RemoteModel<SoftwareVersionRM>> responseEntity = softwareRemote.getLatest();
-            if (responseEntity == null || responseEntity.HttpStatusCode == System.Net.HttpStatusCode.RequestTimeout || responseEntity.HttpStatusCode == System.Net.HttpStatusCode.ExpectationFailed)
+            if (responseEntity == null || responseEntity.Body == null || responseEntity.HttpStatusCode == System.Net.HttpStatusCode.RequestTimeout || responseEntity.HttpStatusCode == System.Net.HttpStatusCode.ExpectationFailed)
             {
                 softwareVersionDto.Code = 1500;
                 softwareVersionDto.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
