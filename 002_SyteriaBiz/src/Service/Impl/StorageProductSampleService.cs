@@ -24,7 +24,7 @@ namespace Syteria.Biz.Service.Impl
             RemoteCollection<StorageProductSampleDto> result = new RemoteCollection<StorageProductSampleDto>();
             // getData
             var responseEntity = storageProductSampleRemote.GetAll(productName);
-            if (responseEntity == null || responseEntity.HttpStatusCode == HttpStatusCode.RequestTimeout || responseEntity.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (responseEntity == null || responseEntity.HttpStatusCode == HttpStatusCode.RequestTimeout || responseEntity.HttpStatusCode == HttpStatusCode.ExpectationFailed || responseEntity.Body == null)
             {
                 result.Code = 1500;
                 result.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -57,7 +57,7 @@ namespace Syteria.Biz.Service.Impl
             RemoteCollection<StorageProductSampleDto> result = new RemoteCollection<StorageProductSampleDto>();
             // getData
             var responseEntity = storageProductSampleRemote.GetDetailAll(productName);
-            if (responseEntity == null || responseEntity.HttpStatusCode == HttpStatusCode.RequestTimeout || responseEntity.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (responseEntity == null || responseEntity.HttpStatusCode == HttpStatusCode.RequestTimeout || responseEntity.HttpStatusCode == HttpStatusCode.ExpectationFailed || responseEntity.Body == null)
             {
                 result.Code = 1500;
                 result.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
