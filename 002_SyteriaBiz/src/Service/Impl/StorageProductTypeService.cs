@@ -23,7 +23,7 @@ namespace Syteria.Biz.Service.Impl
             RemoteCollection<StorageProductTypeDto> result = new RemoteCollection<StorageProductTypeDto>();
             // getData
             var responseEntity = storageProductTypeRemote.GetAll(productSampleId, productTypeName);
-            if (responseEntity == null || responseEntity.HttpStatusCode == HttpStatusCode.RequestTimeout || responseEntity.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (responseEntity == null || responseEntity.HttpStatusCode == HttpStatusCode.RequestTimeout || responseEntity.HttpStatusCode == HttpStatusCode.ExpectationFailed || responseEntity.Body == null)
             {
                 result.Code = 1500;
                 result.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
