@@ -45,8 +45,11 @@ namespace Syteria.Biz.Service.Impl
             }
             // json to Dto
             var remoteData = responseEntity.Body;
-            result.Code = remoteData.Code;
-            result.Mistake = remoteData.Mistake;
+            if (remoteData != null)
+            {
+                result.Code = remoteData.Code;
+                result.Mistake = remoteData.Mistake;
+            }
             if (remoteData != null && remoteData.Code == 1000)
             {
                 var dataDto = remoteData.Data;
@@ -144,8 +147,11 @@ namespace Syteria.Biz.Service.Impl
             }
             // json to Dto
             var remoteData = responseEntity.Body;
-            result.Code = remoteData.Code;
-            result.Mistake = remoteData.Mistake;
+            if (remoteData != null)
+            {
+                result.Code = remoteData.Code;
+                result.Mistake = remoteData.Mistake;
+            }
             if (remoteData != null && remoteData.Code == 1000)
             {
                 var dataDto = remoteData.Data;
