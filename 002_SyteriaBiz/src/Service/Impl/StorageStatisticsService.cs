@@ -137,8 +137,10 @@ namespace Syteria.Biz.Service.Impl
                     dataDto.RemainTotalAmount = RM.RemainTotalAmount.GetValueOrDefault();
                     dataDto.ObtainTotalVolume = RM.ObtainTotalVolume.GetValueOrDefault();
                     dataDto.ObtainTotalTunnage = RM.ObtainTotalTunnage.GetValueOrDefault();
+                    dataDto.ObtainTotalAmount = RM.ObtainTotalAmount.GetValueOrDefault();
                     dataDto.TakeTotalTunnage = RM.TakeTotalTunnage.GetValueOrDefault();
                     dataDto.TakeTotalVolume = RM.TakeTotalVolume.GetValueOrDefault();
+                    dataDto.TakeTotalAmount = RM.TakeTotalAmount.GetValueOrDefault();
                     listPageDto.Add(dataDto);
                 }
             }
