@@ -24,7 +24,7 @@ namespace Syteria.Biz.Service.Impl
             ListPageDto<StorageOrderTakeDto> listPageDto = new ListPageDto<StorageOrderTakeDto>();
             List<StorageOrderTakeDto> stakeDtoList = new List<StorageOrderTakeDto>();
             var resp = storageTakeRemote.GetAll(sTime, eTime, customName, customPhone, storageIds, productSampleIds, productTypeIds, productSpecIds, signleVolumes, pageIndex, pageSize);
-            if (resp == null || resp.HttpStatusCode == HttpStatusCode.RequestTimeout || resp.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (resp == null || resp.HttpStatusCode == HttpStatusCode.RequestTimeout || resp.HttpStatusCode == HttpStatusCode.ExpectationFailed || resp.Body == null)
             {
                 stakeRootDto.Code = 1500;
                 stakeRootDto.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -85,15 +85,15 @@ namespace Syteria.Biz.Service.Impl
                             stakeDtoList.Add(storageOrderTakeDto);
                             
                         }
+                        listPageDto.Data = stakeDtoList;
+                        listPageDto.HasNext = listPageRM.HasNext;
+                        listPageDto.HasPrevious = listPageRM.HasPrevious;
+                        listPageDto.TotalCount = listPageRM.TotalCount;
+                        listPageDto.TotalPage = listPageRM.TotalPage;
+                        listPageDto.PrePage = listPageRM.PrePage;
+                        listPageDto.NowPage = listPageRM.NowPage;
+                        listPageDto.PageSize = listPageRM.PageSize;
                     }
-                    listPageDto.Data = stakeDtoList;
-                    listPageDto.HasNext = listPageRM.HasNext;
-                    listPageDto.HasPrevious = listPageRM.HasPrevious;
-                    listPageDto.TotalCount = listPageRM.TotalCount;
-                    listPageDto.TotalPage = listPageRM.TotalPage;
-                    listPageDto.PrePage = listPageRM.PrePage;
-                    listPageDto.NowPage = listPageRM.NowPage;
-                    listPageDto.PageSize = listPageRM.PageSize;
                     stakeRootDto.ListPage = listPageDto;
 
                     stakeRootDto.SumAmount = storageTakeRootRM.SumAmount.GetValueOrDefault();
@@ -113,7 +113,7 @@ namespace Syteria.Biz.Service.Impl
         {
             RemoteCollection<StorageOrderTakeDto> rdc = new RemoteCollection<StorageOrderTakeDto>();
             var resp = storageTakeRemote.GetAllByPage(sTime, eTime, customName, customPhone, storageIds, productSampleIds, productTypeIds, productSpecIds, singleVolumes, pageIndex, pageSize);
-            if (resp == null || resp.HttpStatusCode == HttpStatusCode.RequestTimeout || resp.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (resp == null || resp.HttpStatusCode == HttpStatusCode.RequestTimeout || resp.HttpStatusCode == HttpStatusCode.ExpectationFailed || resp.Body == null)
             {
                 rdc.Code = 1500;
                 rdc.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -174,7 +174,7 @@ namespace Syteria.Biz.Service.Impl
         {
             StorageOrderTakeDto dto = new StorageOrderTakeDto();
             var resp = storageTakeRemote.GetStorageTake(storageTakeId);
-            if (resp == null || resp.HttpStatusCode == HttpStatusCode.RequestTimeout || resp.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (resp == null || resp.HttpStatusCode == HttpStatusCode.RequestTimeout || resp.HttpStatusCode == HttpStatusCode.ExpectationFailed || resp.Body == null)
             {
                 dto.Code = 1500;
                 dto.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -263,7 +263,7 @@ namespace Syteria.Biz.Service.Impl
             createStorageOrderTakeRM.StorageOrderTakeItemDtoList = stakeItemRMList;
 
             var resp = storageTakeRemote.CreateStorageTake(createStorageOrderTakeRM);
-            if (resp == null || resp.HttpStatusCode == HttpStatusCode.RequestTimeout || resp.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (resp == null || resp.HttpStatusCode == HttpStatusCode.RequestTimeout || resp.HttpStatusCode == HttpStatusCode.ExpectationFailed || resp.Body == null)
             {
                 dto.Code = 1500;
                 dto.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -313,7 +313,7 @@ namespace Syteria.Biz.Service.Impl
             modifyStorageOrderTakeRM.StorageOrderTakeItemDtoList = stakeItemRMList;
 
             var resp = storageTakeRemote.ModifyStorageTake(modifyStorageOrderTakeRM);
-            if (resp == null || resp.HttpStatusCode == HttpStatusCode.RequestTimeout || resp.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (resp == null || resp.HttpStatusCode == HttpStatusCode.RequestTimeout || resp.HttpStatusCode == HttpStatusCode.ExpectationFailed || resp.Body == null)
             {
                 dto.Code = 1500;
                 dto.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -380,7 +380,7 @@ namespace Syteria.Biz.Service.Impl
                 long productSampleId, long productTypeId, long productSpecId, long storageId,string productUnit) {
             RemoteCollection<double> rdc = new RemoteCollection<double>();
             var resp = storageTakeRemote.GetSingleVolumes(customId, customName, customPhone, productSampleId, productTypeId, productSpecId, storageId, productUnit);
-            if (resp == null || resp.HttpStatusCode == HttpStatusCode.RequestTimeout || resp.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (resp == null || resp.HttpStatusCode == HttpStatusCode.RequestTimeout || resp.HttpStatusCode == HttpStatusCode.ExpectationFailed || resp.Body == null)
             {
                 rdc.Code = 1500;
                 rdc.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -406,7 +406,7 @@ namespace Syteria.Biz.Service.Impl
         {
             RemoteCollection<StorageProductSampleDto> rdc = new RemoteCollection<StorageProductSampleDto>();
             var resp = storageTakeRemote.GetStorageProductSampleBy(customId, customName, customPhone, productName);
-            if (resp == null || resp.HttpStatusCode == HttpStatusCode.RequestTimeout || resp.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (resp == null || resp.HttpStatusCode == HttpStatusCode.RequestTimeout || resp.HttpStatusCode == HttpStatusCode.ExpectationFailed || resp.Body == null)
             {
                 rdc.Code = 1500;
                 rdc.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -464,7 +464,7 @@ namespace Syteria.Biz.Service.Impl
 
             RemoteCollection<StorageCustomerDto> rdc = new RemoteCollection<StorageCustomerDto>();
             var resp = storageTakeRemote.getStorageCustomerBy(customName);
-            if (resp == null || resp.HttpStatusCode == HttpStatusCode.RequestTimeout || resp.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (resp == null || resp.HttpStatusCode == HttpStatusCode.RequestTimeout || resp.HttpStatusCode == HttpStatusCode.ExpectationFailed || resp.Body == null)
             {
                 rdc.Code = 1500;
                 rdc.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -497,7 +497,7 @@ namespace Syteria.Biz.Service.Impl
                                 long productSampleId, long productTypeId, long productSpecId, string productUnit, double singleVolume,string storageName) {
             RemoteCollection<StorageDto> rdc = new RemoteCollection<StorageDto>();
             var resp = storageTakeRemote.GetStorageCodeBy(customId, customName, customPhone, productSampleId, productTypeId, productSpecId, productUnit, singleVolume,storageName);
-            if (resp == null || resp.HttpStatusCode == HttpStatusCode.RequestTimeout || resp.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (resp == null || resp.HttpStatusCode == HttpStatusCode.RequestTimeout || resp.HttpStatusCode == HttpStatusCode.ExpectationFailed || resp.Body == null)
             {
                 rdc.Code = 1500;
                 rdc.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -528,7 +528,7 @@ namespace Syteria.Biz.Service.Impl
             double singleVolume) {
             RemoteCollection<StorageProductSpecDto> rdc = new RemoteCollection<StorageProductSpecDto>();
             var resp = storageTakeRemote.GetStorageProductSpecBy(customId, customName, customPhone, productSampleId, productTypeId, storageId, productUnit, singleVolume);
-            if (resp == null || resp.HttpStatusCode == HttpStatusCode.RequestTimeout || resp.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (resp == null || resp.HttpStatusCode == HttpStatusCode.RequestTimeout || resp.HttpStatusCode == HttpStatusCode.ExpectationFailed || resp.Body == null)
             {
                 rdc.Code = 1500;
                 rdc.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -560,7 +560,7 @@ namespace Syteria.Biz.Service.Impl
 
             RemoteCollection<ProductUnitDto> rdc = new RemoteCollection<ProductUnitDto>();
             var resp = storageTakeRemote.GetStorageProductUnitBy(customId, customName, customPhone, productSampleId, productTypeId, productSpecId, storageId, singleVolume);
-            if (resp == null || resp.HttpStatusCode == HttpStatusCode.RequestTimeout || resp.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (resp == null || resp.HttpStatusCode == HttpStatusCode.RequestTimeout || resp.HttpStatusCode == HttpStatusCode.ExpectationFailed || resp.Body == null)
             {
                 rdc.Code = 1500;
                 rdc.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
