@@ -22,7 +22,7 @@ namespace Syteria.Biz.Service.Impl
         {
             RemoteCollection<DeptDto> result = new RemoteCollection<DeptDto>();
             ResponseEntity<RemoteModel<List<DeptRM>>> response = workDeptRemote.GetAll(deptId,deptName,addTime);
-            if (response == null || response.HttpStatusCode == HttpStatusCode.RequestTimeout || response.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (response == null || response.HttpStatusCode == HttpStatusCode.RequestTimeout || response.HttpStatusCode == HttpStatusCode.ExpectationFailed || response.Body == null)
             {
                 result.Code = 1500;
                 result.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -56,7 +56,7 @@ namespace Syteria.Biz.Service.Impl
         {
             DeptDto result = new DeptDto();
             ResponseEntity<RemoteModel<DeptRM>> response = workDeptRemote.GetDept(deptId);
-            if (response == null || response.HttpStatusCode == HttpStatusCode.RequestTimeout || response.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (response == null || response.HttpStatusCode == HttpStatusCode.RequestTimeout || response.HttpStatusCode == HttpStatusCode.ExpectationFailed || response.Body == null)
             {
                 result.Code = 1500;
                 result.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
