@@ -88,6 +88,7 @@ namespace Syteria.Biz.Service.Impl
                 jsonResult.Nickname = modelRM.Nickname;
                 jsonResult.Sex = modelRM.Sex.GetValueOrDefault();
                 jsonResult.DeptId = modelRM.DeptId.GetValueOrDefault();
+                jsonResult.DeptName = modelRM.DeptName;
                 jsonResult.FingerCount = modelRM.FingerCount.GetValueOrDefault();
                 jsonResult.Fingerprint1 = modelRM.Fingerprint1;
                 jsonResult.Fingerprint2 = modelRM.Fingerprint2;
