@@ -65,7 +65,7 @@ namespace Syteria.Framework.Remote.Routing
 
         private MatchResult GetMatch(string[] segments, int currentIndex)
         {
-            if (RouteDefinitionSegment != segments[currentIndex])
+            if (!string.Equals(RouteDefinitionSegment, segments[currentIndex], StringComparison.OrdinalIgnoreCase))
             {
                 return MatchResult.NoMatch;
             }
