@@ -15,12 +15,14 @@ namespace Syteria.Framework.Stamp
         /// <returns></returns>
         public static IEnumerable<PrintQueue> GetPrintQueue()
         {
-            LocalPrintServer printServer = new LocalPrintServer();
-            var loclPrintQueues = printServer.GetPrintQueues();
-            var printQueues = loclPrintQueues.GetEnumerator();
-            while (printQueues.MoveNext())
+            using (LocalPrintServer printServer = new LocalPrintServer())
+            using (var loclPrintQueues = printServer.GetPrintQueues())
             {
-                yield return printQueues.Current;
+                var printQueues = loclPrintQueues.GetEnumerator();
+                while (printQueues.MoveNext())
+                {
+                    yield return printQueues.Current;
+                }
             }
         }
 
