@@ -138,7 +138,7 @@ namespace Syteria.Framework.Stamp
         /// <param name="height"></param>
         public void PrintText(string content, string width, string height)
         {
-            PrintText(content, width, "auto", new Boundary(0), DefaultFontSize, Align.Center, Vlign.Center);
+            PrintText(content, width, height, new Boundary(0), DefaultFontSize, Align.Center, Vlign.Center);
         }
 
         /// <summary>
@@ -338,10 +338,17 @@ namespace Syteria.Framework.Stamp
             //S 执行打印
             printDocument.Print();
             //E 执行打印
+            var printerName = printDocument.PrinterSettings.PrinterName;
+            var paperSize = printDocument.DefaultPageSettings.PaperSize;
             printDocument.Dispose();
             printDocument = new PrintDocument();
+            printDocument.PrinterSettings.PrinterName = printerName;
+            printDocument.PrintPage += PrintPageHandler;
+            printDocument.DefaultPageSettings.PaperSize = paperSize;
+            printDocument.PrintController = new StandardPrintController();
 
             // 清空定义数据结构
+            mPaintZone.Clear();
             foreach (var paintZone in paintZones)
             {
                 paintZone.Clear();
