@@ -60,7 +60,7 @@ namespace Syteria.Launcher
         public static Version ConvertStringToVersion(string appName) {
             if(!string.IsNullOrWhiteSpace(appName)) {
                 appName = appName.Trim();
-                var replaceString = appName.Replace("app.", "").Replace("APP.", "");
+                var replaceString = appName.StartsWith("app.", StringComparison.OrdinalIgnoreCase) ? appName.Substring(4) : appName.Replace("app.", "").Replace("APP.", "");
                 Version version;
                 if(Version.TryParse(replaceString, out version)) {
                     return version;

@@ -39,7 +39,7 @@ namespace Syteria.Tests.Launcher
         {
             Assert.Equal(new Version(1, 0, 0, 10), Program.ConvertStringToVersion(" app.1.0.0.10 "));
             Assert.Equal(new Version(2, 1), Program.ConvertStringToVersion("APP.2.1"));
-            Assert.Equal(new Version(0, 0, 0, 0), Program.ConvertStringToVersion("App.3.0"));
+            Assert.Equal(new Version(3, 0), Program.ConvertStringToVersion("App.3.0"));
             Assert.Equal(new Version(0, 0, 0, 0), Program.ConvertStringToVersion("app.beta"));
             Assert.Equal(new Version(0, 0, 0, 0), Program.ConvertStringToVersion(null));
 
