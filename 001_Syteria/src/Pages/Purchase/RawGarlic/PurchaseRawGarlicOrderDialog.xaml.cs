@@ -224,7 +224,7 @@ namespace Syteria.Pages.Purchase.RawGarlic
             if (purchaseRawGarlicOrderVm.ShipperId != null && purchaseRawGarlicOrderVm.ShipperId.HasValue)
             {
                 modifyPurchaserOrderDto.ShipperId = purchaseRawGarlicOrderVm.ShipperId;
-                modifyPurchaserOrderDto.ShipperName = purchaseRawGarlicOrderVm.ShipperVMList.FirstOrDefault(svm => svm.Id == purchaseRawGarlicOrderVm.ShipperId).ShipperName;
+                modifyPurchaserOrderDto.ShipperName = purchaseRawGarlicOrderVm.ShipperVMList.FirstOrDefault(svm => svm.Id == purchaseRawGarlicOrderVm.ShipperId)?.ShipperName ?? purchaseRawGarlicOrderVm.ShipperName;
             }
             else
             {
@@ -382,9 +382,9 @@ namespace Syteria.Pages.Purchase.RawGarlic
                 });
                 IPurchaserService purchaserService = ServiceFactory.GetSerivce<IPurchaserService>();
                 var accountResult = commonService.GetCurrentAccountType();
-                if (!shipperDtoList.Flag)
+                if (!accountResult.Flag)
                 {
-                    d.FromBaseDto(shipperDtoList);
+                    d.FromBaseDto(accountResult);
                     return;
                 }
                 var accountType = accountResult.DataValue;
@@ -460,9 +460,9 @@ namespace Syteria.Pages.Purchase.RawGarlic
                 });
                 IPurchaserService purchaserService = ServiceFactory.GetSerivce<IPurchaserService>();
                 var accountResult = commonService.GetCurrentAccountType();
-                if (!shipperDtoList.Flag)
+                if (!accountResult.Flag)
                 {
-                    d.FromBaseDto(shipperDtoList);
+                    d.FromBaseDto(accountResult);
                     return;
                 }
                 var accountType = accountResult.DataValue;
@@ -527,6 +527,8 @@ namespace Syteria.Pages.Purchase.RawGarlic
             if (e.Key == Key.Return)
             {
                 e.Handled = true;
+                if (grid.CurrentCell.Column == null)
+                    return;
                 int row = grid.Items.IndexOf(grid.CurrentItem);
                 int col = grid.CurrentCell.Column.DisplayIndex;
                 int newRow = row;
