@@ -122,9 +122,9 @@ namespace Syteria.Pages.Purchase.NetGarlic
                 //remote
                 //当前账户
                 var accountTypeResult = commonService.GetCurrentAccountType();
-                if (!shipperDtoList.Flag)
+                if (!accountTypeResult.Flag)
                 {
-                    d.FromBaseDto(shipperDtoList);
+                    d.FromBaseDto(accountTypeResult);
                     return;
                 }
 
@@ -320,9 +320,9 @@ namespace Syteria.Pages.Purchase.NetGarlic
                 //remote
                 //当前账户
                 var accountTypeResult = commonService.GetCurrentAccountType();
-                if (!shipperDtoList.Flag)
+                if (!accountTypeResult.Flag)
                 {
-                    d.FromBaseDto(shipperDtoList);
+                    d.FromBaseDto(accountTypeResult);
                     return;
                 }
 
@@ -502,7 +502,7 @@ namespace Syteria.Pages.Purchase.NetGarlic
             ModifyNetGarlicSaleOrderDto modifyNetGarlicSaleOrderDto = new ModifyNetGarlicSaleOrderDto();
             modifyNetGarlicSaleOrderDto.Id = model.Id;
             modifyNetGarlicSaleOrderDto.ShipperId = model.ShipperId;
-            modifyNetGarlicSaleOrderDto.ShipperName = model.ShipperVMList.FirstOrDefault(svm => svm.Id == model.ShipperId).ShipperName;
+            modifyNetGarlicSaleOrderDto.ShipperName = model.ShipperVMList.FirstOrDefault(svm => svm.Id == model.ShipperId)?.ShipperName;
             modifyNetGarlicSaleOrderDto.FarmTypeId = model.FarmTypeId;
             modifyNetGarlicSaleOrderDto.FarmTypeName = model.FarmTypeVMList.FirstOrDefault(ftv => ftv.Id == model.FarmTypeId).Name;
             modifyNetGarlicSaleOrderDto.BuyerPhone = model.BuyerPhone;
@@ -573,7 +573,7 @@ namespace Syteria.Pages.Purchase.NetGarlic
 
             CreateNetGarlicSaleOrderDto createNetGarlicSaleOrderDto = new CreateNetGarlicSaleOrderDto();
             createNetGarlicSaleOrderDto.ShipperId = model.ShipperId;
-            createNetGarlicSaleOrderDto.ShipperName = model.ShipperVMList.FirstOrDefault(svm => svm.Id == model.ShipperId).ShipperName;
+            createNetGarlicSaleOrderDto.ShipperName = model.ShipperVMList.FirstOrDefault(svm => svm.Id == model.ShipperId)?.ShipperName;
             createNetGarlicSaleOrderDto.FarmTypeId = model.FarmTypeId;
             createNetGarlicSaleOrderDto.FarmTypeName = model.FarmTypeVMList.FirstOrDefault(ftv => ftv.Id == model.FarmTypeId).Name;
             createNetGarlicSaleOrderDto.BuyerPhone = model.BuyerPhone;
@@ -647,6 +647,8 @@ namespace Syteria.Pages.Purchase.NetGarlic
             if (e.Key == Key.Return)
             {
                 e.Handled = true;
+                if (dataGrid.CurrentCell.Column == null)
+                    return;
                 var currentRowIndex = dataGrid.Items.IndexOf(dataGrid.CurrentItem);
                 var currentColumnIndex = dataGrid.CurrentCell.Column.DisplayIndex;
                 var rowIndex = currentRowIndex;
