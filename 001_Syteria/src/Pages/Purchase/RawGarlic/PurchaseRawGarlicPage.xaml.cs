@@ -998,7 +998,7 @@ namespace Syteria.Pages.Purchase.RawGarlic
                     {
                         bool isAllSpec = CLBoxSpecList.SelectedItems.Count == 0 ||
                                          CLBoxSpecList.SelectedItems.Count == purchaseRawGarlicVM.SpecificationVMList.Count;
-                        if (rawGarlicPurchaseOrderDtoList.Count > 0)
+                        if (rawGarlicPurchaseOrderDtoList != null && rawGarlicPurchaseOrderDtoList.Count > 0)
                         {
                             if (isAllSpec)
                             {
