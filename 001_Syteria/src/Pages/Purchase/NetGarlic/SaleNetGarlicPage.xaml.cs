@@ -1335,7 +1335,7 @@ namespace Syteria.Pages.Purchase.NetGarlic
 
                         bool isSelectedAll = (CLBoxSpecList.SelectedItems.Count == 0 || CLBoxSpecList.SelectedItems.Count == saleNetGarlicVm.SpecificationVMList.Count) && (CLBoxSingleVolumeList.SelectedItems.Count == 0 || CLBoxSingleVolumeList.SelectedItems.Count == saleNetGarlicVm.SingleVolumeVMList.Count);
 
-                        if (saleOrderListInfoDtoList.Count > 0)
+                        if (saleOrderListInfoDtoList != null && saleOrderListInfoDtoList.Count > 0)
                         {
 
                             // 如果规格为全部或者单件重量全部
