@@ -364,11 +364,10 @@ namespace Syteria.Pages.Tools.Bill.Payment
                     var accountClientVmList = CLBoxPaymentClientList.SelectedItems.OfType<AccountClientVM>().ToList();
                     if (receiptVm.SearchTagList != null && accountClientVmList != null)
                     {
-                        // A client tag's Code is split on '-', and codes[0] is compared with Name
-                        // and codes[1] with Phone to find the selected client.
+                        // A client tag's Code joins Name and Phone with '-', so it is compared with
+                        // the same joining of each selected client's name and phone.
                         var code = searchTag.Code;
-                        var codes = code.Split('-');
-                        var accountClient = accountClientVmList.FirstOrDefault(sv => sv.Name == codes[0] && sv.Phone == codes[1]);
+                        var accountClient = accountClientVmList.FirstOrDefault(sv => sv.Name + "-" + sv.Phone == code);
                         if (accountClient != null)
                         {
                             CLBoxPaymentClientList.SelectedItems.Remove(accountClient);
