@@ -52,8 +52,9 @@ namespace Syteria.Pages.Tools.Boardcast.Hall
                     broadcastLookupVM.FarmTypeName = broadcastDto.FarmTypeName;
                     broadcastLookupVM.AddTime = broadcastDto.AddTime;
 
-                    this.ImgBroadcast.Source = BitmapFrame.Create(
-                            new Uri(broadcastDto.ImageUrl));
+                    if (!string.IsNullOrWhiteSpace(broadcastDto.ImageUrl))
+                        this.ImgBroadcast.Source = BitmapFrame.Create(
+                                new Uri(broadcastDto.ImageUrl));
                 });
 
                 d.FromBaseDto(broadcastDto);
