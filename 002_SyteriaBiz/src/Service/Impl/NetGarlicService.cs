@@ -119,7 +119,7 @@ namespace Syteria.Biz.Service.Impl
         {
             var dto = new RemoteCollection<double>();
             ResponseEntity<RemoteModel<List<double>>> result = netGarlicRemote.GetPurchaseSingleVolume(sTime, eTime);
-            if (result == null || result.HttpStatusCode == HttpStatusCode.RequestTimeout || result.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (result == null || result.HttpStatusCode == HttpStatusCode.RequestTimeout || result.HttpStatusCode == HttpStatusCode.ExpectationFailed || result.Body == null)
             {
                 dto.Code = 1500;
                 dto.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -142,7 +142,7 @@ namespace Syteria.Biz.Service.Impl
         {
             var dto = new RemoteCollection<double>();
             ResponseEntity<RemoteModel<List<double>>> result = netGarlicRemote.GetSaleSingleVolume(sTime, eTime);
-            if (result == null || result.HttpStatusCode == HttpStatusCode.RequestTimeout || result.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (result == null || result.HttpStatusCode == HttpStatusCode.RequestTimeout || result.HttpStatusCode == HttpStatusCode.ExpectationFailed || result.Body == null)
             {
                 dto.Code = 1500;
                 dto.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -165,7 +165,7 @@ namespace Syteria.Biz.Service.Impl
         {
             var dto = new RemoteCollection<double>();
             ResponseEntity<RemoteModel<List<double>>> result = netGarlicRemote.GetPurchaseSingleVolume(sTime, eTime);
-            if (result == null || result.HttpStatusCode == HttpStatusCode.RequestTimeout || result.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (result == null || result.HttpStatusCode == HttpStatusCode.RequestTimeout || result.HttpStatusCode == HttpStatusCode.ExpectationFailed || result.Body == null)
             {
                 dto.Code = 1500;
                 dto.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -189,7 +189,7 @@ namespace Syteria.Biz.Service.Impl
         {
             var dto = new RemoteCollection<ShipperDto>();
             ResponseEntity<RemoteModel<List<ShipperRM>>> result = netGarlicRemote.GetOrderShipperAll(shipperName, enabled);
-            if (result == null || result.HttpStatusCode == HttpStatusCode.RequestTimeout || result.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (result == null || result.HttpStatusCode == HttpStatusCode.RequestTimeout || result.HttpStatusCode == HttpStatusCode.ExpectationFailed || result.Body == null)
             {
                 dto.Code = 1500;
                 dto.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -324,7 +324,7 @@ namespace Syteria.Biz.Service.Impl
             var dto = new NetGarlicPurchaseOrderDto();
 
             ResponseEntity<RemoteModel<NetGarlicPurchaseOrderRM>> result = netGarlicRemote.GetPurchaseOrderDetail(orderId);
-            if (result == null || result.HttpStatusCode == HttpStatusCode.RequestTimeout || result.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (result == null || result.HttpStatusCode == HttpStatusCode.RequestTimeout || result.HttpStatusCode == HttpStatusCode.ExpectationFailed || result.Body == null)
             {
                 dto.Code = 1500;
                 dto.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -375,7 +375,7 @@ namespace Syteria.Biz.Service.Impl
             var dto = new NetGarlicPurchaseOrderListRootDto();
             var listPageDto = new ListPageDto<NetGarlicPurchaseOrderDto>();
             ResponseEntity<RemoteModel<NetGarlicPurchaseOrderListRootRM>> result = netGarlicRemote.GetPurchaseOrder(sTime, eTime, farmName, farmTypeIds, specificationIds, singleVolumes, shipperIds, shipperNames, pageIndex, pageSize);
-            if (result == null || result.HttpStatusCode == HttpStatusCode.RequestTimeout || result.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (result == null || result.HttpStatusCode == HttpStatusCode.RequestTimeout || result.HttpStatusCode == HttpStatusCode.ExpectationFailed || result.Body == null)
             {
                 dto.Code = 1500;
                 dto.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -454,7 +454,7 @@ namespace Syteria.Biz.Service.Impl
         {
             var dto = new ListPageDto<NetGarlicPurchaseOrderDto>();
             ResponseEntity<RemoteModel<ListPageRM<NetGarlicPurchaseOrderRM>>> result = netGarlicRemote.GetPurchaseOrderPage(sTime, eTime, farmName, farmTypeIds, specificationIds, singleVolumes, shipperIds, shipperNames, pageIndex, pageSize);
-            if (result == null || result.HttpStatusCode == HttpStatusCode.RequestTimeout || result.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (result == null || result.HttpStatusCode == HttpStatusCode.RequestTimeout || result.HttpStatusCode == HttpStatusCode.ExpectationFailed || result.Body == null)
             {
                 dto.Code = 1500;
                 dto.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -580,7 +580,7 @@ namespace Syteria.Biz.Service.Impl
         {
             var dto = new RemoteCollection<BuyerSimpleDto>();
             ResponseEntity<RemoteModel<List<BuyerSimpleRM>>> result = netGarlicRemote.GetBuyerAll();
-            if (result == null || result.HttpStatusCode == HttpStatusCode.RequestTimeout || result.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (result == null || result.HttpStatusCode == HttpStatusCode.RequestTimeout || result.HttpStatusCode == HttpStatusCode.ExpectationFailed || result.Body == null)
             {
                 dto.Code = 1500;
                 dto.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -770,7 +770,7 @@ namespace Syteria.Biz.Service.Impl
             var dto = new NetGarlicSaleOrderListRootDto();
             var listPageDto = new ListPageDto<NetGarlicSaleOrderDto>();
             ResponseEntity<RemoteModel<NetGarlicSaleOrderListRootRM>> result = netGarlicRemote.GetSaleOrder(sTime, eTime, buyerIds, buyerName, farmTypeIds, specificationIds, singleVolumes, shipperIds, shipperNames, pageIndex, pageSize);
-            if (result == null || result.HttpStatusCode == HttpStatusCode.RequestTimeout || result.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (result == null || result.HttpStatusCode == HttpStatusCode.RequestTimeout || result.HttpStatusCode == HttpStatusCode.ExpectationFailed || result.Body == null)
             {
                 dto.Code = 1500;
                 dto.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -848,7 +848,7 @@ namespace Syteria.Biz.Service.Impl
         {
             var dto = new ListPageDto<NetGarlicSaleOrderDto>();
             ResponseEntity<RemoteModel<ListPageRM<NetGarlicSaleOrderRM>>> result = netGarlicRemote.GetSaleOrderPage(sTime, eTime, buyerIds, buyerName, farmTypeIds, specificationIds, singleVolumes, shipperIds, shipperNames, pageIndex, pageSize);
-            if (result == null || result.HttpStatusCode == HttpStatusCode.RequestTimeout || result.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (result == null || result.HttpStatusCode == HttpStatusCode.RequestTimeout || result.HttpStatusCode == HttpStatusCode.ExpectationFailed || result.Body == null)
             {
                 dto.Code = 1500;
                 dto.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -918,7 +918,7 @@ namespace Syteria.Biz.Service.Impl
         {
             NetGarlicSaleOrderDto dto = new NetGarlicSaleOrderDto();
             ResponseEntity<RemoteModel<NetGarlicSaleOrderRM>> result = netGarlicRemote.GetSaleOrderDetail(orderId);
-            if (result == null || result.HttpStatusCode == HttpStatusCode.RequestTimeout || result.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (result == null || result.HttpStatusCode == HttpStatusCode.RequestTimeout || result.HttpStatusCode == HttpStatusCode.ExpectationFailed || result.Body == null)
             {
                 dto.Code = 1500;
                 dto.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
