@@ -140,7 +140,7 @@ namespace Syteria.Biz.Service.Impl
         {
             RemoteCollection<ShipperDto> remoteCollection = new RemoteCollection<ShipperDto>();
             ResponseEntity<RemoteModel<List<ShipperRM>>> response = rawGarlicRemote.GetOrderShipperAll(shipperName, enabled);
-            if (response == null || response.HttpStatusCode == HttpStatusCode.RequestTimeout || response.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (response == null || response.HttpStatusCode == HttpStatusCode.RequestTimeout || response.HttpStatusCode == HttpStatusCode.ExpectationFailed || response.Body == null)
             {
                 remoteCollection.Code = 1500;
                 remoteCollection.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -269,7 +269,7 @@ namespace Syteria.Biz.Service.Impl
         {
             RawGarlicPurchaseOrderDto rawGarlicPurchaseOrderDto = new RawGarlicPurchaseOrderDto();
             ResponseEntity<RemoteModel<RawGarlicPurchaseOrderRM>> response = rawGarlicRemote.GetPurchaseOrderDetail(orderId);
-            if (response == null || response.HttpStatusCode == HttpStatusCode.RequestTimeout || response.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (response == null || response.HttpStatusCode == HttpStatusCode.RequestTimeout || response.HttpStatusCode == HttpStatusCode.ExpectationFailed || response.Body == null)
             {
                 rawGarlicPurchaseOrderDto.Code = 1500;
                 rawGarlicPurchaseOrderDto.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -320,7 +320,7 @@ namespace Syteria.Biz.Service.Impl
             RawGarlicPurchaseOrderListRootDto responseRootDto = new RawGarlicPurchaseOrderListRootDto();
             ListPageDto<RawGarlicPurchaseOrderDto> responsePageDto = new ListPageDto<RawGarlicPurchaseOrderDto>();
             ResponseEntity<RemoteModel<RawGarlicPurchaseOrderListRootRM>> response = rawGarlicRemote.GetPurchaseOrder(sTime, eTime, farmName, farmTypeIds, specificationIds, shipperIds, shipperNames, pageIndex, pageSize);
-            if (response == null || response.HttpStatusCode == HttpStatusCode.RequestTimeout || response.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (response == null || response.HttpStatusCode == HttpStatusCode.RequestTimeout || response.HttpStatusCode == HttpStatusCode.ExpectationFailed || response.Body == null)
             {
                 responseRootDto.Code = 1500;
                 responseRootDto.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -399,7 +399,7 @@ namespace Syteria.Biz.Service.Impl
         {
             ListPageDto<RawGarlicPurchaseOrderDto> responsePageDto = new ListPageDto<RawGarlicPurchaseOrderDto>();
             ResponseEntity<RemoteModel<ListPageRM<RawGarlicPurchaseOrderRM>>> response = rawGarlicRemote.GetPurchaseOrderPage(sTime, eTime, farmName, farmTypeIds, specificationIds, shipperIds, shipperNames, pageIndex, pageSize);
-            if (response == null || response.HttpStatusCode == HttpStatusCode.RequestTimeout || response.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (response == null || response.HttpStatusCode == HttpStatusCode.RequestTimeout || response.HttpStatusCode == HttpStatusCode.ExpectationFailed || response.Body == null)
             {
                 responsePageDto.Code = 1500;
                 responsePageDto.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -700,7 +700,7 @@ namespace Syteria.Biz.Service.Impl
             RawGarlicSaleOrderListRootDto responseRootDto = new RawGarlicSaleOrderListRootDto();
             ListPageDto<RawGarlicSaleOrderDto> responsePageDto = new ListPageDto<RawGarlicSaleOrderDto>();
             ResponseEntity<RemoteModel<RawGarlicSaleOrderListRootRM>> response = rawGarlicRemote.GetSaleOrder(sTime, eTime, buyerName, farmTypeIds, specificationIds, shipperIds, shipperNames, pageIndex, pageSize);
-            if (response == null || response.HttpStatusCode == HttpStatusCode.RequestTimeout || response.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (response == null || response.HttpStatusCode == HttpStatusCode.RequestTimeout || response.HttpStatusCode == HttpStatusCode.ExpectationFailed || response.Body == null)
             {
                 responseRootDto.Code = 1500;
                 responseRootDto.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -778,7 +778,7 @@ namespace Syteria.Biz.Service.Impl
         {
             ListPageDto<RawGarlicSaleOrderDto> responsePageDto = new ListPageDto<RawGarlicSaleOrderDto>();
             ResponseEntity<RemoteModel<ListPageRM<RawGarlicSaleOrderRM>>> response = rawGarlicRemote.GetSaleOrderPage(sTime, eTime, buyerName, farmTypeIds, specificationIds, shipperIds, shipperNames, pageIndex, pageSize);
-            if (response == null || response.HttpStatusCode == HttpStatusCode.RequestTimeout || response.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (response == null || response.HttpStatusCode == HttpStatusCode.RequestTimeout || response.HttpStatusCode == HttpStatusCode.ExpectationFailed || response.Body == null)
             {
                 responsePageDto.Code = 1500;
                 responsePageDto.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
@@ -854,7 +854,7 @@ namespace Syteria.Biz.Service.Impl
         {
             RawGarlicSaleOrderDto rawGarlicSaleOrderDto = new RawGarlicSaleOrderDto();
             ResponseEntity<RemoteModel<RawGarlicSaleOrderRM>> response = rawGarlicRemote.GetSaleOrderDetail(orderId);
-            if (response == null || response.HttpStatusCode == HttpStatusCode.RequestTimeout || response.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (response == null || response.HttpStatusCode == HttpStatusCode.RequestTimeout || response.HttpStatusCode == HttpStatusCode.ExpectationFailed || response.Body == null)
             {
                 rawGarlicSaleOrderDto.Code = 1500;
                 rawGarlicSaleOrderDto.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
