@@ -24,7 +24,7 @@ namespace Syteria.Biz.Service.Impl
         {
             RawGarlicStatisticsDto rawGarlicStatisticsDto = new RawGarlicStatisticsDto();
             ResponseEntity<RemoteModel<Dictionary<string, List<RawGarlicSpecStatisticsRM>>>> entityInfo = rawGarlicStatisticsRemote.GetSpecStatisticsInfo(sTime, eTime, farmTypeIds, shipperIds, shipperNames);
-            if (entityInfo == null || entityInfo.HttpStatusCode == HttpStatusCode.RequestTimeout || entityInfo.HttpStatusCode == HttpStatusCode.ExpectationFailed)
+            if (entityInfo == null || entityInfo.HttpStatusCode == HttpStatusCode.RequestTimeout || entityInfo.HttpStatusCode == HttpStatusCode.ExpectationFailed || entityInfo.Body == null)
             {
                 rawGarlicStatisticsDto.Code = 1500;
                 rawGarlicStatisticsDto.Mistake = "HTTP请求失败。原因：可能是网络不稳定";
