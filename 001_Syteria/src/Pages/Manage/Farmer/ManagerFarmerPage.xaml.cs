@@ -30,6 +30,8 @@ namespace Syteria.Pages.Manage.Farmer
 
         private Boolean canRefreshPage = true;
 
+        private int refreshGeneration;
+
         public ManagerFarmerPage()
         {
             InitializeComponent();
@@ -88,6 +90,7 @@ namespace Syteria.Pages.Manage.Farmer
             }
 
             managerFarmerVm.FarmerVMList.Clear();
+            int generation = ++refreshGeneration;
 
             Staffer staffer = new Staffer(this);
 
@@ -102,7 +105,7 @@ namespace Syteria.Pages.Manage.Farmer
 
                     this.Dispatcher.Invoke(() =>
                     {
-                        if (farmerDtos != null && farmerDtos.Count > 0)
+                        if (generation == refreshGeneration && farmerDtos != null && farmerDtos.Count > 0)
                         {
 
                             foreach (FarmerDto farmerDto in farmerDtos)
