@@ -24,6 +24,8 @@ namespace Syteria.Pages.Manage.Shipper {
         //是否可以继续刷新
         private bool canRefreshPage = true;
 
+        private int refreshGeneration;
+
         public ManagerShipperPage() {
             InitializeComponent();
         }
@@ -53,6 +55,7 @@ namespace Syteria.Pages.Manage.Shipper {
             String searchShipperName = managerShipperVM.SearchShipperName;
             //清空已存
             managerShipperVM.ShipperVMList.Clear();
+            int generation = ++refreshGeneration;
 
             //配送员列表
             Staffer staffer = new Staffer(this);
@@ -64,7 +67,7 @@ namespace Syteria.Pages.Manage.Shipper {
                 if (listPageDto != null) {
                     List<ShipperDto> shipperDtoList = listPageDto.Data;
                     Dispatcher.Invoke(new Action(() => {
-                        if (shipperDtoList != null && shipperDtoList.Count > 0) {
+                        if (generation == refreshGeneration && shipperDtoList != null && shipperDtoList.Count > 0) {
                             foreach(var item in shipperDtoList) {
                                 ShipperVM shipperVM = new ShipperVM();
                                 shipperVM.Id = item.Id;
