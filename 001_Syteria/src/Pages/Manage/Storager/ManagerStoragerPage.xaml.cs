@@ -27,6 +27,8 @@ namespace Syteria.Pages.Manage.Storager
 
         private bool canRefreshPage = true;
 
+        private int refreshGeneration;
+
         /// <summary>
         /// 构造函数
         /// </summary>
@@ -103,6 +105,7 @@ namespace Syteria.Pages.Manage.Storager
             }
 
             vm.StorageCustomerVMList.Clear();
+            int generation = ++refreshGeneration;
             Staffer staffer = new Staffer(this);
             staffer.DoExecute += delegate (object o, Staffer.StafferReport d)
             {
@@ -117,7 +120,7 @@ namespace Syteria.Pages.Manage.Storager
                         //添加查询信息
                         List<StorageCustomerDto> list = listPageDto.Data;
                         // 服务端返回null值需要检查
-                        if (list != null && list.Count > 0)
+                        if (generation == refreshGeneration && list != null && list.Count > 0)
                         {
                             foreach (StorageCustomerDto item in list)
                             {
