@@ -142,8 +142,7 @@ namespace Syteria.Pages.Storage
                     obtainMainVm.SearchProductTypeVmList.Select(vm1 => vm1.ProductTypeName).ToList());
                 var sName = string.Join(",",
                     obtainMainVm.SearchProductSpecVmList.Select(vm1 => vm1.ProductSpecName).ToList());
-                obtainMainVm.ProductHintText = string.Join(",", new string[] {tName, sName}).TrimEnd(new char[] {','})
-                    .TrimStart(new char[] {','});
+                obtainMainVm.ProductHintText = string.Join(",", new string[] {tName, sName}).Trim(new char[] {','});
             }
             else if (vm.TagType == SearchTagType.ProductSpec)
             {
@@ -159,8 +158,7 @@ namespace Syteria.Pages.Storage
                     obtainMainVm.SearchProductTypeVmList.Select(vm1 => vm1.ProductTypeName).ToList());
                 var sName = string.Join(",",
                     obtainMainVm.SearchProductSpecVmList.Select(vm1 => vm1.ProductSpecName).ToList());
-                obtainMainVm.ProductHintText = string.Join(",", new string[] {tName, sName}).TrimEnd(new char[] {','})
-                    .TrimStart(new char[] {','});
+                obtainMainVm.ProductHintText = string.Join(",", new string[] {tName, sName}).Trim(new char[] {','});
             }
             else if (vm.TagType == SearchTagType.SignleVolume)
             {
@@ -317,8 +315,7 @@ namespace Syteria.Pages.Storage
                     }
                 }
 
-                obtainMainVm.ProductHintText = string.Join(",", new string[] {tName, sName}).TrimEnd(new char[] {','})
-                    .TrimStart(new char[] {','});
+                obtainMainVm.ProductHintText = string.Join(",", new string[] {tName, sName}).Trim(new char[] {','});
             };
             SyteriaDialogHost.Show(null, dialog);
         }

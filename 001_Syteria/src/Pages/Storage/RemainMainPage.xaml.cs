@@ -109,7 +109,7 @@ namespace Syteria.Pages.Storage
                 string specName =
                     string.Join(",",
                         vm.SearchProductSpecVmList.Select(vm1 => vm1.ProductSpecName).ToList());
-                vm.ProductHintText = string.Join(",", productTypeName, specName).TrimEnd(',').TrimStart(',');
+                vm.ProductHintText = string.Join(",", productTypeName, specName).Trim(',');
             }
             else if (tagVm.TagType == SearchTagType.ProductSpec)
             {
@@ -126,7 +126,7 @@ namespace Syteria.Pages.Storage
                 string specName =
                     string.Join(",",
                         vm.SearchProductSpecVmList.Select(vm1 => vm1.ProductSpecName).ToList());
-                vm.ProductHintText = string.Join(",", productTypeName, specName).TrimEnd(',').TrimStart(',');
+                vm.ProductHintText = string.Join(",", productTypeName, specName).Trim(',');
             }
             else if (tagVm.TagType == SearchTagType.SignleVolume)
             {
@@ -271,7 +271,7 @@ namespace Syteria.Pages.Storage
                     }
                     remainMainVm.ProductHintText = "";
                 }
-                remainMainVm.ProductHintText = string.Join(",", productTypeName, productSpecName).TrimEnd(',').TrimStart(',');
+                remainMainVm.ProductHintText = string.Join(",", productTypeName, productSpecName).Trim(',');
             };
             SyteriaDialogHost.Show((string)null, searchDialog);
         }

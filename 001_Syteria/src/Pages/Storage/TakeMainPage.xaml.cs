@@ -145,7 +145,7 @@ namespace Syteria.Pages.Storage
 				// 刷新提示信息
 				string newPSName = string.Join(",", takeMainVm.SearchProductTypeVmList.Select(vm => vm.ProductTypeName).ToList());
 				string newSSName = string.Join(",", takeMainVm.SearchProductSpecVmList.Select(vm => vm.ProductSpecName).ToList());
-				takeMainVm.ProductHintText = string.Join(",", newPSName, newSSName).TrimEnd(',').TrimStart(',');
+				takeMainVm.ProductHintText = string.Join(",", newPSName, newSSName).Trim(',');
 			} else if (searchTag.TagType == SearchTagType.ProductSpec) {
 				// 删除样本规格
 				long id = Convert.ToInt64(searchTag.Code);
@@ -157,7 +157,7 @@ namespace Syteria.Pages.Storage
 				// 刷新提示信息
 				string newPSName = string.Join(",", takeMainVm.SearchProductTypeVmList.Select(vm => vm.ProductTypeName).ToList());
 				string newSSName = string.Join(",", takeMainVm.SearchProductSpecVmList.Select(vm => vm.ProductSpecName).ToList());
-				takeMainVm.ProductHintText = string.Join(",", newPSName, newSSName).TrimEnd(',').TrimStart(',');
+				takeMainVm.ProductHintText = string.Join(",", newPSName, newSSName).Trim(',');
 			} else if (searchTag.TagType == SearchTagType.SignleVolume) {
 				var dialogVolumeVm = takeMainVm.SearchStorageSingleVolumeVmList.FirstOrDefault(sv => Convert.ToString(sv.Id) == searchTag.Code);
 				if (dialogVolumeVm != null) {
@@ -293,7 +293,7 @@ namespace Syteria.Pages.Storage
 						takeMainVm.ProductHintText = "";
 					}
 					
-					takeMainVm.ProductHintText = string.Join(",", newPSName, newSSName).TrimEnd(',').TrimStart(',');
+					takeMainVm.ProductHintText = string.Join(",", newPSName, newSSName).Trim(',');
 				};
 			
 			SyteriaDialogHost.Show(null, dialog);
