@@ -6,6 +6,7 @@ using Syteria.Biz.Service;
 using Syteria.Framework.Factory;
 using Syteria.Stubs.Server;
 using Syteria.Tests.Server;
+using Syteria.ViewModel;
 using Xunit;
 
 namespace Syteria.Tests.Tools
@@ -97,6 +98,21 @@ namespace Syteria.Tests.Tools
             Assert.Empty(receipt.GetAll("", "", "", ""));
             Assert.Equal("李四", ServiceFactory.GetSerivce<IAccountClientService>().getSimpleAll().Single().Name);
             Assert.Equal("转账", ServiceFactory.GetSerivce<ICommonService>().GetCurrentPayTypes().Single(s => s.PayTypeId == 2).PayTypeName);
+        }
+
+        [Fact]
+        public void PaymentFilterKeepsTheTagOfAClientWhosePhoneHoldsADash()
+        {
+            StandIn.Login();
+            var payment = ServiceFactory.GetSerivce<IAccountPaymentService>();
+            Assert.True(payment.CreatePayment("张三", "139-0000-1111", 1, 500, "2024-05-01 08:00:00", "").Flag);
+            Assert.True(payment.CreatePayment("李四", "13900002222", 1, 300, "2024-05-02 08:00:00", "").Flag);
+            //付款页按所选的客户同步筛选标签：先选张三，再加选李四
+            var clients = ServiceFactory.GetSerivce<IAccountClientService>().getSimpleAll().Select(s => new AccountClientVM { Name = s.Name, Phone = s.Phone }).ToList();
+            var paymentVm = new PaymentVM();
+            paymentVm.SyncAccountClient(clients.Where(s => s.Name == "张三").ToList());
+            paymentVm.SyncAccountClient(clients);
+            Assert.Equal(new[] { "张三", "李四" }, paymentVm.SearchTagList.Select(s => s.TagName));
         }
 
         [Fact]
