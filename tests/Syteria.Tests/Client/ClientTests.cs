@@ -9,7 +9,7 @@ using Xunit;
 namespace Syteria.Tests.Client
 {
     /// <summary>
-    /// 客户端的会员检测(M1)与解锁屏幕(A1)：经ServiceFactory连到业务服务器替身
+    /// 客户端的会员检测与解锁屏幕：经ServiceFactory连到业务服务器替身
     /// </summary>
     [Collection(StandIn.Collection)]
     public class ClientTests

@@ -9,7 +9,7 @@ using Xunit;
 namespace Syteria.Tests.Home
 {
     /// <summary>
-    /// 首页统计(H1)：由测试开的净蒜收购单得出今日合计与今日各规格的收购量，同一天的出售单和原皮收购单不算在内
+    /// 首页统计：由测试开的净蒜收购单得出今日合计与今日各规格的收购量，同一天的出售单和原皮收购单不算在内
     /// </summary>
     [Collection(StandIn.Collection)]
     public class HomeTests

@@ -13,7 +13,7 @@ using Xunit;
 namespace Syteria.Tests.Launcher
 {
     /// <summary>
-    /// 检查更新(U2)：UpdateUtils.CheckUpdate向服务器要最新版本，比入口程序集(客户端)新时启动根目录下的升级程序。
+    /// 检查更新：UpdateUtils.CheckUpdate向服务器要最新版本，比入口程序集(客户端)新时启动根目录下的升级程序。
     /// 测试的应用程序域没有入口程序集，所以检查在测试输出目录里一个版本为1.0.0.0的小入口程序中进行(根目录在其上两级)；
     /// 这里的升级程序只记下参数
     /// </summary>

@@ -10,7 +10,7 @@ using Xunit;
 namespace Syteria.Tests.Manage
 {
     /// <summary>
-    /// 管理的工作(G1–G4)：收购商、农户、冷库客户、买货方的新增、修改、查找与删除，经ServiceFactory连到业务服务器替身；
+    /// 管理的工作：收购商、农户、冷库客户、买货方的新增、修改、查找与删除，经ServiceFactory连到业务服务器替身；
     /// 交易次数、重量、金额(冷库客户为入库次数)来自写着他们姓名的单子，交易次数的范围(1-10)也按它筛选
     /// </summary>
     [Collection(StandIn.Collection)]

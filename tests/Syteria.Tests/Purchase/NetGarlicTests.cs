@@ -10,7 +10,7 @@ using Xunit;
 namespace Syteria.Tests.Purchase
 {
     /// <summary>
-    /// 净蒜购销(N1–N4, N7–N10, N13, N14, N17)：开票前的会员检查只由测试代码设为已开通
+    /// 净蒜购销：开票前的会员检查只由测试代码设为已开通
     /// </summary>
     [Collection(StandIn.Collection)]
     public class NetGarlicTests

@@ -9,7 +9,7 @@ using Xunit;
 namespace Syteria.Tests.Purchase
 {
     /// <summary>
-    /// 原皮购销(R1–R4, R7–R10, R13, R14, R17)与列表页的快捷时间段：经ServiceFactory连到业务服务器替身
+    /// 原皮购销与列表页的快捷时间段：经ServiceFactory连到业务服务器替身
     /// </summary>
     [Collection(StandIn.Collection)]
     public class RawGarlicTests

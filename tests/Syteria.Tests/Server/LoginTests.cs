@@ -8,7 +8,7 @@ using Xunit;
 namespace Syteria.Tests.Server
 {
     /// <summary>
-    /// 登录的工作(L1–L4)：经ServiceFactory和真实的远程客户端，连到进程内的业务服务器替身
+    /// 登录的工作：经ServiceFactory和真实的远程客户端，连到进程内的业务服务器替身
     /// </summary>
     [Collection(StandIn.Collection)]
     public class LoginTests

@@ -13,7 +13,7 @@ using Xunit;
 namespace Syteria.Tests.Settings
 {
     /// <summary>
-    /// 设置的工作(C1–C8)：保存后读回，经ServiceFactory连到业务服务器替身；地区、单价模板和每件重量的行由服务器提供
+    /// 设置的工作：保存后读回，经ServiceFactory连到业务服务器替身；地区、单价模板和每件重量的行由服务器提供
     /// </summary>
     [Collection(StandIn.Collection)]
     public class SettingsTests

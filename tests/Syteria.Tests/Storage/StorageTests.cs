@@ -10,7 +10,7 @@ using Xunit;
 namespace Syteria.Tests.Storage
 {
     /// <summary>
-    /// 仓储的工作(S1–S17)：商品目录和库号、入库单、出库单、余货与出入库统计，经ServiceFactory连到业务服务器替身
+    /// 仓储的工作：商品目录和库号、入库单、出库单、余货与出入库统计，经ServiceFactory连到业务服务器替身
     /// </summary>
     [Collection(StandIn.Collection)]
     public class StorageTests

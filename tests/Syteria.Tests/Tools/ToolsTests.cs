@@ -12,7 +12,7 @@ using Xunit;
 namespace Syteria.Tests.Tools
 {
     /// <summary>
-    /// 工具(T1–T22)：通讯录、短信、账单、广播、备忘录、考勤与名片，经ServiceFactory连到业务服务器替身
+    /// 工具：通讯录、短信、账单、广播、备忘录、考勤与名片，经ServiceFactory连到业务服务器替身
     /// </summary>
     [Collection(StandIn.Collection)]
     public class ToolsTests
