@@ -217,7 +217,7 @@ namespace Syteria.ViewModel
                 String code = stv.Code;
                 // A tag matches its customer when the code built from Name and Phone, as above,
                 // equals the tag's code.
-                if (!accountClientVmList.Any(sv => Convert.ToString(sv.Name + "-" + sv.Phone) == code))
+                if (!accountClientVmList.Any(sv => sv.Name + "-" + sv.Phone == code))
                 {
                     this.SearchTagList.Remove(stv);
                 }
