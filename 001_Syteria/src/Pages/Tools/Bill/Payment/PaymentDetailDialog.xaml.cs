@@ -75,9 +75,9 @@ namespace Syteria.Pages.Tools.Bill.Payment
             long id = orderId;
             string payee = vm.Payer;
             string phone = vm.PayerPhoneNumber;
-            int receiptType = vm.PayType;
+            int payType = vm.PayType;
             double money = vm.PayMoney;
-            string receiptTime = CommonUtils.ConvertCommonDateTime(vm.PayTime);
+            string payTime = CommonUtils.ConvertCommonDateTime(vm.PayTime);
             string description = vm.Description;
             if (money <= 0)
             {
@@ -93,7 +93,7 @@ namespace Syteria.Pages.Tools.Bill.Payment
             staffer.DoExecute += delegate (object o, Staffer.StafferReport d)
             {
                 IAccountPaymentService accountPaymentService = ServiceFactory.GetSerivce<IAccountPaymentService>();
-                BaseDto dto = accountPaymentService.ModifyPayment(id, payee, phone, receiptType, money, receiptTime, description);
+                BaseDto dto = accountPaymentService.ModifyPayment(id, payee, phone, payType, money, payTime, description);
                 d.FromBaseDto(dto);
             };
             staffer.Start();
@@ -110,9 +110,9 @@ namespace Syteria.Pages.Tools.Bill.Payment
             string payee = vm.Payer;
             string phone = vm.PayerPhoneNumber;
             double money = vm.PayMoney;
-            string receiptTime = CommonUtils.ConvertCommonDateTime(vm.PayTime);
+            string payTime = CommonUtils.ConvertCommonDateTime(vm.PayTime);
             string description = vm.Description;
-            int receiptType = vm.PayType;
+            int payType = vm.PayType;
             if (money <= 0)
             {
                 SyteriaDialogHost.Show(null, new AlertBox("付款金额必须大于0"));
@@ -128,7 +128,7 @@ namespace Syteria.Pages.Tools.Bill.Payment
             staffer.DoExecute += delegate (object o, Staffer.StafferReport d)
             {
                 IAccountPaymentService accountPaymentService = ServiceFactory.GetSerivce<IAccountPaymentService>();
-                BaseDto dto = accountPaymentService.CreatePayment(payee, phone, receiptType, money, receiptTime, description);
+                BaseDto dto = accountPaymentService.CreatePayment(payee, phone, payType, money, payTime, description);
                 d.FromBaseDto(dto);
             };
             staffer.Start();

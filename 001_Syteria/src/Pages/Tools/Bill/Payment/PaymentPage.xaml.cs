@@ -64,26 +64,26 @@ namespace Syteria.Pages.Tools.Bill.Payment
         /// </summary>
         public void Refresh()
         {
-            var receiptVm = this.DataContext as PaymentVM;
+            var paymentVm = this.DataContext as PaymentVM;
             string sTime = string.Empty;
             string eTime = string.Empty;
 
             // A range needs both ends or neither; with neither, sTime and eTime stay empty and the
             // query runs with no time filter.
-            if ((!string.IsNullOrWhiteSpace(receiptVm.StartDateTime) && string.IsNullOrWhiteSpace(receiptVm.EndDateTime))
+            if ((!string.IsNullOrWhiteSpace(paymentVm.StartDateTime) && string.IsNullOrWhiteSpace(paymentVm.EndDateTime))
                 ||
-                (string.IsNullOrWhiteSpace(receiptVm.StartDateTime) && !string.IsNullOrWhiteSpace(receiptVm.EndDateTime)))
+                (string.IsNullOrWhiteSpace(paymentVm.StartDateTime) && !string.IsNullOrWhiteSpace(paymentVm.EndDateTime)))
             {
                 SyteriaDialogHost.Show(new Common.AlertBox("时间范围不正确"));
                 return;
             }
 
-            if (!string.IsNullOrWhiteSpace(receiptVm.StartDateTime) && !string.IsNullOrWhiteSpace(receiptVm.EndDateTime))
+            if (!string.IsNullOrWhiteSpace(paymentVm.StartDateTime) && !string.IsNullOrWhiteSpace(paymentVm.EndDateTime))
             {
                 // The strings come from the DatePicker Text bindings and are normalized to
                 // yyyy-MM-dd before being sent.
-                DateTime stDt = DateTime.Parse(receiptVm.StartDateTime);
-                DateTime entDt = DateTime.Parse(receiptVm.EndDateTime);
+                DateTime stDt = DateTime.Parse(paymentVm.StartDateTime);
+                DateTime entDt = DateTime.Parse(paymentVm.EndDateTime);
                 if (DateTime.Compare(stDt, entDt) > 0)
                 {
                     SyteriaDialogHost.Show(new Common.AlertBox("时间范围不正确"));
@@ -107,7 +107,7 @@ namespace Syteria.Pages.Tools.Bill.Payment
 
             // Pay type tags filter by Code, which holds the pay type id, so two selected types
             // with ids 1 and 4 give payTypeIds "1,4".
-            List<string> payTypeList = receiptVm.SearchTagList.Where(st => st.TagType == SearchTagType.PayType)
+            List<string> payTypeList = paymentVm.SearchTagList.Where(st => st.TagType == SearchTagType.PayType)
                 .Select(st => st.Code)
                 .ToList();
             if (payTypeList != null && payTypeList.Count > 0)
@@ -116,7 +116,7 @@ namespace Syteria.Pages.Tools.Bill.Payment
             }
 
             // Client tags filter by TagName rather than Code and are joined the same way.
-            List<string> clientList = receiptVm.SearchTagList
+            List<string> clientList = paymentVm.SearchTagList
                 .Where(st => st.TagType == SearchTagType.AccountClient)
                 .Select(st => st.TagName)
                 .ToList();
@@ -141,7 +141,7 @@ namespace Syteria.Pages.Tools.Bill.Payment
                     // page's UI thread whatever thread DoExecute runs on.
                     Dispatcher.Invoke(() =>
                     {
-                        receiptVm.PaymentInfoVmList.Clear();
+                        paymentVm.PaymentInfoVmList.Clear();
                         if (accountPaymentDtoList.Count > 0)
                         {
                             // Row numbers count down from the result count: three payments get 3,
@@ -161,7 +161,7 @@ namespace Syteria.Pages.Tools.Bill.Payment
                                 vm.PayMoney = accountPaymentDto.PayMoney;
                                 vm.Description = accountPaymentDto.Description;
 
-                                receiptVm.PaymentInfoVmList.Add(vm);
+                                paymentVm.PaymentInfoVmList.Add(vm);
                             }
                         }
                     });
@@ -179,10 +179,10 @@ namespace Syteria.Pages.Tools.Bill.Payment
         /// </summary>
         private void CLBoxPayTypeList_OnDropDown(object sender, RoutedEventArgs e)
         {
-            PaymentVM receiptVm = null;
+            PaymentVM paymentVm = null;
             this.Dispatcher.Invoke(() =>
             {
-                receiptVm = this.DataContext as PaymentVM;
+                paymentVm = this.DataContext as PaymentVM;
             });
 
             ICommonService commonSerivce = ServiceFactory.GetSerivce<ICommonService>();
@@ -194,14 +194,14 @@ namespace Syteria.Pages.Tools.Bill.Payment
                     foreach (var payTypeDto in payTypeDtoList)
                     {
                         int payTypeId = payTypeDto.PayTypeId;
-                        if (!receiptVm.PayTypeVmList
+                        if (!paymentVm.PayTypeVmList
                             .Any(clientVm => clientVm.PayTypeId == payTypeId))
                         {
                             PayTypeVM payTypeVM = new PayTypeVM();
                             payTypeVM.PayTypeId = payTypeDto.PayTypeId;
                             payTypeVM.PayTypeName = payTypeDto.PayTypeName;
 
-                            receiptVm?.PayTypeVmList.Add(payTypeVM);
+                            paymentVm?.PayTypeVmList.Add(payTypeVM);
                         }
                     }
 
@@ -209,12 +209,12 @@ namespace Syteria.Pages.Tools.Bill.Payment
                     // keeps the next item, which has shifted into slot i, from being skipped. For
                     // example, in [A, B, C], removing B at i = 1 sets i to 0, the loop's increment
                     // brings it back to 1, and C is checked.
-                    for (int i = 0; i < receiptVm.PayTypeVmList.Count; i++)
+                    for (int i = 0; i < paymentVm.PayTypeVmList.Count; i++)
                     {
-                        var payTypeVm = receiptVm.PayTypeVmList[i];
+                        var payTypeVm = paymentVm.PayTypeVmList[i];
                         if (!payTypeDtoList.Any(dto => dto.PayTypeId == payTypeVm.PayTypeId))
                         {
-                            receiptVm.PayTypeVmList.Remove(payTypeVm);
+                            paymentVm.PayTypeVmList.Remove(payTypeVm);
                             i = i - 1;
                         }
                     }
@@ -228,8 +228,8 @@ namespace Syteria.Pages.Tools.Bill.Payment
         /// </summary>
         private void CLBoxPayTypeList_OnItemSelectionChanged(object sender, ItemSelectionChangedEventArgs e)
         {
-            PaymentVM receiptVm = this.DataContext as PaymentVM;
-            receiptVm.SyncPayType(CLBoxPayTypeList.SelectedItems.OfType<PayTypeVM>().ToList());
+            PaymentVM paymentVm = this.DataContext as PaymentVM;
+            paymentVm.SyncPayType(CLBoxPayTypeList.SelectedItems.OfType<PayTypeVM>().ToList());
         }
 
         /// <summary>
@@ -238,10 +238,10 @@ namespace Syteria.Pages.Tools.Bill.Payment
         /// </summary>
         private void CLBoxPaymentClientList_OnDropDown(object sender, RoutedEventArgs e)
         {
-            PaymentVM receiptVm = null;
+            PaymentVM paymentVm = null;
             this.Dispatcher.Invoke(() =>
             {
-                receiptVm = this.DataContext as PaymentVM;
+                paymentVm = this.DataContext as PaymentVM;
             });
 
             IAccountClientService accountClientSerivce = ServiceFactory.GetSerivce<IAccountClientService>();
@@ -252,7 +252,7 @@ namespace Syteria.Pages.Tools.Bill.Payment
                 {
                     foreach (var accountClientDto in accountClientDtoList)
                     {
-                        if (!receiptVm.AccountClientVmList
+                        if (!paymentVm.AccountClientVmList
                             .Any(s => s.Name == accountClientDto.Name
                                       && s.Phone == accountClientDto.Phone))
                         {
@@ -260,16 +260,16 @@ namespace Syteria.Pages.Tools.Bill.Payment
                             vm.Phone = accountClientDto.Phone;
                             vm.Name = accountClientDto.Name;
 
-                            receiptVm?.AccountClientVmList.Add(vm);
+                            paymentVm?.AccountClientVmList.Add(vm);
                         }
                     }
 
-                    for (int i = 0; i < receiptVm.AccountClientVmList.Count; i++)
+                    for (int i = 0; i < paymentVm.AccountClientVmList.Count; i++)
                     {
-                        var clientVm = receiptVm.AccountClientVmList[i];
+                        var clientVm = paymentVm.AccountClientVmList[i];
                         if (!accountClientDtoList.Any(ftd => ftd.Name == clientVm.Name && ftd.Phone == clientVm.Phone))
                         {
-                            receiptVm.AccountClientVmList.Remove(clientVm);
+                            paymentVm.AccountClientVmList.Remove(clientVm);
                             i = i - 1;
                         }
                     }
@@ -279,8 +279,8 @@ namespace Syteria.Pages.Tools.Bill.Payment
 
         private void CLBoxPaymentClientList_OnItemSelectionChanged(object sender, ItemSelectionChangedEventArgs e)
         {
-            PaymentVM receiptVm = this.DataContext as PaymentVM;
-            receiptVm.SyncAccountClient(CLBoxPaymentClientList.SelectedItems.OfType<AccountClientVM>().ToList());
+            PaymentVM paymentVm = this.DataContext as PaymentVM;
+            paymentVm.SyncAccountClient(CLBoxPaymentClientList.SelectedItems.OfType<AccountClientVM>().ToList());
         }
 
         private void BtnSearch_Click(object sender, RoutedEventArgs e)
@@ -312,7 +312,7 @@ namespace Syteria.Pages.Tools.Bill.Payment
         /// </summary>
         private void BtnDelete_Click(object sender, RoutedEventArgs e)
         {
-            var receiptInfoVm = (sender as Button).DataContext as PaymentInfoVM;
+            var paymentInfoVm = (sender as Button).DataContext as PaymentInfoVM;
             var box = new Common.ConfirmBox("提示", "你确定要删除吗?");
             box.OkClick += (src, args) =>
             {
@@ -324,8 +324,8 @@ namespace Syteria.Pages.Tools.Bill.Payment
                 staffer.DoExecute += (object o, Staffer.StafferReport d) =>
                 {
                     IAccountPaymentService accountPaymentSerivce = ServiceFactory.GetSerivce<IAccountPaymentService>();
-                    BaseDto receiptDto = accountPaymentSerivce.RemovePayment(receiptInfoVm.Id);
-                    d.FromBaseDto(receiptDto);
+                    BaseDto baseDto = accountPaymentSerivce.RemovePayment(paymentInfoVm.Id);
+                    d.FromBaseDto(baseDto);
                 };
                 staffer.Start();
             };
@@ -339,14 +339,14 @@ namespace Syteria.Pages.Tools.Bill.Payment
         /// </summary>
         private void BtnTagClose_Click(object sender, RoutedEventArgs e)
         {
-            PaymentVM receiptVm = this.DataContext as PaymentVM;
+            PaymentVM paymentVm = this.DataContext as PaymentVM;
             var searchTag = (sender as Button).DataContext as SearchTagVM;
             if (searchTag != null)
             {
                 if (searchTag.TagType == SearchTagType.PayType)
                 {
                     List<PayTypeVM> payTypeList = CLBoxPayTypeList.SelectedItems.OfType<PayTypeVM>().ToList();
-                    if (receiptVm.SearchTagList != null && payTypeList != null)
+                    if (paymentVm.SearchTagList != null && payTypeList != null)
                     {
                         // A pay type tag's Code holds the PayTypeId as text, so it is converted
                         // back to an integer to compare with PayTypeVM.PayTypeId.
@@ -355,14 +355,14 @@ namespace Syteria.Pages.Tools.Bill.Payment
                         if (payTypeVm != null)
                         {
                             CLBoxPayTypeList.SelectedItems.Remove(payTypeVm);
-                            receiptVm.SearchTagList.Remove(searchTag);
+                            paymentVm.SearchTagList.Remove(searchTag);
                         }
                     }
                 }
                 else if (searchTag.TagType == SearchTagType.AccountClient)
                 {
                     var accountClientVmList = CLBoxPaymentClientList.SelectedItems.OfType<AccountClientVM>().ToList();
-                    if (receiptVm.SearchTagList != null && accountClientVmList != null)
+                    if (paymentVm.SearchTagList != null && accountClientVmList != null)
                     {
                         // A client tag's Code joins Name and Phone with '-', so it is compared with
                         // the same joining of each selected client's name and phone.
@@ -371,7 +371,7 @@ namespace Syteria.Pages.Tools.Bill.Payment
                         if (accountClient != null)
                         {
                             CLBoxPaymentClientList.SelectedItems.Remove(accountClient);
-                            receiptVm.SearchTagList.Remove(searchTag);
+                            paymentVm.SearchTagList.Remove(searchTag);
                         }
                     }
                 }
