@@ -159,7 +159,7 @@ namespace Syteria.Pages.Manage.Buyer
         private void BtnDelete_Click(object sender, RoutedEventArgs e)
         {
             Button abtn = sender as Button;
-            BuyerVM farmerVm = abtn.DataContext as BuyerVM;
+            BuyerVM buyerVm = abtn.DataContext as BuyerVM;
 
             ConfirmBox confirmBox = new ConfirmBox("提示", "你确定要删除吗?");
             // Nothing is removed until the user confirms; the removal is started from the confirm
@@ -177,7 +177,7 @@ namespace Syteria.Pages.Manage.Buyer
                 {
                     IBuyerService iBuyerService = ServiceFactory.GetSerivce<IBuyerService>();
 
-                    BaseDto baseDto = iBuyerService.RemoveBuyer(farmerVm.Id);
+                    BaseDto baseDto = iBuyerService.RemoveBuyer(buyerVm.Id);
 
                     d.FromBaseDto(baseDto);
                 };

@@ -353,11 +353,11 @@ namespace Syteria.Pages.Purchase.NetGarlic
                     {
                         if (!overstockNetGarlicVm.ShipperVMList.Any(o => o.Id == shipperDto.Id && o.ShipperName == shipperDto.Name))
                         {
-                            ShipperVM specVm = new ShipperVM();
-                            specVm.Id = shipperDto.Id;
-                            specVm.ShipperName = shipperDto.Name;
+                            ShipperVM shipperVm = new ShipperVM();
+                            shipperVm.Id = shipperDto.Id;
+                            shipperVm.ShipperName = shipperDto.Name;
                             if (overstockNetGarlicVm != null)
-                                overstockNetGarlicVm.ShipperVMList.Add(specVm);
+                                overstockNetGarlicVm.ShipperVMList.Add(shipperVm);
                         }
                     }
 
@@ -366,7 +366,7 @@ namespace Syteria.Pages.Purchase.NetGarlic
                     {
                         ShipperVM shipperVm = overstockNetGarlicVm.ShipperVMList[index];
 
-                        if (!shipperDtoList.Any(specDto => specDto.Id == shipperVm.Id && specDto.Name == shipperVm.ShipperName))
+                        if (!shipperDtoList.Any(shipperDto => shipperDto.Id == shipperVm.Id && shipperDto.Name == shipperVm.ShipperName))
                         {
                             overstockNetGarlicVm.ShipperVMList.Remove(shipperVm);
                             index--;

@@ -115,35 +115,35 @@ namespace Syteria.Pages.Purchase.RawGarlic
             {
                 return;
             }
-            PurchaseRawGarlicOrderVM purchaseNetGarlicOrderVm = this.DataContext as PurchaseRawGarlicOrderVM;
+            PurchaseRawGarlicOrderVM purchaseRawGarlicOrderVm = this.DataContext as PurchaseRawGarlicOrderVM;
             //判断农户手机号是否符合规范
-            if (!string.IsNullOrWhiteSpace(purchaseNetGarlicOrderVm.FarmerPhone) && !CheckUtils.CheckPhone(purchaseNetGarlicOrderVm.FarmerPhone))
+            if (!string.IsNullOrWhiteSpace(purchaseRawGarlicOrderVm.FarmerPhone) && !CheckUtils.CheckPhone(purchaseRawGarlicOrderVm.FarmerPhone))
             {
                 SyteriaDialogHost.Show(new AlertBox("您输入的手机号不存在或不合法！"));
                 return;
             }
             CreateRawGarlicPurchaseOrderDto createPurchaserOrderDto = new CreateRawGarlicPurchaseOrderDto();
-            if (purchaseNetGarlicOrderVm.ShipperId is long _shipperId && purchaseNetGarlicOrderVm.ShipperId.HasValue) {
+            if (purchaseRawGarlicOrderVm.ShipperId is long _shipperId && purchaseRawGarlicOrderVm.ShipperId.HasValue) {
                 createPurchaserOrderDto.ShipperId = _shipperId;
-                createPurchaserOrderDto.ShipperName = purchaseNetGarlicOrderVm.ShipperVMList.FirstOrDefault(svm => svm.Id == purchaseNetGarlicOrderVm.ShipperId.Value).ShipperName;
+                createPurchaserOrderDto.ShipperName = purchaseRawGarlicOrderVm.ShipperVMList.FirstOrDefault(svm => svm.Id == purchaseRawGarlicOrderVm.ShipperId.Value).ShipperName;
             }
             else
             {
-                if (string.IsNullOrWhiteSpace(purchaseNetGarlicOrderVm.ShipperName))
+                if (string.IsNullOrWhiteSpace(purchaseRawGarlicOrderVm.ShipperName))
                 {
                     SyteriaDialogHost.Show(new AlertBox("收购商不能为空"));
                     return;
                 }
                 createPurchaserOrderDto.ShipperId = -1;
-                createPurchaserOrderDto.ShipperName = purchaseNetGarlicOrderVm.ShipperName;
+                createPurchaserOrderDto.ShipperName = purchaseRawGarlicOrderVm.ShipperName;
             }
-            createPurchaserOrderDto.FarmTypeId = purchaseNetGarlicOrderVm.FarmTypeId.Value;
-            createPurchaserOrderDto.FarmTypeName = purchaseNetGarlicOrderVm.FarmTypeVMList.FirstOrDefault(ftv => ftv.Id == purchaseNetGarlicOrderVm.FarmTypeId.Value).Name;
-            createPurchaserOrderDto.FarmerPhone = purchaseNetGarlicOrderVm.FarmerPhone;
-            createPurchaserOrderDto.FarmerName = purchaseNetGarlicOrderVm.FarmerName ?? "散客";
-            createPurchaserOrderDto.OrderTime = purchaseNetGarlicOrderVm.OrderTime.ToString("yyyy-MM-dd HH:mm:ss");
-            createPurchaserOrderDto.SerialNumber = purchaseNetGarlicOrderVm.SerialNumber;
-            foreach (PurchaseRawGarlicOrderItemVM vm in purchaseNetGarlicOrderVm.PurchaseRawGarlicOrderItemVmList)
+            createPurchaserOrderDto.FarmTypeId = purchaseRawGarlicOrderVm.FarmTypeId.Value;
+            createPurchaserOrderDto.FarmTypeName = purchaseRawGarlicOrderVm.FarmTypeVMList.FirstOrDefault(ftv => ftv.Id == purchaseRawGarlicOrderVm.FarmTypeId.Value).Name;
+            createPurchaserOrderDto.FarmerPhone = purchaseRawGarlicOrderVm.FarmerPhone;
+            createPurchaserOrderDto.FarmerName = purchaseRawGarlicOrderVm.FarmerName ?? "散客";
+            createPurchaserOrderDto.OrderTime = purchaseRawGarlicOrderVm.OrderTime.ToString("yyyy-MM-dd HH:mm:ss");
+            createPurchaserOrderDto.SerialNumber = purchaseRawGarlicOrderVm.SerialNumber;
+            foreach (PurchaseRawGarlicOrderItemVM vm in purchaseRawGarlicOrderVm.PurchaseRawGarlicOrderItemVmList)
             {
                 CreateRawGarlicPurchaseOrderItemDto pr = new CreateRawGarlicPurchaseOrderItemDto();
                 pr.RoughVolume = vm.RoughVolume;
@@ -156,13 +156,13 @@ namespace Syteria.Pages.Purchase.RawGarlic
                 createPurchaserOrderDto.RawGarlicPurchaseOrderItemList.Add(pr);
             }
             ///二次判断总净量数据的准确性
-            var i = purchaseNetGarlicOrderVm.PurchaseRawGarlicOrderItemVmList.Sum(item => item.NetVolume);
+            var i = purchaseRawGarlicOrderVm.PurchaseRawGarlicOrderItemVmList.Sum(item => item.NetVolume);
             if (i <= 0)
             {
                 SyteriaDialogHost.Show(new AlertBox("总净量必须大于0"));
                 return;
             }
-            var c = purchaseNetGarlicOrderVm.PurchaseRawGarlicOrderItemVmList.Count(item => { return (item.TareVolume > 0 || item.RoughVolume > 0) || item.NetVolume > 0; });
+            var c = purchaseRawGarlicOrderVm.PurchaseRawGarlicOrderItemVmList.Count(item => { return (item.TareVolume > 0 || item.RoughVolume > 0) || item.NetVolume > 0; });
             if (c > 1)
             {
                 SyteriaDialogHost.Show(new AlertBox("原皮开票每次只能填写一个规格。"));
