@@ -148,9 +148,9 @@ namespace Syteria.Pages.Storage
 
         private void CbSingleVolumeAll_Click(object sender, RoutedEventArgs e)
         {
-            ObtainSearchSingleVolumeVM obtainSelectProductTreeVm = this.DataContext as ObtainSearchSingleVolumeVM;
-            bool flag = obtainSelectProductTreeVm.IsSingleVolumeAll;
-            foreach (ObtainSearchSingleVolumeInfoVM storageStoreInfoVm in obtainSelectProductTreeVm.StorageSingleVolumeVmList)
+            ObtainSearchSingleVolumeVM obtainSearchSingleVolumeVm = this.DataContext as ObtainSearchSingleVolumeVM;
+            bool flag = obtainSearchSingleVolumeVm.IsSingleVolumeAll;
+            foreach (ObtainSearchSingleVolumeInfoVM storageStoreInfoVm in obtainSearchSingleVolumeVm.StorageSingleVolumeVmList)
             {
                 storageStoreInfoVm.IsChecked = flag;
             }

@@ -67,9 +67,9 @@ namespace Syteria.Pages.Storage
 
         private void CbProductSpecAll_Click(object sender, RoutedEventArgs e)
         {
-            ObtainSearchStoreVM obtainSelectProductTreeVm = this.DataContext as ObtainSearchStoreVM;
-            bool flag = obtainSelectProductTreeVm.IsStoreAll;
-            foreach (ObtainSearchStorageStoreVM storageStoreVm in obtainSelectProductTreeVm.StorageStoreVmList)
+            ObtainSearchStoreVM obtainSearchStoreVm = this.DataContext as ObtainSearchStoreVM;
+            bool flag = obtainSearchStoreVm.IsStoreAll;
+            foreach (ObtainSearchStorageStoreVM storageStoreVm in obtainSearchStoreVm.StorageStoreVmList)
             {
                 storageStoreVm.IsChecked = flag;
             }

@@ -31,9 +31,9 @@ namespace Syteria.Pages.Storage
         {
             get
             {
-                ObtainSelectProductUnitVM selectSupplierVm =this.DataContext as ObtainSelectProductUnitVM   ;
+                ObtainSelectProductUnitVM selectProductUnitVm =this.DataContext as ObtainSelectProductUnitVM   ;
                 return 
-                (from ObtainSelectProductUnitInfoVM vm in selectSupplierVm.ProductUnitVmList
+                (from ObtainSelectProductUnitInfoVM vm in selectProductUnitVm.ProductUnitVmList
                 where vm.IsChecked
                 select vm
                 ).ToList();

@@ -183,10 +183,10 @@ namespace Syteria.Pages.Tools.Attendance.Settings
 
         private void LoadDepts()
         {
-            SalarySettingDetailVM employeeDetailVm = null;
+            SalarySettingDetailVM salarySettingDetailVm = null;
             this.Dispatcher.Invoke(()=> {
-                employeeDetailVm = this.DataContext as SalarySettingDetailVM;
-                employeeDetailVm.DeptInfoVmList.Clear();
+                salarySettingDetailVm = this.DataContext as SalarySettingDetailVM;
+                salarySettingDetailVm.DeptInfoVmList.Clear();
             });
             
             IWorkDeptService workDeptService = ServiceFactory.GetSerivce<IWorkDeptService>();
@@ -199,7 +199,7 @@ namespace Syteria.Pages.Tools.Attendance.Settings
                         DeptInfoVM deptInfoVm = new DeptInfoVM();
                         deptInfoVm.Id = deptDto.Id;
                         deptInfoVm.DeptName = deptDto.DeptName;
-                        employeeDetailVm?.DeptInfoVmList.Add(deptInfoVm);
+                        salarySettingDetailVm?.DeptInfoVmList.Add(deptInfoVm);
                     }
                 });
                 
