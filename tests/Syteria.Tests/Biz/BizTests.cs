@@ -18,7 +18,7 @@ namespace Syteria.Tests.Biz
         public BizTests()
         {
             // 本地数据库放在测试自己的输出目录
-            LemDBUtils.LemDbPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "lem.db");
+            LemDBUtils.LemDbPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, LemDBUtils.LEM_DB_FILE_NAME);
         }
 
         [Fact]
