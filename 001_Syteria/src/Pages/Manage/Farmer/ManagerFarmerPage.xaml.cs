@@ -91,13 +91,14 @@ namespace Syteria.Pages.Manage.Farmer
 
             managerFarmerVm.FarmerVMList.Clear();
             int generation = ++refreshGeneration;
+            int pageIndex = managerFarmerVm.PageIndex;
 
             Staffer staffer = new Staffer(this);
 
             staffer.DoExecute += (Object o, Staffer.StafferReport d) =>
             {
                 IFarmerService farmerService = ServiceFactory.GetSerivce<IFarmerService>();
-                ListPageDto<FarmerDto> farmerDtoList = farmerService.GetAllByPage(sTime,eTime,searchKeyword, sBizCount, eBizCount, managerFarmerVm.PageIndex, 30);
+                ListPageDto<FarmerDto> farmerDtoList = farmerService.GetAllByPage(sTime,eTime,searchKeyword, sBizCount, eBizCount, pageIndex, 30);
 
                 if (farmerDtoList != null)
                 {
@@ -233,14 +234,15 @@ namespace Syteria.Pages.Manage.Farmer
                 }
             }
 
-
+            int pageIndex = ++managerFarmerVm.PageIndex;
+            int generation = refreshGeneration;
             Staffer staffer = new Staffer(this);
 
             staffer.DoExecute += (Object o, Staffer.StafferReport d) =>
             {
                 IFarmerService farmerService = ServiceFactory.GetSerivce<IFarmerService>();
                 ListPageDto<FarmerDto> farmerDtoList = farmerService.GetAllByPage(sTime, eTime,
-                    searchKeyword, sBizCount, eBizCount, ++managerFarmerVm.PageIndex, 30);
+                    searchKeyword, sBizCount, eBizCount, pageIndex, 30);
 
                 if (farmerDtoList != null)
                 {
@@ -248,6 +250,7 @@ namespace Syteria.Pages.Manage.Farmer
 
                     this.Dispatcher.Invoke(() =>
                     {
+                        if (generation != refreshGeneration) return;
                         if (farmerDtos != null && farmerDtos.Count > 0)
                         {
                             foreach (FarmerDto farmerDto in farmerDtos)
