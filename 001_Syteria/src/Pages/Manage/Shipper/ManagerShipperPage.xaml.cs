@@ -56,6 +56,7 @@ namespace Syteria.Pages.Manage.Shipper {
             //清空已存
             managerShipperVM.ShipperVMList.Clear();
             int generation = ++refreshGeneration;
+            int pageIndex = managerShipperVM.PageIndex;
 
             //配送员列表
             Staffer staffer = new Staffer(this);
@@ -63,7 +64,7 @@ namespace Syteria.Pages.Manage.Shipper {
                 IShipperService shipperService = ServiceFactory.GetSerivce<IShipperService>();
                 ListPageDto<ShipperDto> listPageDto = shipperService.GetShipperByPage(searchShipperName,
                     searchEnabled,
-                    managerShipperVM.PageIndex, 30);
+                    pageIndex, 30);
                 if (listPageDto != null) {
                     List<ShipperDto> shipperDtoList = listPageDto.Data;
                     Dispatcher.Invoke(new Action(() => {
@@ -164,16 +165,19 @@ namespace Syteria.Pages.Manage.Shipper {
                 searchEnabled = Convert.ToBoolean(managerAccountVM.SearchEnabled);
             }
             String searchShipperName = managerAccountVM.SearchShipperName;
+            int pageIndex = ++managerAccountVM.PageIndex;
+            int generation = refreshGeneration;
 
             new Thread(new ThreadStart(() => {
                //配送员列表
                IShipperService shipperService = ServiceFactory.GetSerivce<IShipperService>();
                 ListPageDto<ShipperDto> listPageDto = shipperService.GetShipperByPage(searchShipperName,
                 searchEnabled,
-                ++managerAccountVM.PageIndex, 30);
+                pageIndex, 30);
                 if (listPageDto != null) {
                 List<ShipperDto> shipperDtoList = listPageDto.Data;
                 this.Dispatcher.Invoke(new Action(() => {
+                 if (generation != refreshGeneration) return;
                  if (shipperDtoList != null && shipperDtoList.Count > 0) {
                    foreach (var item in shipperDtoList) {
                         ShipperVM shipperVM = new ShipperVM();
