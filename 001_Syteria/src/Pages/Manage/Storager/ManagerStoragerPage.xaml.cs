@@ -106,13 +106,14 @@ namespace Syteria.Pages.Manage.Storager
 
             vm.StorageCustomerVMList.Clear();
             int generation = ++refreshGeneration;
+            int pageIndex = vm.PageIndex;
             Staffer staffer = new Staffer(this);
             staffer.DoExecute += delegate (object o, Staffer.StafferReport d)
             {
                 //调用远程服务，忽略空数据
                 IStorageCustomerService serviceClient = ServiceFactory.GetSerivce<IStorageCustomerService>();
                 ListPageDto<StorageCustomerDto> listPageDto =
-                    serviceClient.GetAllByPage(sTime, eTime, searchKeyword, sBizCount, eBizCount, vm.PageIndex, 30);
+                    serviceClient.GetAllByPage(sTime, eTime, searchKeyword, sBizCount, eBizCount, pageIndex, 30);
                 if (listPageDto != null && listPageDto.Flag)
                 {
                     this.Dispatcher.Invoke(new Action(delegate
@@ -262,17 +263,20 @@ namespace Syteria.Pages.Manage.Storager
                 }
             }
 
+            int pageIndex = ++vm.PageIndex;
+            int generation = refreshGeneration;
             Thread thread = new Thread(() =>
             {
                 IStorageCustomerService serviceClient = ServiceFactory.GetSerivce<IStorageCustomerService>();
                 ListPageDto<StorageCustomerDto> listPageDto =
-                    serviceClient.GetAllByPage(sTime, eTime, searchKeyword, sBizCount, eBizCount, ++vm.PageIndex, 30);
+                    serviceClient.GetAllByPage(sTime, eTime, searchKeyword, sBizCount, eBizCount, pageIndex, 30);
                 if (listPageDto != null)
                 {
                     this.Dispatcher.Invoke(new Action(delegate
                     {
                         //添加查询信息
                         List<StorageCustomerDto> list = listPageDto.Data;
+                        if (generation != refreshGeneration) return;
                         if (list != null && list.Count > 0)
                         {
                             foreach (StorageCustomerDto item in list)
