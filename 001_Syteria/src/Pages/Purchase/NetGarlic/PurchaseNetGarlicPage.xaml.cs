@@ -40,6 +40,7 @@ namespace Syteria.Pages.Purchase.NetGarlic
     public partial class PurchaseNetGarlicPage : UserControl, IPage
     {
         private bool canRefreshPage = true;
+        private int searchVersion;
         private object loadPageDataLock = new object();
         private bool openTicketed = false;
         private CheckMemberDialog checkMemberDialog;
@@ -60,6 +61,7 @@ namespace Syteria.Pages.Purchase.NetGarlic
             }
             var purchaseNetGarlicVM=this.DataContext as PurchaseNetGarlicVM;
             purchaseNetGarlicVM.PageIndex = 1;
+            searchVersion++;
             canRefreshPage = true;
             if ((string.IsNullOrWhiteSpace(purchaseNetGarlicVM.StartDateTime) && !string.IsNullOrWhiteSpace(purchaseNetGarlicVM.EndDateTime))||
                 (!string.IsNullOrWhiteSpace(purchaseNetGarlicVM.StartDateTime) && string.IsNullOrWhiteSpace(purchaseNetGarlicVM.EndDateTime)))
@@ -105,13 +107,14 @@ namespace Syteria.Pages.Purchase.NetGarlic
             {
                 shipperIds = String.Join(",", shipperList);
             }
+            int pageIndex = purchaseNetGarlicVM.PageIndex;
             Staffer staffer=new Staffer(this);
             staffer.DoExecute += (o, d) =>
             {
                 INetGarlicService netGarlicService = ServiceFactory.GetSerivce<INetGarlicService>();
                 var rootDto = netGarlicService.GetPurchaseOrder(sTime, eTime, farmName, farmTypeIds,
                     specificationIds, singleVolumes, shipperIds, shipperNames,
-                    purchaseNetGarlicVM.PageIndex, 30);
+                    pageIndex, 30);
                 var listPageDto = rootDto.ListPage;
                 if (listPageDto!=null)
                 {
@@ -967,6 +970,8 @@ namespace Syteria.Pages.Purchase.NetGarlic
             {
                 shipperIds = String.Join(",", shipperList);
             }
+            int pageIndex = ++purchaseNetGarlicVm.PageIndex;
+            int version = searchVersion;
 
             new Thread(new System.Threading.ThreadStart(() =>
             {
@@ -974,11 +979,12 @@ namespace Syteria.Pages.Purchase.NetGarlic
                 {
                     INetGarlicService netGarlicService = ServiceFactory.GetSerivce<INetGarlicService>();
                     var listPage = netGarlicService.GetPurchaseOrderPage(sTime, eTime, farmName, farmTypeIds,
-                        specificationIds, singleVolumes, shipperIds, shipperNames, ++purchaseNetGarlicVm.PageIndex,
+                        specificationIds, singleVolumes, shipperIds, shipperNames, pageIndex,
                         30);
                     List<NetGarlicPurchaseOrderDto> purchaserOrderListInfoDtoList = listPage.Data;
                     Dispatcher.Invoke(new Action(() =>
                     {
+                        if (version != searchVersion) return;
                         var isAllSpec = (CLBoxSpecList.SelectedItems.Count == 0 ||
                                          CLBoxSpecList.SelectedItems.Count ==
                                          purchaseNetGarlicVm.SpecificationVMList.Count)
