@@ -265,6 +265,7 @@ namespace Syteria.Pages.Purchase.NetGarlic
             SaleNetGarlicVM saleNetGarlicVm = DataContext as SaleNetGarlicVM;
 
             saleNetGarlicVm.PageIndex = 1;
+            searchVersion++;
 
             canRefreshPage = true;
 
@@ -341,13 +342,14 @@ namespace Syteria.Pages.Purchase.NetGarlic
 
             #endregion
 
+            int pageIndex = saleNetGarlicVm.PageIndex;
             Staffer staffer = new Staffer(this);
             staffer.DoExecute += (o, d) =>
             {
 
 
                 INetGarlicService service = ServiceFactory.GetSerivce<INetGarlicService>();
-                NetGarlicSaleOrderListRootDto remoteDto = service.GetSaleOrder(sTime, eTime, buyerIds, buyerName, farmTypeIds, specificationIds, singleVolumes, shipperIds, shipperNames, saleNetGarlicVm.PageIndex, 30);
+                NetGarlicSaleOrderListRootDto remoteDto = service.GetSaleOrder(sTime, eTime, buyerIds, buyerName, farmTypeIds, specificationIds, singleVolumes, shipperIds, shipperNames, pageIndex, 30);
                 ListPageDto<NetGarlicSaleOrderDto> listPageDto = remoteDto.ListPage;
                 if (listPageDto != null)
                 {
@@ -1217,6 +1219,7 @@ namespace Syteria.Pages.Purchase.NetGarlic
 
         #region #分页委托
         bool canRefreshPage = true;
+        int searchVersion;
         private void DGPurchaserOrderList_OnScrollChanged(object sender, ScrollChangedEventArgs e)
         {
             var scrollview = e.OriginalSource as ScrollViewer;
@@ -1319,6 +1322,8 @@ namespace Syteria.Pages.Purchase.NetGarlic
 
 
 
+            int pageIndex = ++saleNetGarlicVm.PageIndex;
+            int version = searchVersion;
             Thread thread = new Thread(() =>
             {
 
@@ -1326,12 +1331,13 @@ namespace Syteria.Pages.Purchase.NetGarlic
 
 
                 INetGarlicService service = ServiceFactory.GetSerivce<INetGarlicService>();
-                ListPageDto<NetGarlicSaleOrderDto> listPageDto = service.GetSaleOrderPage(sTime, eTime, buyerIds, buyerName, farmTypeIds, specificationIds, singleVolumes, shipperIds, shipperNames, ++saleNetGarlicVm.PageIndex, 30);
+                ListPageDto<NetGarlicSaleOrderDto> listPageDto = service.GetSaleOrderPage(sTime, eTime, buyerIds, buyerName, farmTypeIds, specificationIds, singleVolumes, shipperIds, shipperNames, pageIndex, 30);
                 if (listPageDto != null)
                 {
                     List<NetGarlicSaleOrderDto> saleOrderListInfoDtoList = listPageDto.Data;
                     Dispatcher.Invoke(() =>
                     {
+                        if (version != searchVersion) return;
 
                         bool isSelectedAll = (CLBoxSpecList.SelectedItems.Count == 0 || CLBoxSpecList.SelectedItems.Count == saleNetGarlicVm.SpecificationVMList.Count) && (CLBoxSingleVolumeList.SelectedItems.Count == 0 || CLBoxSingleVolumeList.SelectedItems.Count == saleNetGarlicVm.SingleVolumeVMList.Count);
 
