@@ -37,6 +37,8 @@ namespace Syteria.Pages.Purchase.RawGarlic
         /// </summary>
         private bool canRefreshPage = true;
 
+        private int searchVersion;
+
         /// <summary>
         /// 加载数据的锁
         /// </summary>
@@ -63,6 +65,7 @@ namespace Syteria.Pages.Purchase.RawGarlic
 
             this.canRefreshPage = true;
             purchaseRawGarlicVM.PageIndex = 1;
+            searchVersion++;
             if (string.IsNullOrWhiteSpace(purchaseRawGarlicVM.StartDateTime) && !string.IsNullOrWhiteSpace(purchaseRawGarlicVM.EndDateTime) || !string.IsNullOrWhiteSpace(purchaseRawGarlicVM.StartDateTime) && string.IsNullOrWhiteSpace(purchaseRawGarlicVM.EndDateTime))
             {
                 SyteriaDialogHost.Show(new AlertBox("时间范围不正确"));
@@ -113,11 +116,12 @@ namespace Syteria.Pages.Purchase.RawGarlic
 
 
 
+            int pageIndex = purchaseRawGarlicVM.PageIndex;
             Staffer staffer = new Staffer(this);
             staffer.DoExecute += (o, d) =>
             {
                 IRawGarlicService rawGarlicService = ServiceFactory.GetSerivce<IRawGarlicService>();
-                RawGarlicPurchaseOrderListRootDto rawGarlicPurchaseOrderListRootDto = rawGarlicService.GetPurchaseOrder(sTime, eTime, farmName, farmTypeIds, specificationIds, shipperIds, shipperNames, purchaseRawGarlicVM.PageIndex, size);
+                RawGarlicPurchaseOrderListRootDto rawGarlicPurchaseOrderListRootDto = rawGarlicService.GetPurchaseOrder(sTime, eTime, farmName, farmTypeIds, specificationIds, shipperIds, shipperNames, pageIndex, size);
 
                 if (rawGarlicPurchaseOrderListRootDto.ListPage != null)
                 {
@@ -985,10 +989,12 @@ namespace Syteria.Pages.Purchase.RawGarlic
                 shipperIds = string.Join(",", shipperIdList);
             }
 
+            int pageIndex = ++purchaseRawGarlicVM.PageIndex;
+            int version = searchVersion;
             Thread thread = new Thread(() =>
             {
                 IRawGarlicService rawGarlicService = ServiceFactory.GetSerivce<IRawGarlicService>();
-                ListPageDto<RawGarlicPurchaseOrderDto> listPageDto = rawGarlicService.GetPurchaseOrderPage(sTime, eTime, farmName, farmTypeIds, specificationIds, shipperIds, shipperNames, ++purchaseRawGarlicVM.PageIndex, size);
+                ListPageDto<RawGarlicPurchaseOrderDto> listPageDto = rawGarlicService.GetPurchaseOrderPage(sTime, eTime, farmName, farmTypeIds, specificationIds, shipperIds, shipperNames, pageIndex, size);
 
                 if (listPageDto != null)
                 {
@@ -996,6 +1002,7 @@ namespace Syteria.Pages.Purchase.RawGarlic
 
                     this.Dispatcher.Invoke(() =>
                     {
+                        if (version != searchVersion) return;
                         bool isAllSpec = CLBoxSpecList.SelectedItems.Count == 0 ||
                                          CLBoxSpecList.SelectedItems.Count == purchaseRawGarlicVM.SpecificationVMList.Count;
                         if (rawGarlicPurchaseOrderDtoList != null && rawGarlicPurchaseOrderDtoList.Count > 0)
