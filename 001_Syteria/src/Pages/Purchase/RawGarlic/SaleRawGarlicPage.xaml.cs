@@ -36,6 +36,8 @@ namespace Syteria.Pages.Purchase.RawGarlic
         //翻页时阻止滚动加载页面数据
         private bool canRefreshPage = true;
 
+        private int searchVersion;
+
         private object loadPageDataLock = new object();
 
         /// <summary>
@@ -53,6 +55,7 @@ namespace Syteria.Pages.Purchase.RawGarlic
             SaleRawGarlicVM viewModel = this.DataContext as SaleRawGarlicVM;
             canRefreshPage = true;
             viewModel.PageIndex = 1;
+            searchVersion++;
             //时间检验 要么为空 要么全有 只有一个有值时提示错误信息
             if ((string.IsNullOrWhiteSpace(viewModel.StartDateTime) && !string.IsNullOrWhiteSpace(viewModel.EndDateTime)) || (!string.IsNullOrWhiteSpace(viewModel.StartDateTime) && string.IsNullOrWhiteSpace(viewModel.EndDateTime)))
             {
@@ -91,12 +94,13 @@ namespace Syteria.Pages.Purchase.RawGarlic
             {
                 shipperIds = string.Join(",", shipperIdList);
             }
+            int pageIndex = viewModel.PageIndex;
             var staffer = new Staffer(this);
             staffer.DoExecute += (o, d) =>
             {
                 IRawGarlicService rawGarlicService = ServiceFactory.GetSerivce<IRawGarlicService>();
                 RawGarlicSaleOrderListRootDto tempListPage = rawGarlicService.GetSaleOrder(
-                    sTime, eTime, null, buyerName, farmTypeIds, specificationIds, shipperIds, shipperNames, viewModel.PageIndex,
+                    sTime, eTime, null, buyerName, farmTypeIds, specificationIds, shipperIds, shipperNames, pageIndex,
                     30);
                 if (tempListPage.ListPage != null)
                 {
@@ -909,17 +913,20 @@ namespace Syteria.Pages.Purchase.RawGarlic
             {
                 shipperIds = string.Join(",", shipperIdList);
             }
+            int pageIndex = ++viewModel.PageIndex;
+            int version = searchVersion;
             new Thread(() =>
             {
                 IRawGarlicService rawGarlicService = ServiceFactory.GetSerivce<IRawGarlicService>();
                 ListPageDto<RawGarlicSaleOrderDto> listPageDto = rawGarlicService.GetSaleOrderPage(
-                    sTime, eTime, null, buyerName, farmTypeIds, specificationIds, shipperIds, shipperNames, ++viewModel.PageIndex,
+                    sTime, eTime, null, buyerName, farmTypeIds, specificationIds, shipperIds, shipperNames, pageIndex,
                     30);
                 if (listPageDto != null)
                 {
                     List<RawGarlicSaleOrderDto> saleOrderListInfoDtoList = listPageDto.Data;
                     Dispatcher.Invoke(() =>
                     {
+                        if (version != searchVersion) return;
                         //Spec过滤条件是全部选择
                         bool isAllSelectSpec = CLBoxSpecList.SelectedItems.Count == 0 || CLBoxSpecList.SelectedItems.Count == viewModel.SpecificationVMList.Count;
                         if (saleOrderListInfoDtoList != null && saleOrderListInfoDtoList.Count > 0)
