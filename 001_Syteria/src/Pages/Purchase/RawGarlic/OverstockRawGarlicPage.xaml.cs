@@ -27,6 +27,7 @@ namespace Syteria.Pages.Purchase.RawGarlic
     public partial class OverstockRawGarlicPage : UserControl, IPage
     {
         private bool canRefreshPage = true;
+        private int searchVersion;
 
         public OverstockRawGarlicPage()
         {
@@ -44,6 +45,7 @@ namespace Syteria.Pages.Purchase.RawGarlic
 
             //2016-07-13（防止刷新的时候当前页不是第一页造成默认第一页的数据看不到，因而需要强制每次查询都让页码为1）
             overstockRawGarlicVM.PageIndex = 1;
+            searchVersion++;
             this.canRefreshPage = true;
 
             if (string.IsNullOrWhiteSpace(overstockRawGarlicVM.StartDateTime) && !string.IsNullOrWhiteSpace(overstockRawGarlicVM.EndDateTime) ||
@@ -103,11 +105,12 @@ namespace Syteria.Pages.Purchase.RawGarlic
                 shipperIds = string.Join(",", shipperIdList);
             }
 
+            int pageIndex = overstockRawGarlicVM.PageIndex;
             Staffer staffer = new Staffer(this);
             staffer.DoExecute += new Action<object, Staffer.StafferReport>((o, d) =>
             {
                 IRawGarlicService svr = ServiceFactory.GetSerivce<IRawGarlicService>();
-                RawGarlicRemainRootDto rawGarlicRemainRootDto = svr.GetRemain(sTime, eTime, farmTypeIds, specificationIds, shipperIds, shipperNames, overstockRawGarlicVM.PageIndex, 30);
+                RawGarlicRemainRootDto rawGarlicRemainRootDto = svr.GetRemain(sTime, eTime, farmTypeIds, specificationIds, shipperIds, shipperNames, pageIndex, 30);
 
                 if (rawGarlicRemainRootDto.ListPage != null && rawGarlicRemainRootDto.ListPage.Data != null)
                 {
@@ -694,14 +697,17 @@ namespace Syteria.Pages.Purchase.RawGarlic
                 shipperIds = string.Join(",", shipperIdList);
             }
 
+            int pageIndex = ++overstockRawGarlicVM.PageIndex;
+            int version = searchVersion;
             Thread thread = new Thread(new ThreadStart(() =>
             {
                 IRawGarlicService svr = ServiceFactory.GetSerivce<IRawGarlicService>();
-                RemoteCollection<ShipperProductDto> purchaserOrderListInfoDtoList = svr.GetRemainPage(sTime, eTime, farmTypeIds, specificationIds, shipperIds, shipperNames, ++overstockRawGarlicVM.PageIndex, 30);
+                RemoteCollection<ShipperProductDto> purchaserOrderListInfoDtoList = svr.GetRemainPage(sTime, eTime, farmTypeIds, specificationIds, shipperIds, shipperNames, pageIndex, 30);
                 if (purchaserOrderListInfoDtoList != null)
                 {
                     this.Dispatcher.Invoke(() =>
                     {
+                        if (version != searchVersion) return;
                         if (purchaserOrderListInfoDtoList.Count > 0)
                         {
                             foreach (ShipperProductDto it in purchaserOrderListInfoDtoList)
