@@ -26,6 +26,7 @@ namespace Syteria.Pages.Purchase.NetGarlic
     public partial class OverstockNetGarlicPage : UserControl, IPage
     {
         private Boolean canRefreshPage = true;
+        private int searchVersion;
 
         public OverstockNetGarlicPage()
         {
@@ -46,6 +47,7 @@ namespace Syteria.Pages.Purchase.NetGarlic
         {
             OverstockNetGarlicVM o = this.DataContext as OverstockNetGarlicVM;
             o.PageIndex = 1;
+            searchVersion++;
 
             this.canRefreshPage = true;
 
@@ -107,11 +109,12 @@ namespace Syteria.Pages.Purchase.NetGarlic
             }
 
             //查询接口
+            int pageIndex = o.PageIndex;
             Staffer staffer = new Staffer(this);
             staffer.DoExecute += (object o1, Staffer.StafferReport d) =>
             {
                 INetGarlicService netGarlicService = ServiceFactory.GetSerivce<INetGarlicService>();
-                NetGarlicRemainRootDto netGarlicRemainInfoList = netGarlicService.GetRemain(sTime, eTime, farmTypeIds, specificationIds, shipperIds, shipperNames, o.PageIndex, 30);
+                NetGarlicRemainRootDto netGarlicRemainInfoList = netGarlicService.GetRemain(sTime, eTime, farmTypeIds, specificationIds, shipperIds, shipperNames, pageIndex, 30);
 
                 ListPageDto<ShipperProductDto> remainListPage = netGarlicRemainInfoList.ListPage;
                 if (remainListPage != null)
@@ -773,15 +776,17 @@ namespace Syteria.Pages.Purchase.NetGarlic
             }
            
             //采用线程查询
+            int pageIndex = ++o.PageIndex;
+            int version = searchVersion;
             Thread thread = new Thread(new ThreadStart(() =>
             {
                 INetGarlicService netGarlicService = ServiceFactory.GetSerivce<INetGarlicService>();
-                o.PageIndex++;
-                RemoteCollection<ShipperProductDto> purchaserOrderListInfoDtoList = netGarlicService.GetRemainPage(sTime, eTime, farmTypeIds, specificationIds, shipperIds, shipperNames, o.PageIndex, 30);
+                RemoteCollection<ShipperProductDto> purchaserOrderListInfoDtoList = netGarlicService.GetRemainPage(sTime, eTime, farmTypeIds, specificationIds, shipperIds, shipperNames, pageIndex, 30);
                 if (purchaserOrderListInfoDtoList != null)
                 {
                     this.Dispatcher.Invoke(new Action(() =>
                     {
+                        if (version != searchVersion) return;
                         //把数据添加到行情实体集合中
                         if (purchaserOrderListInfoDtoList.Count > 0)
                         {
