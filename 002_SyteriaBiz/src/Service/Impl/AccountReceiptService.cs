@@ -34,6 +34,7 @@ namespace Syteria.Biz.Service.Impl
             if (remoteModel != null && remoteModel.Code == 1000)
             {
                 var ls = remoteModel.Data;
+                if (ls != null)
                 foreach (var item in ls)
                 {
                     var dto = new Entity.Remote.AccountReceiptDto();
