@@ -93,7 +93,7 @@ namespace Syteria.Biz.Service.Impl
 
             if (rm != null && rm.Code == 1000)
             {
-                List<BroadcastRM> data = rm.Data;
+                List<BroadcastRM> data = rm.Data ?? new List<BroadcastRM>();
                 foreach (BroadcastRM tmp in data)
                 {
                     BroadcastDto d = new BroadcastDto();
@@ -137,7 +137,7 @@ namespace Syteria.Biz.Service.Impl
 
             if (rm != null && rm.Code == 1000)
             {
-                List<BroadcastRM> data = rm.Data;
+                List<BroadcastRM> data = rm.Data ?? new List<BroadcastRM>();
                 foreach (BroadcastRM tmp in data)
                 {
                     BroadcastDto d = new BroadcastDto();
