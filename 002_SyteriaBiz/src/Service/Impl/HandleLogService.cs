@@ -49,6 +49,7 @@ namespace Syteria.Biz.Service.Impl
             if (remoteModel != null && remoteModel.Code == 1000)
             {
                 List<HandleLogRM> handleLogRMList = remoteModel.Data;
+                if (handleLogRMList != null)
                 foreach (HandleLogRM item in handleLogRMList)
                 {
                     HandleLogDto handleLogDto = new HandleLogDto();
@@ -91,6 +92,7 @@ namespace Syteria.Biz.Service.Impl
                 if (handleLogRMListPage != null)
                 {
                     List<HandleLogRM> handleLogRMList = handleLogRMListPage.Data;
+                    if (handleLogRMList != null)
                     foreach (HandleLogRM item in handleLogRMList)
                     {
                         HandleLogDto handleLogDto = new HandleLogDto();
