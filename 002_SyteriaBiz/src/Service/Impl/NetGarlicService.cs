@@ -201,6 +201,7 @@ namespace Syteria.Biz.Service.Impl
             if (body != null && body.Code == 1000)
             {
                 List<ShipperRM> tList = body.Data;
+                if (tList != null)
                 foreach (var entity in tList)
                 {
                     ShipperDto s = new ShipperDto();
