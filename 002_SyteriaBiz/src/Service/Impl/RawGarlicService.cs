@@ -152,6 +152,7 @@ namespace Syteria.Biz.Service.Impl
             if (remoteModel != null && remoteModel.Code == 1000)
             {
                 List<ShipperRM> shipperRMList = remoteModel.Data;
+                if (shipperRMList != null)
                 foreach (ShipperRM shipperRM in shipperRMList)
                 {
                     ShipperDto shipperDto = new ShipperDto();
