@@ -56,6 +56,7 @@ namespace Syteria.Biz.Service.Impl
             if (resultEntity != null && resultEntity.Code == 1000)
             {
                 List<ShipperRM> shipperRMList = resultEntity.Data;
+                if (shipperRMList != null)
                 foreach (var item in shipperRMList)
                 {
                     ShipperDto shipperDto = new ShipperDto();
@@ -170,6 +171,7 @@ namespace Syteria.Biz.Service.Impl
             if (resultEntity != null && resultEntity.Code == 1000)
             {
                 List<ShipperRM> shipperRMList = resultEntity.Data;
+                if (shipperRMList != null)
                 foreach (var item in shipperRMList)
                 {
                     ShipperDto shipperDto = new ShipperDto();
