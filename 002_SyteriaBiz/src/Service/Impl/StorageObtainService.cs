@@ -36,6 +36,7 @@ namespace Syteria.Biz.Service.Impl
             if (remoteModel != null && remoteModel.Code == 1000)
             {
                 List<StorageOrderObtainRM> remoteDtoList = remoteModel.Data;
+                if (remoteDtoList != null)
                 foreach (StorageOrderObtainRM remoteDto in remoteDtoList)
                 {
 
@@ -416,6 +417,7 @@ namespace Syteria.Biz.Service.Impl
             if (remoteModel != null && remoteModel.Code == 1000)
             {
                 IEnumerable<double> remoteDto = remoteModel.Data;
+                if (remoteDto != null)
                 foreach (double storageObtainDto in remoteDto)
                 {
                     remoteCollection.Add(storageObtainDto);
