@@ -37,6 +37,7 @@ namespace Syteria.Biz.Service.Impl
             if (remoteData != null && remoteData.Code == 1000)
             {
                 var dataDto = remoteData.Data;
+                if (dataDto != null)
                 foreach (StorageProductSampleRM rm in dataDto)
                 {
                     StorageProductSampleDto dto = new StorageProductSampleDto();
@@ -70,6 +71,7 @@ namespace Syteria.Biz.Service.Impl
             if (remoteData != null && remoteData.Code == 1000)
             {
                 var dataDto = remoteData.Data;
+                if (dataDto != null)
                 foreach (StorageProductSampleRM productSample in dataDto)
                 {
                     StorageProductSampleDto dto = new StorageProductSampleDto();
