@@ -38,6 +38,7 @@ namespace Syteria.Biz.Service.Impl
             if (remoteData != null && remoteData.Code == 1000)
             {
                 var dataDto = remoteData.Data;
+                if (dataDto != null)
                 foreach (StorageProductSpecRM rm in dataDto)
                 {
                     StorageProductSpecDto dto = new StorageProductSpecDto();
