@@ -36,6 +36,7 @@ namespace Syteria.Biz.Service.Impl
             if (remoteData != null && remoteData.Code == 1000)
             {
                 var dataDto = remoteData.Data;
+                if (dataDto != null)
                 foreach (StorageProductTypeRM rm in dataDto)
                 {
                     StorageProductTypeDto dto = new StorageProductTypeDto();
