@@ -155,6 +155,7 @@ namespace Syteria.Biz.Service.Impl
             if (remoteData != null && remoteData.Code == 1000)
             {
                 var dataDto = remoteData.Data;
+                if (dataDto != null)
                 foreach (StorageRemainRM storageRemain in dataDto)
                 {
                     StorageRemainDto dto = new StorageRemainDto();
