@@ -43,6 +43,7 @@ namespace Syteria.Biz.Service.Impl
                     if (listPageRM != null)
                     {
                         List<StorageOrderTakeRM> dataList = listPageRM.Data;
+                        if (dataList != null)
                         foreach (StorageOrderTakeRM dto in dataList)
                         {
                             StorageOrderTakeDto storageOrderTakeDto = new StorageOrderTakeDto();
@@ -125,6 +126,7 @@ namespace Syteria.Biz.Service.Impl
             if (body != null && body.Code == 1000)
             {
                 List<StorageOrderTakeRM> dataList = body.Data;
+                if (dataList != null)
                 foreach (StorageOrderTakeRM dto in dataList)
                 {
                     StorageOrderTakeDto storageOrderTakeDto = new StorageOrderTakeDto();
@@ -392,6 +394,7 @@ namespace Syteria.Biz.Service.Impl
             if (body != null && body.Code == 1000)
             {
                 List<double> dataList = body.Data;
+                if (dataList != null)
                 foreach (double dto in dataList)
                 {
                     rdc.Add(dto);
@@ -418,6 +421,7 @@ namespace Syteria.Biz.Service.Impl
             if (body != null && body.Code == 1000)
             {
                 List<StorageProductSampleRM> dataList = body.Data;
+                if (dataList != null)
                 foreach (StorageProductSampleRM dto in dataList)
                 {
                    StorageProductSampleDto storageProductSampleDto = new StorageProductSampleDto();
@@ -476,6 +480,7 @@ namespace Syteria.Biz.Service.Impl
             if (body != null && body.Code == 1000)
             {
                 List<StorageCustomerRM> dataList = body.Data;
+                if (dataList != null)
                 foreach (StorageCustomerRM dto in dataList)
                 {
                     StorageCustomerDto storageCustomerDto = new StorageCustomerDto();
@@ -509,6 +514,7 @@ namespace Syteria.Biz.Service.Impl
             if (body != null && body.Code == 1000)
             {
                 List<StorageRM> dataList = body.Data;
+                if (dataList != null)
                 foreach (StorageRM dto in dataList)
                 {
                     StorageDto storageDto = new StorageDto();
@@ -540,6 +546,7 @@ namespace Syteria.Biz.Service.Impl
             if (body != null && body.Code == 1000)
             {
                 List<StorageProductSpecRM> dataList = body.Data;
+                if (dataList != null)
                 foreach (StorageProductSpecRM dto in dataList)
                 {
                     StorageProductSpecDto storageProductSpecDto = new StorageProductSpecDto();
@@ -572,6 +579,7 @@ namespace Syteria.Biz.Service.Impl
             if (body != null && body.Code == 1000)
             {
                 List<ProductUnitRM> dataList = body.Data;
+                if (dataList != null)
                 foreach (ProductUnitRM dto in dataList)
                 {
                     ProductUnitDto sProductUnitDto = new ProductUnitDto();
