@@ -54,7 +54,7 @@ namespace Syteria.Biz.Remote
         [HeaderMapping("Accept-Encoding", "UTF-8")]
         ResponseEntity<RemoteModel<object>> ModifyPayment(
             [ParamMapping("id")] long id,
-            [ParamMapping("payer")] string payee,
+            [ParamMapping("payer")] string payer,
             [ParamMapping("phone")] string phone,
             [ParamMapping("payType")] int payType,
             [ParamMapping("money")] double money,

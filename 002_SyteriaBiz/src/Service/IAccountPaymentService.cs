@@ -28,14 +28,14 @@ namespace Syteria.Biz.Service
         /// <summary>
         /// 创建款项
         /// </summary>
-        /// <param name="payee"></param>
+        /// <param name="payer"></param>
         /// <param name="phone"></param>    
-        /// <param name="receiptType"></param>        
+        /// <param name="payType"></param>        
         /// <param name="money"></param>
-        /// <param name="receiptTime"></param>
+        /// <param name="payTime"></param>
         /// <param name="description"></param>
         /// <returns></returns>   
-        BaseDto CreatePayment(string payee, string phone, int receiptType, double money, string receiptTime, string description);
+        BaseDto CreatePayment(string payer, string phone, int payType, double money, string payTime, string description);
 
         /// <summary>
         /// 修改款项
@@ -43,12 +43,12 @@ namespace Syteria.Biz.Service
         /// <param name="id">款项Id</param>  
         /// <param name="payer"></param>
         /// <param name="phone">手机号</param>    
-        /// <param name="receiptType">支出类型</param>        
+        /// <param name="payType">支出类型</param>        
         /// <param name="money">金额</param>
-        /// <param name="receiptTime">收款时间</param>
+        /// <param name="payTime">付款时间</param>
         /// <param name="description">备注</param>
         /// <returns></returns>  
-        BaseDto ModifyPayment(long id, string payer, string phone, int receiptType, double money, string receiptTime, string description);
+        BaseDto ModifyPayment(long id, string payer, string phone, int payType, double money, string payTime, string description);
 
         /// <summary>
         /// 删除付款

@@ -90,10 +90,10 @@ namespace Syteria.Biz.Service.Impl
 
             return dto;
         }
-        public BaseDto CreatePayment(string payee, string phone, int receiptType, double money, string receiptTime, string description)
+        public BaseDto CreatePayment(string payer, string phone, int payType, double money, string payTime, string description)
         {
             var resultDto = new BaseDto();
-            var httpResult = accountPaymentRemote.CreatePayment(payee, phone, receiptType, money, receiptTime, description);
+            var httpResult = accountPaymentRemote.CreatePayment(payer, phone, payType, money, payTime, description);
 
             if (httpResult == null || httpResult.HttpStatusCode == HttpStatusCode.RequestTimeout || httpResult.HttpStatusCode == HttpStatusCode.ExpectationFailed || httpResult.Body == null)
             {
@@ -117,10 +117,10 @@ namespace Syteria.Biz.Service.Impl
             }
         }
 
-        public BaseDto ModifyPayment(long id, string payer, string phone, int receiptType, double money, string receiptTime, string description)
+        public BaseDto ModifyPayment(long id, string payer, string phone, int payType, double money, string payTime, string description)
         {
             var resultDto = new BaseDto();
-            var httpResult = accountPaymentRemote.ModifyPayment(id, payer, phone, receiptType, money, receiptTime, description);
+            var httpResult = accountPaymentRemote.ModifyPayment(id, payer, phone, payType, money, payTime, description);
 
             if (httpResult == null || httpResult.HttpStatusCode == HttpStatusCode.RequestTimeout || httpResult.HttpStatusCode == HttpStatusCode.ExpectationFailed || httpResult.Body == null)
             {

@@ -73,7 +73,7 @@ namespace Syteria.Pages.Tools.Bill.Payment
             }
             PaymentDetailVM vm = this.DataContext as PaymentDetailVM;
             long id = orderId;
-            string payee = vm.Payer;
+            string payer = vm.Payer;
             string phone = vm.PayerPhoneNumber;
             int payType = vm.PayType;
             double money = vm.PayMoney;
@@ -93,7 +93,7 @@ namespace Syteria.Pages.Tools.Bill.Payment
             staffer.DoExecute += delegate (object o, Staffer.StafferReport d)
             {
                 IAccountPaymentService accountPaymentService = ServiceFactory.GetSerivce<IAccountPaymentService>();
-                BaseDto dto = accountPaymentService.ModifyPayment(id, payee, phone, payType, money, payTime, description);
+                BaseDto dto = accountPaymentService.ModifyPayment(id, payer, phone, payType, money, payTime, description);
                 d.FromBaseDto(dto);
             };
             staffer.Start();
@@ -107,7 +107,7 @@ namespace Syteria.Pages.Tools.Bill.Payment
                 return;
             }
             PaymentDetailVM vm = this.DataContext as PaymentDetailVM;
-            string payee = vm.Payer;
+            string payer = vm.Payer;
             string phone = vm.PayerPhoneNumber;
             double money = vm.PayMoney;
             string payTime = CommonUtils.ConvertCommonDateTime(vm.PayTime);
@@ -128,7 +128,7 @@ namespace Syteria.Pages.Tools.Bill.Payment
             staffer.DoExecute += delegate (object o, Staffer.StafferReport d)
             {
                 IAccountPaymentService accountPaymentService = ServiceFactory.GetSerivce<IAccountPaymentService>();
-                BaseDto dto = accountPaymentService.CreatePayment(payee, phone, payType, money, payTime, description);
+                BaseDto dto = accountPaymentService.CreatePayment(payer, phone, payType, money, payTime, description);
                 d.FromBaseDto(dto);
             };
             staffer.Start();
