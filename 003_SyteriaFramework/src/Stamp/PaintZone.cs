@@ -115,7 +115,7 @@ namespace Syteria.Framework.Stamp
         /// </summary>
         public void Paint()
         {
-            currentLineHeight += Top;
+            currentLineHeight = Top;
             foreach (var rowDefinition in storeRowDefinitions)
             {
                 var dataRow = ResolveRowDefinition(Graphics, rowDefinition);
@@ -548,7 +548,7 @@ namespace Syteria.Framework.Stamp
         /// <param name="height"></param>
         public void PrintText(string content, string width, string height)
         {
-            PrintText(content, width, "auto", new Boundary(0), FontSize,  Align.Center, Vlign.Center);
+            PrintText(content, width, height, new Boundary(0), FontSize,  Align.Center, Vlign.Center);
         }
 
         /// <summary>

@@ -34,5 +34,27 @@ namespace Syteria.Tests.Framework
                 Assert.True(height(150, 200) > 2 * height(0, 45));
             }
         }
+
+        [Fact]
+        public void RowKeepsItsGivenHeightAndRepaintStartsAtTheTop()
+        {
+            // 第一行定高60，其下的横线画在y=60；同一打印区再画一次(下一页、重打)仍从顶部画起
+            var zone = new PaintZone { PaperActualWidth = 100 };
+            zone.PrintText("a", "*", "60");
+            zone.NewRow();
+            zone.PrintHorizontalLine("1");
+            zone.Refresh();
+            for (int i = 0; i < 2; i++)
+            {
+                using (var bitmap = new Bitmap(100, 200))
+                using (var graphics = Graphics.FromImage(bitmap))
+                {
+                    graphics.Clear(Color.White);
+                    zone.InitGraphics(graphics);
+                    zone.Paint();
+                    Assert.InRange(Enumerable.Range(0, 200).Last(y => bitmap.GetPixel(50, y).R < 200), 59, 61);
+                }
+            }
+        }
     }
 }
