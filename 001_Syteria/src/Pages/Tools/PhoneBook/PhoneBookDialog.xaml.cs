@@ -183,8 +183,8 @@ namespace Syteria.Pages.Tools.PhoneBook
                                 }
                             });
                         }
-                        d.FromBaseDto(phoneBookDtoList);
                     }
+                    d.FromBaseDto(phoneBookDtoList);
                 }
             };
             staffer.Start();
