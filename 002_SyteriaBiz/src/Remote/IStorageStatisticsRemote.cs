@@ -28,7 +28,9 @@ namespace Syteria.Biz.Remote
             [ParamMapping("storageIds")]string storageIds,
             [ParamMapping("productSampleIds")]string productSampleIds,
             [ParamMapping("productTypeIds")]string productTypeIds,
-            [ParamMapping("productSpecIds")]string productSpecIds);
+            [ParamMapping("productSpecIds")]string productSpecIds,
+            [ParamMapping("pageIndex")]int pageIndex,
+            [ParamMapping("pageSize")]int pageSize);
 
         /// <summary>
         /// 入库统计分页
@@ -39,7 +41,7 @@ namespace Syteria.Biz.Remote
         /// <param name="productSampleIds">样品编号，以","隔开</param>
         /// <param name="productTypeIds">样型编号，以","隔开</param>
         /// <param name="productSpecIds">样高编号，以","隔开</param>
-        [GetMapping(RouteName = "getAll")]
+        [GetMapping(RouteName = "getAllByPage")]
         [HeaderMapping("Accept-Encoding", "UTF-8")]
         ResponseEntity<RemoteModel<List<StorageStatisticsRM>>> GetAllByPage(
             [ParamMapping("sTime")]string sTime,
@@ -47,6 +49,8 @@ namespace Syteria.Biz.Remote
             [ParamMapping("storageIds")]string storageIds,
             [ParamMapping("productSampleIds")]string productSampleIds,
             [ParamMapping("productTypeIds")]string productTypeIds,
-            [ParamMapping("productSpecIds")]string productSpecIds);
+            [ParamMapping("productSpecIds")]string productSpecIds,
+            [ParamMapping("pageIndex")]int pageIndex,
+            [ParamMapping("pageSize")]int pageSize);
     }
 }

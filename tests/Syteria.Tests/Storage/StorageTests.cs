@@ -166,6 +166,11 @@ namespace Syteria.Tests.Storage
             var statistics = ServiceFactory.GetSerivce<IStorageStatisticsService>().GetAll("2024-03-01 00:00:00", "2024-03-31 23:59:59", store.Id.ToString(), "", "", "", 1);
             Assert.Equal(new long[] { 13, 4, 9 }, new[] { statistics.TotalSumObtainAmount, statistics.TotalSumTakeAmount, statistics.ListPage.Data.Single().RemainTotalAmount });
             Assert.Equal(new[] { 650d, 200d }, new[] { statistics.TotalSumObtainVolume, statistics.TotalSumTakeVolume });
+            //统计列表按页取：每页1行时第1页有那一行，第2页已无行
+            var pages = ServiceFactory.GetSerivce<IStorageStatisticsService>();
+            Assert.Empty(pages.GetAll("2024-03-01 00:00:00", "2024-03-31 23:59:59", store.Id.ToString(), "", "", "", 2, 1).ListPage.Data);
+            Assert.Single(pages.GetAllByPage("2024-03-01 00:00:00", "2024-03-31 23:59:59", store.Id.ToString(), "", "", "", 1, 1));
+            Assert.Empty(pages.GetAllByPage("2024-03-01 00:00:00", "2024-03-31 23:59:59", store.Id.ToString(), "", "", "", 2, 1));
         }
     }
 }

@@ -24,7 +24,7 @@ namespace Syteria.Biz.Service.Impl
 
             ListPageDto<StorageStatisticsDto> listPageDto = new ListPageDto<StorageStatisticsDto>();
             List<StorageStatisticsDto> dataList = new List<StorageStatisticsDto>();
-            var serverResult = storageStatisticsRemote.GetAll(sTime, eTime, storageIds, productSampleIds, productTypeIds, productSpecIds);//远程servier返回的数据
+            var serverResult = storageStatisticsRemote.GetAll(sTime, eTime, storageIds, productSampleIds, productTypeIds, productSpecIds, pageIndex, pageSize);//远程servier返回的数据
 
             if (serverResult == null || serverResult.HttpStatusCode == HttpStatusCode.RequestTimeout || serverResult.HttpStatusCode == HttpStatusCode.ExpectationFailed)
             {
@@ -101,7 +101,7 @@ namespace Syteria.Biz.Service.Impl
         {
             RemoteCollection<StorageStatisticsDto> listPageDto = new RemoteCollection<StorageStatisticsDto>();
 
-            var serverResult = storageStatisticsRemote.GetAllByPage(sTime, eTime, storageIds, productSampleIds, productTypeIds, productSpecIds);//远程servier返回的数据
+            var serverResult = storageStatisticsRemote.GetAllByPage(sTime, eTime, storageIds, productSampleIds, productTypeIds, productSpecIds, pageIndex, pageSize);//远程servier返回的数据
 
             if (serverResult == null || serverResult.HttpStatusCode == HttpStatusCode.RequestTimeout || serverResult.HttpStatusCode == HttpStatusCode.ExpectationFailed)
             {
